@@ -1,0 +1,10 @@
+using System.Windows.Forms;
+using System.Drawing.Design;
+
+namespace Infralution.Controls
+{
+    /// <summary>
+    /// The delegate for the text search event
+    /// </summary>
+    public delegate void TextSearchHandler(object sender, TextSearchEventArgs e);
+}

@@ -1,0 +1,10 @@
+namespace Infralution.Licensing.Forms {
+
+    /// <summary>
+    /// Represents the License request text encoding
+    /// </summary>
+    internal enum TextEncoding {
+        Hex,
+        Base32
+    }
+}

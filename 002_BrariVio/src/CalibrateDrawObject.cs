@@ -1,0 +1,12 @@
+using System;
+
+namespace BrariVio
+{
+  [Serializable]
+  public class CalibrateDrawObject : SurveyInspectDrawObj
+  {
+    public CalibrateDrawObject()
+    {
+    }
+  }
+}

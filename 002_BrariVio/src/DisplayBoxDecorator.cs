@@ -1,0 +1,597 @@
+using System;
+using System.Windows.Forms;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+using Ruler;
+
+namespace BrariVio
+{
+    /// <summary>
+    /// Wraps a DisplayBox in a 2x2 table with a 45 px vertical ruler on the left and a 40 px
+    /// horizontal ruler on top; the rulers are cached bitmaps drawn onto flat buttons and shifted
+    /// by the scroll offset.
+    /// </summary>
+    public class DisplayBoxDecorator:Control
+    {
+        #region Class Properties
+        /// <summary>
+        /// Pixel spacing of major ruler ticks before zoom; it also sets the real distance each
+        /// major tick stands for.
+        /// </summary>
+        private const double DisplayBoxSize = 50.0;
+        private const double METERS_TO_FEET = 3.2808399;
+        private bool isRuleVisible;
+        private RulerRenderer m_ruler;
+        private Bitmap bmpToRight;
+        private Bitmap bmpToBottom;
+        private int bmpToRightDisplacement;
+        private int bmpToBottomDisplacement;
+        private Size sButtonToRightSize;
+        private Size sButtonToBottomSize;
+        private Button btnToBottom;
+        private Button btnToRight;
+        private DisplayBox displayBox;
+        private Button btnCornerButton;
+        private TableLayoutPanel tableLayoutPanel;
+        private float zoomScale;
+        private double dimension_PPM;
+        private MeasureLine.DisplayUnits enumDispUnits;
+        public float Zoom
+        {
+            get { return zoomScale; }
+            // Changing the zoom resizes the ruler buttons and drops both cached bitmaps so they
+            // are redrawn at the new size; while the rulers are hidden only the renderer scale is
+            // changed.
+            set 
+            {
+                zoomScale = value;
+                m_ruler.SetScale(zoomScale);
+                if (isRuleVisible)
+                {
+                    ProcessSizeSettings();
+                    ProcessRulerDivisionsbyZoom();
+
+                    this.bmpToBottom = null;
+                    this.bmpToRight = null;
+
+                    btnToRight.Invalidate();
+                    btnToBottom.Invalidate();
+                }
+            }
+        }
+        public double Dimension_PPM
+        {
+            get { return dimension_PPM; }
+            set 
+            { 
+                // Drops the cached rulers; a value of 0 makes both paint handlers skip drawing.
+                dimension_PPM = value;                
+                bmpToBottom = null;
+                bmpToRight = null;
+                btnToRight.Invalidate();
+                btnToBottom.Invalidate();            
+            }
+        }
+        public MeasureLine.DisplayUnits EnumDisplayUnits
+        {
+            get { return enumDispUnits; }
+            set
+            {
+                enumDispUnits = value;
+                m_ruler.SetUnits(value);
+                bmpToBottom = null;
+                bmpToRight = null;
+                btnToRight.Invalidate();
+                btnToBottom.Invalidate(); 
+            }
+        }    
+        public DisplayBox DisplayBoxCtrl
+        {
+            get { return displayBox; }
+        }
+        #endregion
+
+        #region Ctor
+        /// <summary>
+        /// The ruler renderer must exist before any Zoom or unit setter runs, because the setters
+        /// call it straight away.
+        /// </summary>
+        public DisplayBoxDecorator()
+        {
+            this.zoomScale = 1.0f;
+            // set up the ruler
+            this.m_ruler = new RulerRenderer();
+            this.SetupPanel();
+            this.btnToBottom.Paint += new PaintEventHandler(this.btnToBottom_Paint);
+            this.btnToRight.Paint += new PaintEventHandler(this.btnToRight_Paint);
+            this.dimension_PPM = 0;
+            this.enumDispUnits = MeasureLine.DisplayUnits.English;
+            // lay out the display box without the rulers. They only show when ShowRuler(true) is called
+            this.ShowRuler(false);
+        }
+        #endregion
+
+        #region Methods
+        private void SetupPanel()
+        {
+            // add all the components to the Ruler UserControl
+            this.btnToRight = new System.Windows.Forms.Button();
+            this.btnToBottom = new System.Windows.Forms.Button();
+            this.btnCornerButton = new System.Windows.Forms.Button();
+            this.tableLayoutPanel = new System.Windows.Forms.TableLayoutPanel();
+            this.displayBox = new BrariVio.DisplayBox();
+            // Left button 
+            this.btnToRight.BackColor = SystemColors.GradientInactiveCaption;
+            this.btnToRight.FlatStyle = FlatStyle.Flat;
+            this.btnToRight.Name = "btnToRight";
+            this.btnToRight.Size = new Size(45, 385);
+            // Top button 
+            this.btnToBottom.BackColor = System.Drawing.SystemColors.GradientInactiveCaption;
+            this.btnToBottom.FlatStyle = FlatStyle.Flat;
+            this.btnToBottom.Name = "btnToBottom";
+            this.btnToBottom.Size = new System.Drawing.Size(340, 40);
+            // Corner button
+            this.btnCornerButton.BackColor = System.Drawing.SystemColors.GradientInactiveCaption;
+            this.btnCornerButton.FlatStyle = FlatStyle.Flat;
+            this.btnCornerButton.Name = "btnCornerButton";
+            this.btnCornerButton.Size = new System.Drawing.Size(39, 39);
+            // Display box is virtual container ot draw bitmap
+            this.displayBox.AutoScroll = true;
+            this.displayBox.Name = "displayBox";
+            this.displayBox.Size = new System.Drawing.Size(1331, 522);
+            this.displayBox.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.displayBox.Scroll += new System.Windows.Forms.ScrollEventHandler(this.displayBox_Scroll);
+            // Table layout panel for seting up this user control
+            this.tableLayoutPanel.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.Controls.Add(this.tableLayoutPanel);
+        }
+
+        public void ShowRuler(bool bShow)
+        {
+            if (bShow)
+            {
+                this.isRuleVisible = true;
+                this.PrepareRulerLayout();
+                return;
+            }
+            this.isRuleVisible = false;
+            this.RemoveRulerLayout();                        
+        }
+
+        /// <summary>
+        /// Sizes the buttons from the current image before adding them; rows and columns of 40 and
+        /// 45 px match the bitmap sizes used in the paint handlers.
+        /// </summary>
+        private void PrepareRulerLayout()
+        {
+            this.ProcessSizeSettings();
+            this.tableLayoutPanel.Controls.Clear();
+            this.tableLayoutPanel.ColumnStyles.Clear();
+            this.tableLayoutPanel.RowStyles.Clear();
+            this.tableLayoutPanel.ColumnCount = 2;
+            this.tableLayoutPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 45));
+            this.tableLayoutPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
+            this.tableLayoutPanel.RowCount = 2;
+            this.tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 40));
+            this.tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Percent, 100));
+            this.tableLayoutPanel.Controls.Add(this.btnToBottom, 1, 0);
+            this.tableLayoutPanel.Controls.Add(this.btnCornerButton, 0, 0);
+            this.tableLayoutPanel.Controls.Add(this.btnToRight, 0, 1);
+            this.tableLayoutPanel.Controls.Add(this.displayBox, 1, 1);
+           
+        }
+
+        private void RemoveRulerLayout()
+        {
+            this.tableLayoutPanel.Controls.Clear();
+            this.tableLayoutPanel.ColumnStyles.Clear();
+            this.tableLayoutPanel.RowStyles.Clear();
+            this.tableLayoutPanel.ColumnCount = 1;
+            this.tableLayoutPanel.RowCount = 1;
+            // A fixed 500x500 cell in the table; the display box fills it.
+            this.tableLayoutPanel.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 500));
+            this.tableLayoutPanel.RowStyles.Add(new RowStyle(SizeType.Absolute, 500));            
+            this.tableLayoutPanel.Controls.Add(this.displayBox, 0, 0);
+         
+        }
+
+        #region Button Events
+        private void btnToBottom_Paint(object sender, PaintEventArgs e)
+        {
+            // With no pixels-per-meter scale the ruler is left blank; this also avoids dividing by
+            // zero in ProcessRuleSettings.
+            if (0 == this.Dimension_PPM)
+                return;
+
+            Graphics g = null;
+            if (bmpToBottom == null)
+            {
+                // Cached bitmap as wide as the zoomed image; a zero size (no image loaded yet)
+                // makes the Bitmap constructor throw before the try block.
+                this.bmpToBottom = new Bitmap(sButtonToBottomSize.Width, sButtonToBottomSize.Height);
+                g = Graphics.FromImage(this.bmpToBottom);
+                try
+                {
+                    g.FillRectangle(new SolidBrush(btnToBottom.BackColor), 0, 0, this.bmpToBottom.Width, this.bmpToBottom.Height);
+                    int md, md_sizes;
+                    ProcessRuleSettings(out md, out md_sizes);
+                    m_ruler.DrawHorizontalRuler(g, this.bmpToBottom.Width, md, md_sizes);
+                }
+                catch (Exception)
+                {
+                }
+                finally { g.Dispose(); }
+            }
+
+            try
+            {
+                // The source rectangle starts at the horizontal scroll offset so ticks follow the
+                // scrolled image; e.g. a scroll of 120 px shows the bitmap from x=120.
+                Rectangle rect = new Rectangle(bmpToRightDisplacement, 0, displayBox.ClientRectangle.Width, 40);
+                e.Graphics.DrawImage(this.bmpToBottom, 0, 0, rect, GraphicsUnit.Pixel);
+            }
+            catch (Exception)
+            {
+            }
+        }
+
+        private void btnToRight_Paint(object sender, PaintEventArgs e)
+        {
+            if (0 == this.Dimension_PPM)
+                return;
+
+            Graphics g = null;
+            if (bmpToRight == null)
+            {
+                this.bmpToRight = new Bitmap(sButtonToRightSize.Width, sButtonToRightSize.Height);
+                g = Graphics.FromImage(this.bmpToRight);
+                try
+                {
+                    g.FillRectangle(new SolidBrush(btnToRight.BackColor), 0, 0, this.bmpToRight.Width, this.bmpToRight.Height);
+                    int md, md_sizes;
+                    ProcessRuleSettings(out md, out md_sizes);
+                    m_ruler.DrawVerticalRuler(g, this.bmpToRight.Height, md, md_sizes);
+                }
+                catch (Exception)
+                {
+                }
+                finally { g.Dispose(); }
+            }
+
+            try
+            {
+                // Same as the top ruler, offset by the vertical scroll value.
+                Rectangle rect = new Rectangle(0, bmpToBottomDisplacement, 45, displayBox.ClientRectangle.Height);
+                e.Graphics.DrawImage(this.bmpToRight, 0, 0, rect, GraphicsUnit.Pixel);
+            }
+            catch (Exception)
+            {
+            }
+        }
+        #endregion
+
+        /// <summary>
+        /// Sizes the rulers from PropagationAPImage but checks FloorplanImage for null, so both
+        /// images are expected to be present together. Truncates to int; e.g. 801 px at zoom 1.5
+        /// gives 1201.
+        /// </summary>
+        private void ProcessSizeSettings()
+        {
+            // gets the size of the image by converting from float to int
+            if(this.displayBox.FloorplanImage != null)
+            {
+                int width = (int)(this.displayBox.PropagationAPImage.Width * this.zoomScale + 0.0f);
+                int height = (int)(this.displayBox.PropagationAPImage.Height * this.zoomScale + 0.0f);
+
+                sButtonToRightSize = new Size(45, height);
+                sButtonToBottomSize = new Size(width, 40);
+                this.btnToBottom.Width = width;
+                this.btnToRight.Height = height;
+            }
+        }
+
+        /// <summary>
+        /// Label value per major tick = 50 px / pixels-per-meter, converted to feet for English
+        /// units. E.g. 20 ppm gives 2.5 m; in feet 8.2 rounds to 8. Convert.ToInt32 uses banker's
+        /// rounding, so 2.5 becomes 2.
+        /// </summary>
+        private void ProcessRuleSettings(out int majorDivisionDimension, out int majorDivisionDimension_Sizes)
+        {
+            // computes the distance covered by a major division marking on the ruler and the pixel spacing of the major divisions
+            double position = DisplayBoxSize / this.Dimension_PPM;
+            // convert from meters to feet if we are using english units
+            if (EnumDisplayUnits == MeasureLine.DisplayUnits.English)
+                position *= METERS_TO_FEET;
+            majorDivisionDimension = Convert.ToInt32(position);
+            majorDivisionDimension_Sizes = Convert.ToInt32(DisplayBoxSize);
+        }
+
+        private void ProcessRulerDivisionsbyZoom()
+        {            
+            // Fewer subdivisions when either zoomed side is under 600 px, so the marks do not
+            // crowd together.
+            if (this.sButtonToRightSize.Height < 600 || this.sButtonToBottomSize.Width < 600)
+            {
+                this.m_ruler.Divisions = 4;
+            }
+            else
+            {
+                this.m_ruler.Divisions = 10;
+            }
+           
+        }
+        
+        private void displayBox_Scroll(object sender, ScrollEventArgs e)
+        {
+            if (e.ScrollOrientation == ScrollOrientation.VerticalScroll)
+            {
+                // Vertical scroll moves the left ruler; the field names are crossed, but each one
+                // is read by the matching paint handler.
+                this.bmpToBottomDisplacement = e.NewValue;
+                this.btnToRight.Invalidate();
+            }
+            else
+            {
+                this.bmpToRightDisplacement = e.NewValue;
+                this.btnToBottom.Invalidate();
+            }
+        }
+        #endregion
+    }
+}
+
+namespace Ruler
+{
+    /// <summary>
+    /// Draws ticks and labels for one ruler axis; positions are scaled by the zoom factor, and
+    /// label values count up by a fixed step.
+    /// </summary>
+    internal class RulerRenderer
+    {
+        private int m_numberOfDivisionsPerUnit = 4;
+        private float mrm_rulerScale = 1.0F;
+        private BrariVio.MeasureLine.DisplayUnits _enum_displUnits = BrariVio.MeasureLine.DisplayUnits.English;
+        [System.ComponentModel.Category("Ruler")]
+        [System.ComponentModel.Description("sets number of divisions - how granualr a single unit is devided. Higer Zoom - 10, lower zoom - 4")]
+        public int Divisions
+        {
+            get { return m_numberOfDivisionsPerUnit; }
+            set { m_numberOfDivisionsPerUnit = value; }
+        }
+        public float GetScale()//Zoom
+        {
+            return this.mrm_rulerScale;
+        }
+        public void SetScale(float value)//Zoom
+        {
+            this.mrm_rulerScale = value;
+        }
+        public BrariVio.MeasureLine.DisplayUnits GetUnits()
+        {
+            return _enum_displUnits;
+        }
+        public void SetUnits(BrariVio.MeasureLine.DisplayUnits value)
+        {
+            _enum_displUnits = value;
+        }
+
+        /// <summary>
+        /// Draws the bottom ruler. 
+        /// </summary>
+        /// <param name="g">The Graphics object.</param>
+        /// <param name="width">The width of the ruler.</param>
+        public void DrawHorizontalRuler(Graphics g, int width, int majorDivCount_values, int majorDivCount)
+        {
+            // Spacing of minor ticks in unzoomed pixels; with 50 and 4 divisions, 50/4 truncates
+            // to 12, so minor ticks do not split the major interval evenly.
+            int markSize = majorDivCount / Divisions;
+            int units = width / majorDivCount;
+            if (GetScale() < 1.0F)
+            {
+                // When zoomed out, more major ticks fit in the width, so the loop bound is
+                // increased; the position check below still stops drawing at the edge.
+                units = Convert.ToInt32((1.0F / GetScale()) * units);
+            }
+
+            Pen pen = new Pen(Color.Black);
+
+            int nPos;
+            int subPos;
+            int numberSign = 0;
+
+            // draw the unit sign
+            drawMeasurementSign(g, false, 15, 10);
+
+            for (int rulerDivision = 0; rulerDivision <= units; rulerDivision++)
+            {
+                int div = majorDivCount * rulerDivision;
+                nPos = ProcessMeasureForZoom(div);
+                // The first tick past the width ends the whole method, so no label is drawn for a
+                // partial interval.
+                if (nPos >= width)
+                    return;
+                // draw the longest line
+                g.DrawLine(pen, new Point(nPos, 0), new Point(nPos, 15));
+
+                for (int div2 = 1; div2 <= Divisions - 1; div2++)
+                {
+                    int subDiv = (markSize * div2) + div;
+                    subPos = ProcessMeasureForZoom(subDiv);
+                    if (subPos >= width)
+                        return;
+
+                    if (div2 % 2 == 0)
+                        g.DrawLine(pen, new Point(subPos, 0), new Point(subPos, 10));
+                    else
+                        g.DrawLine(pen, new Point(subPos, 0), new Point(subPos, 5));
+                }
+
+                // A new Font and brush are created on every major tick and never disposed.
+                Font font = new Font("Arial", 8);
+                g.DrawString(numberSign.ToString(), font, new System.Drawing.SolidBrush(Color.Black), nPos, 20);
+
+                // Labels go up by the real distance per tick; e.g. step 8 gives 0, 8, 16, ...
+                numberSign += majorDivCount_values;
+            }
+        }
+
+        /// <summary>
+        /// Draws the left ruler. 
+        /// </summary>
+        /// <param name="g">The Graphics object.</param>
+        /// <param name="height">The height of the ruler.</param>
+        public void DrawVerticalRuler(Graphics g, int height, int majorDivCount_size, int majorDivCount)
+        {
+            int markSize = majorDivCount / Divisions;
+            int units = height / majorDivCount;
+            if (GetScale() < 1.0F)
+            {
+                units = Convert.ToInt32((1.0F / GetScale()) * units);
+            }
+
+            Pen pen = new Pen(Color.Black);
+
+            int nPos;
+            int subPos;
+            int numberSign = 0;
+
+            // draw the unit sign
+            drawMeasurementSign(g, true, 10, 10);
+
+            for (int rulerDivision = 0; rulerDivision <= units; rulerDivision++)
+            {
+                int div = majorDivCount * rulerDivision;
+                nPos = ProcessMeasureForZoom(div);
+                if (nPos >= height)
+                    return;
+
+                // draw the longest line
+                g.DrawLine(pen, new Point(40, nPos), new Point(25, nPos));
+
+                for (int div2 = 1; div2 <= Divisions - 1; div2++)
+                {
+                    int subDiv = (markSize * div2) + div;
+                    subPos = ProcessMeasureForZoom(subDiv);
+                    if (subPos >= height)
+                        return;
+
+                    if (div2 % 2 == 0)
+                        g.DrawLine(pen, new Point(40, subPos), new Point(30, subPos));
+                    else
+                        g.DrawLine(pen, new Point(40, subPos), new Point(35, subPos));
+                }
+
+                Font font = new Font("Arial", 8);
+                g.DrawString(numberSign.ToString(), font, new System.Drawing.SolidBrush(Color.Black), 0, nPos);
+                numberSign += majorDivCount_size;
+            }
+        }
+
+        /// <summary>
+        /// Adds unzoomed rulers to the top and left of an exported image; the output is 45 px wider
+        /// and 40 px taller. This resets the shared scale to 1, so the on-screen ruler keeps that
+        /// scale until Zoom is set again.
+        /// </summary>
+        public Bitmap ComposeRulerImage(Bitmap inputBmp, BrariVio.ProcessRulerSettingsDelegate processRulerSettingsDelegate)
+        {
+            Size szInputImage = inputBmp.Size;
+            Size szTopRulerImage = new Size(szInputImage.Width, 40);
+            Size szLeftRulerImage = new Size(45, szInputImage.Height);
+
+            int majorDivCount, majorDivCount_size;
+            processRulerSettingsDelegate(out majorDivCount, out majorDivCount_size);
+
+            this.SetScale(1.0F);
+
+            Bitmap bmpOut = null;
+            Graphics gOut = null;
+
+            Graphics topRulerGraphic = null;
+            Bitmap topRulerBmp = null;
+            Graphics leftRulerGraphic = null;
+            Bitmap leftRulerBmp = null;
+
+
+            try
+            {
+                topRulerBmp = new Bitmap(szTopRulerImage.Width, szTopRulerImage.Height);
+                topRulerGraphic = Graphics.FromImage(topRulerBmp);
+                topRulerGraphic.FillRectangle(new SolidBrush(Color.LightBlue), 0, 0, topRulerBmp.Width, topRulerBmp.Height);
+                DrawHorizontalRuler(topRulerGraphic, szTopRulerImage.Width, majorDivCount, majorDivCount_size);
+                leftRulerBmp = new Bitmap(szLeftRulerImage.Width, szLeftRulerImage.Height);
+                leftRulerGraphic = Graphics.FromImage(leftRulerBmp);
+                leftRulerGraphic.FillRectangle(new SolidBrush(Color.LightBlue), 0, 0, leftRulerBmp.Width, leftRulerBmp.Height);
+                DrawVerticalRuler(leftRulerGraphic, szLeftRulerImage.Height, majorDivCount, majorDivCount_size);
+                bmpOut = new Bitmap(szInputImage.Width + szLeftRulerImage.Width, szInputImage.Height + szTopRulerImage.Height);
+                gOut = Graphics.FromImage(bmpOut);
+                // Fills only the top-left corner area; the rulers drawn afterwards cover the rest
+                // of the overlap.
+                gOut.FillRectangle(new SolidBrush(Color.LightBlue), 0, 0, leftRulerBmp.Width + 15, topRulerBmp.Height + 15);
+                gOut.DrawImage(inputBmp, szLeftRulerImage.Width, szTopRulerImage.Height, inputBmp.Width, inputBmp.Height);
+                Rectangle srcTopRulerRect = new Rectangle(0, 0, szTopRulerImage.Width, szTopRulerImage.Height);
+                Rectangle destTopRulerRect = new Rectangle(szLeftRulerImage.Width, 0, szTopRulerImage.Width, szTopRulerImage.Height);
+                gOut.DrawImage(topRulerBmp, destTopRulerRect, srcTopRulerRect, GraphicsUnit.Pixel);
+                Rectangle srcLeftRulerRect = new Rectangle(0, 0, szLeftRulerImage.Width, szLeftRulerImage.Height);
+                Rectangle destLeftRulerRect = new Rectangle(0, szTopRulerImage.Height, szLeftRulerImage.Width, szLeftRulerImage.Height);
+                gOut.DrawImage(leftRulerBmp, destLeftRulerRect, srcLeftRulerRect, GraphicsUnit.Pixel);
+            }
+            catch (Exception)
+            {
+            }
+            finally
+            {
+                // If a bitmap failed to allocate in the try block, these Dispose calls throw
+                // NullReferenceException out of the finally block.
+                topRulerGraphic.Dispose();
+                leftRulerGraphic.Dispose();
+                topRulerBmp.Dispose();
+                leftRulerBmp.Dispose();
+                gOut.Dispose();
+            }
+
+            // May be null or only partly drawn when drawing failed, because exceptions are
+            // swallowed.
+            return bmpOut;
+        }
+
+        /// <summary>
+        /// Scales an x position by the zoom through a GDI+ matrix; e.g. 50 at zoom 0.5 gives 25.
+        /// </summary>
+        private int ProcessMeasureForZoom(int measure)
+        {
+            Point p = new Point(measure, 0);
+            Matrix mtrx = new Matrix(mrm_rulerScale, 0, 0, mrm_rulerScale, 0, 0);
+            Point[] pHolder = { new Point(p.X, p.Y) };
+            mtrx.TransformPoints(pHolder);
+            return pHolder[0].X;
+        }
+
+        private void drawMeasurementSign(Graphics g, bool vertCase, int x, int y)
+        {
+            Font f = new Font("Arial", 9);
+            StringFormat fmt = new StringFormat();
+            fmt.FormatFlags = System.Drawing.StringFormatFlags.DirectionVertical;
+            string disp;
+            if (GetUnits() == BrariVio.MeasureLine.DisplayUnits.English)
+                disp = "F";
+            else
+                disp = "M";
+
+            if (vertCase)
+            {
+                Matrix mtrx = new Matrix();
+                // Rotates the unit letter for the vertical ruler, then resets the transform so the
+                // ticks drawn later are not rotated.
+                mtrx.RotateAt(-90, new Point(x, y));
+                mtrx.Translate(-40, 0);
+                g.Transform = mtrx;
+                g.DrawString(disp, f, new System.Drawing.SolidBrush(Color.Red), x, y);
+                g.Transform = new Matrix();
+            }
+            else
+            {
+                g.DrawString(disp, f, new System.Drawing.SolidBrush(Color.Red), x, y);
+            }
+        }
+    }
+}

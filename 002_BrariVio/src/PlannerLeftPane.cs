@@ -1,0 +1,286 @@
+using System;
+using System.Collections;
+using System.ComponentModel;
+using System.Drawing;
+using System.Windows.Forms;
+using C1.Win.C1Command;
+using C1.Win.C1Input;
+using C1.Win.C1List;
+using BrariVio.DisplayPannel;
+using BrariVio.Framework;
+using BrariVio.Properties;
+
+namespace BrariVio
+{
+    public class PlannerLeftPane : UserControl
+    {
+        private TreeViewCustom treeView;
+        private C1List c1List;
+        private System.ComponentModel.IContainer components;
+        private C1CommandHolder c1CommandHolder;
+        private C1ContextMenu c1ContextMenu;
+        private C1CommandLink c1CommandLink;
+        private C1Command command;
+        private C1CommandLink c1CommandLink2;
+        private C1Command command2;
+        private C1CommandLink c1CommandLink3;
+        private C1Command command3;
+        private SplitContainer splitContainer;
+
+        public PlannerLeftPane()
+        {
+            this.InitializeComponent();
+            this.InitTreeView();
+        }
+
+        private void InitTreeView()
+        {
+            this.treeView = new TreeViewCustom();
+            this.treeView.DisplayMode = TreeViewCustom.DisplayType.AccessPoint;
+            this.treeView.Dock = DockStyle.Fill;
+            this.treeView.Location = new System.Drawing.Point(0, 0);
+            this.treeView.Name = "ap_list";
+            this.treeView.Size = new System.Drawing.Size(190, 360);
+            this.treeView.TabIndex = 0;
+            this.treeView.HideSelection = false;
+            this.treeView.NodeMouseClick += new TreeNodeMouseClickEventHandler(this.tree_nodeMouseRightClick);
+            this.treeView.AfterSelect += new TreeViewEventHandler(this.tree_nodeSelected);
+            TreeNode node = new TreeNode();
+            node.Name = "Node0";
+            node.Text = "中继器";
+            this.treeView.Nodes.Add(node);
+            this.treeView.Nodes[0].ExpandAll();
+            this.c1List = new C1List();
+            this.c1List.Dock = DockStyle.Fill;
+            this.c1List.Caption = "Access Point Info";
+            this.c1List.DataMode = DataModeEnum.AddItem;
+            this.c1List.AddItemSeparator = ';';
+            this.c1List.AddItemCols = 0;
+            this.c1List.AllowColMove = false;
+            this.c1List.AllowRowSizing = RowSizingEnum.AllRows;
+            this.c1List.AllowSort = false;
+            this.c1List.AlternatingRows = false;
+            this.c1List.CaptionHeight = 17;
+            this.c1List.CellTips = CellTipEnum.NoCellTips;
+            this.c1List.CellTipsWidth = 0;
+            this.c1List.ColumnCaptionHeight = 17;
+            this.c1List.ColumnFooterHeight = 17;
+            this.c1List.ColumnWidth = -1;
+            this.c1List.DeadAreaBackColor = System.Drawing.Color.Empty;
+            this.c1List.DefColWidth = 0;
+            this.c1List.IntegralHeight = false;
+            this.c1List.ItemHeight = 15;
+            this.c1List.RowDivider.Color = System.Drawing.Color.DarkGray;
+            this.c1List.RowDivider.Style = LineStyleEnum.None;
+            this.c1List.RowSubDividerColor = System.Drawing.Color.DarkGray;
+            this.splitContainer.Panel1.Controls.Add(this.treeView);
+            this.splitContainer.Panel2.Controls.Add(this.c1List);
+        }
+
+        public void SetSelectionIndex(int index)
+        {
+            this.treeView.SelectedNode = this.treeView.Nodes[0].Nodes[index];
+        }
+
+        public void RefreshUI(BrariVio.APLayer ap_drawing, int index = -1)
+        {
+            if (ap_drawing != null)
+                this.RefreshNodes(ap_drawing);
+            if (index != -1)
+            {
+                this.treeView.SelectedNode = this.treeView.Nodes[0].Nodes[index];
+                AccessPoint accessPoint = Session.Instance.MainForm.ap_drawing.Objects[index];
+                this.c1List.ClearItems();
+                this.c1List.AddItemTitles("Key;Value");
+                this.c1List.AddItem("Name:" + accessPoint.name);
+                this.c1List.AddItem("AP Model:" + accessPoint.device_name_text);
+                HardwareDataSetTableAdapters.radio_tunersTableAdapter radioTunersTableAdapter = new HardwareDataSetTableAdapters.radio_tunersTableAdapter();
+                HardwareDataSet hardwareDataSet = new HardwareDataSet();
+                radioTunersTableAdapter.FillByDevice(hardwareDataSet.radio_tuners, accessPoint.device_id);
+                foreach (HardwareDataSet.radio_tunersRow radioTunersRow in hardwareDataSet.radio_tuners)
+                {
+                    string str1 = "Radio:" + radioTunersRow.radio.ToString() + "  Frequency:" + (radioTunersRow.frequency / 1000.0).ToString() + "GHz";
+                    if (radioTunersRow.radio == accessPoint.radio_id && radioTunersRow.tuner_id == accessPoint.tuner_id)
+                    {
+                        this.c1List.AddItem("Selected Radio:" + str1);
+                    }
+                }
+                string str2 = accessPoint.orientation == AccessPoint.Orientation.Horizontal ? "Horizontal" : "Vertical";
+                this.c1List.AddItem("Orientation:" + str2);
+                this.c1List.AddItem("Show Coverage:" + accessPoint.enabled.ToString());
+            }
+            else
+                this.c1List.ClearItems();
+        }
+
+        private void RefreshNodes(BrariVio.APLayer a)
+        {
+            TreeNode node1 = this.treeView.Nodes[0];
+            node1.Nodes.Clear();
+            foreach (AccessPoint accessPoint in a.Objects)
+            {
+                TreeNode node2 = new TreeNode(accessPoint.name);
+                node2.Tag = (object) "AP";
+                node1.Nodes.Add(node2);
+                if (accessPoint.Highlighted)
+                    this.treeView.SelectedNode = node2;
+            }
+            string str = "中继器";
+            if (a.Objects.Count > 0)
+                str = string.Format("中继器 ({0})", (object) a.Objects.Count.ToString());
+            node1.Text = str;
+            this.treeView.Nodes[0].ExpandAll();
+        }
+
+        private void tree_nodeMouseRightClick(object sender, TreeNodeMouseClickEventArgs e)
+        {
+            this.treeView.SelectedNode = e.Node;
+            if (e.Node.Parent == null || e.Button != MouseButtons.Right)
+                return;
+            this.c1ContextMenu.ShowContextMenu(this, new System.Drawing.Point(e.X, e.Y));
+        }
+
+        private void tree_nodeSelected(object sender, TreeViewEventArgs e)
+        {
+            MainForm mainForm = Session.Instance.MainForm;
+            if (e.Node.Parent != null)
+            {
+                this.RefreshUI(null, e.Node.Index);
+                ArrayList apDevices = mainForm.ap_drawing.get_ap_devices();
+                for (int index = 0; index < apDevices.Count; ++index)
+                    ((AccessPoint) apDevices[index]).Highlighted = index == e.Node.Index;
+            }
+            else
+            {
+                this.RefreshUI(null, -1);
+                foreach (AccessPoint accessPoint in mainForm.ap_drawing.get_ap_devices())
+                    accessPoint.Highlighted = false;
+            }
+            foreach (TreeNode node in this.treeView.Nodes[0].Nodes)
+            {
+                if (node.IsSelected)
+                {
+                    node.ForeColor = Color.LightSeaGreen;
+                    node.ImageIndex = 1;
+                    node.SelectedImageIndex = 1;
+                }
+                else
+                {
+                    node.ForeColor = System.Drawing.Color.Black;
+                    node.ImageIndex = 0;
+                    node.SelectedImageIndex = 0;
+                }
+            }
+            mainForm.displayPannel.Invalidate();
+        }
+
+        private void editClick(object sender, ClickEventArgs e)
+        {
+            int index = this.treeView.SelectedNode.Index;
+            MainForm mainForm = Session.Instance.MainForm;
+            AccessPoint ap1 = Session.Instance.MainForm.ap_drawing.Objects[index];
+            EditAccessPointForm accessPointForm = new EditAccessPointForm();
+            AccessPoint ap2 = new AccessPoint(ap1);
+            accessPointForm.SetAccessPoint(ap2, mainForm.zalnoFenDB, mainForm.ap_drawing);
+            if (accessPointForm.ShowDialog() != DialogResult.OK)
+                return;
+            ap2.UpdateTextNames();
+            mainForm.ap_drawing.Objects.Remove(ap1);
+            mainForm.ap_drawing.Objects.Add(ap2);
+            mainForm.RTDoUpdate();
+            mainForm.UpdateCoverage(ap2);
+            mainForm.displayPannel.Invalidate();
+            this.RefreshUI(mainForm.ap_drawing, index);
+            Session.Instance.ProjectChanged = true;
+        }
+
+        private void deleteClick(object sender, ClickEventArgs e)
+        {
+            int index = this.treeView.SelectedNode.Index;
+            MainForm mainForm = Session.Instance.MainForm;
+            AccessPoint ap = Session.Instance.MainForm.ap_drawing.Objects[index];
+            mainForm.ap_drawing.Objects.Remove(ap);
+            mainForm.UpdateCoverage(ap);
+            mainForm.displayPannel.Invalidate();
+            this.RefreshUI(mainForm.ap_drawing);
+            Session.Instance.ProjectChanged = true;
+        }
+
+        private void trainingClick(object sender, ClickEventArgs e)
+        {
+            AccessPoint accessPoint = Session.Instance.MainForm.ap_drawing.Objects[this.treeView.SelectedNode.Index];
+            AntennaForm antennaForm = new AntennaForm();
+            antennaForm.device_id = accessPoint.device_id;
+            antennaForm.ShowDialog();
+        }
+
+        protected override void Dispose(bool disposing)
+        {
+            if (disposing && this.components != null)
+                this.components.Dispose();
+            base.Dispose(disposing);
+        }
+
+        private void InitializeComponent()
+        {
+            this.c1CommandHolder = new C1CommandHolder();
+            this.c1ContextMenu = new C1ContextMenu();
+            this.c1CommandLink = new C1CommandLink();
+            this.command = new C1Command();
+            this.c1CommandLink2 = new C1CommandLink();
+            this.command2 = new C1Command();
+            this.c1CommandLink3 = new C1CommandLink();
+            this.command3 = new C1Command();
+            this.splitContainer = new SplitContainer();
+            ((ISupportInitialize) this.c1CommandHolder).BeginInit();
+            ((ISupportInitialize) this.splitContainer).BeginInit();
+            this.splitContainer.SuspendLayout();
+            this.SuspendLayout();
+            this.c1CommandHolder.Commands.Add(this.c1ContextMenu);
+            this.c1CommandHolder.Commands.Add(this.command);
+            this.c1CommandHolder.Commands.Add(this.command2);
+            this.c1CommandHolder.Commands.Add(this.command3);
+            this.c1CommandHolder.Owner = this;
+            this.c1ContextMenu.CommandLinks.AddRange(new C1CommandLink[3]
+      {
+        this.c1CommandLink,
+        this.c1CommandLink2,
+        this.c1CommandLink3
+      });
+            this.c1ContextMenu.Name = "menuRename";
+            this.c1ContextMenu.VisualStyleBase = VisualStyle.Office2010Blue;
+            this.c1CommandLink.Command = this.command;
+            this.c1CommandLink.DefaultItem = true;
+            this.command.Name = "cmdMenuEdit";
+            this.command.Text = "属性";
+            this.command.Click += new ClickEventHandler(this.editClick);
+            this.c1CommandLink2.Command = this.command2;
+            this.c1CommandLink2.SortOrder = 1;
+            this.command2.Name = "cmdMenuTraining";
+            this.command2.Text = "设置指向";
+            this.command2.Click += new ClickEventHandler(this.trainingClick);
+            this.c1CommandLink3.Command = this.command3;
+            this.c1CommandLink3.SortOrder = 2;
+            this.command3.Name = "cmdMenuDelete";
+            this.command3.Text = "删除";
+            this.command3.Click += new ClickEventHandler(this.deleteClick);
+            this.splitContainer.Dock = DockStyle.Fill;
+            this.splitContainer.Location = new System.Drawing.Point(0, 0);
+            this.splitContainer.Name = "splitContainer";
+            this.splitContainer.Orientation = Orientation.Horizontal;
+            this.splitContainer.Size = new System.Drawing.Size(207, 405);
+            this.splitContainer.SplitterDistance = 285;
+            this.splitContainer.TabIndex = 0;
+            this.AutoScaleDimensions = new SizeF(6f, 13f);
+            this.AutoScaleMode = AutoScaleMode.Font;
+            this.Controls.Add(this.splitContainer);
+            this.Margin = new Padding(2);
+            this.Name = "PlannerLeftPane";
+            this.Size = new System.Drawing.Size(207, 405);
+            ((ISupportInitialize) this.c1CommandHolder).EndInit();
+            ((ISupportInitialize) this.splitContainer).EndInit();
+            this.splitContainer.ResumeLayout(false);
+            this.ResumeLayout(false);
+        }
+    }
+}

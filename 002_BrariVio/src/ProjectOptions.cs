@@ -1,0 +1,10 @@
+using System;
+using ic_General;
+namespace BrariVio
+{
+	[Serializable]
+	public class ProjectOptions
+	{
+		public DrawingUnitMode DrawingUnits = DrawingUnitMode.Feet;
+	}
+}

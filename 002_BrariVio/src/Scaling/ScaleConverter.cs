@@ -1,0 +1,27 @@
+using System;
+
+namespace Scaling
+{
+  internal class ScaleConverter
+  {
+    private const double ReferencePixels = 50;
+    private const double FeetPerMeter = 3.2808399;
+    private BrariVio.MeasureLine.DisplayUnits displayUnits;
+    private double pixelsPerMeter;
+
+    public ScaleConverter(double pixelsPerMeter, BrariVio.MeasureLine.DisplayUnits units)
+    {
+      this.pixelsPerMeter = pixelsPerMeter;
+      this.displayUnits = units;
+    }
+
+    internal void GetLengths(out int length, out int pixels)
+    {
+      double num = ReferencePixels / this.pixelsPerMeter;
+      if (this.displayUnits == BrariVio.MeasureLine.DisplayUnits.Feet)
+        num *= FeetPerMeter;
+      length = Convert.ToInt32(num);
+      pixels = Convert.ToInt32(ReferencePixels);
+    }
+  }
+}
