@@ -15,6 +15,7 @@ namespace BrariVio
         public string name;
 
         public enum DisplayItems{
+            None = 0,
             OBJ_NAME = 0x01,
             AP_DEVICE_TYPE = 0x02,
             AP_ORIENTATION = 0x04,
@@ -26,7 +27,8 @@ namespace BrariVio
 
             RT_TX_POWER = 0x0800,
             RT_CHANNEL = 0x01000,
-            RT_CLIENTS = 0x02000
+            RT_CLIENTS = 0x02000,
+            All = 0x3F1F
         }
 
         /// <summary>

@@ -195,7 +195,7 @@ namespace BrariVio
                     Console.WriteLine("error when load design data file,it maybe not a fatal error.\r\n{0}", err.Message);
                 }
 
-                if (projectOptions.DrawingUnits == DrawingUnits.FEET)
+                if (projectOptions.DrawingUnits == DrawingUnitMode.ENGLISH_UNITS)
                 {
                     OnEnglishUnitsClick(null, null);
                 }

@@ -1,10 +1,9 @@
 using System;
-using ic_General;
 namespace BrariVio
 {
 	[Serializable]
 	public class ProjectOptions
 	{
-		public DrawingUnitMode DrawingUnits = DrawingUnitMode.Feet;
+		public DrawingUnitMode DrawingUnits = DrawingUnitMode.ENGLISH_UNITS;
 	}
 }

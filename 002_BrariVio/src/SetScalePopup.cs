@@ -51,7 +51,7 @@ namespace BrariVio
 			}
 
 			double factor;
-			if ((UnitMode == DrawingUnitMode.English))
+			if ((UnitMode == DrawingUnitMode.ENGLISH_UNITS))
 			{
 				factor = ScaleItems[this.comboBox1.SelectedIndex].factor;
 			}
@@ -75,7 +75,7 @@ namespace BrariVio
 
 		private void SetScalePopup_Load( object sender, EventArgs e )
 		{
-			if (this.UnitMode == DrawingUnitMode.English)
+			if (this.UnitMode == DrawingUnitMode.ENGLISH_UNITS)
 			{
 				//english
 				foreach (UnitScale s in ScaleItems)

@@ -18,7 +18,7 @@ namespace Scaling
     internal void GetLengths(out int length, out int pixels)
     {
       double num = ReferencePixels / this.pixelsPerMeter;
-      if (this.displayUnits == BrariVio.MeasureLine.DisplayUnits.Feet)
+      if (this.displayUnits == BrariVio.MeasureLine.DisplayUnits.English)
         num *= FeetPerMeter;
       length = Convert.ToInt32(num);
       pixels = Convert.ToInt32(ReferencePixels);
