@@ -398,7 +398,7 @@ namespace BrariVio
         /// </summary>
         public void rt_clear_ap_state()
         {
-            foreach (AccessPoint ap in displayPannel.ap_drawing.Objects)
+            foreach (AccessPoint ap in ap_drawing.Objects)
             {
                 ap.rt_error = true;
                 ap.rt_tx_power = 0;
@@ -418,7 +418,7 @@ namespace BrariVio
         #endregion
 
         #region LT
-        public LocationLeftPane LocationLeftPane => _locationLeftPane;
+        public LocationLeftPane LocationLeftPane => locationPane;
         #endregion
 
         #region Initializations
@@ -451,7 +451,7 @@ namespace BrariVio
             else if (locationTab.Selected)
             {
                 mainSplitContainer.SplitterDistance = 230;
-                floorControl.SwapControl(_locationLeftPane);
+                floorControl.SwapControl(locationPane);
 
                 displayPannel.PropagationImageMode = DisplayBox.Mode.AccessPoint;
             }
@@ -470,7 +470,7 @@ namespace BrariVio
             ApplyViewSelection();
 
             surveyPane.RefreshUI(surveypath_drawing, false);
-            _locationLeftPane.RefreshUI(lt_drawing);
+            locationPane.RefreshUI(lt_drawing);
             plannerPane.RefreshUI(ap_drawing, -1);
         }
 

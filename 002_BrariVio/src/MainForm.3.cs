@@ -319,7 +319,7 @@ namespace BrariVio
             }
             else if (sender == this.surveyTab)
             {
-                if (e9tnJITY7O.Pressed == true)
+                if (sinrToggle.Pressed == true)
                 {
                     lockLayerToggle.Pressed = true;
                     OnLockLayerToggled(null, null);
@@ -405,7 +405,7 @@ namespace BrariVio
                 keyHKLM = keyHKLM.CreateSubKey(productKey);
 
                 registered = Convert.ToBoolean(keyHKLM.GetValue("IsReg", 0));
-                eulaAccepted = Convert.ToBoolean(keyHKLM.GetValue("IsAccept", 0));
+                eulaAccepted = Convert.ToBoolean(keyHKLM.GetValue("EulaAccepted", 0));
                 debugEnabled = Convert.ToBoolean(keyHKLM.GetValue("IsPValid", 0));
                 aboutTab.Visible = debugEnabled;
             }

@@ -516,6 +516,7 @@ namespace BrariVio
                     SaveProject(printButton, new EventArgs());
                     return true;
                 case DialogResult.No:
+                    Session.Instance.ProjectChanged = false;
                     return true;
                 case DialogResult.Cancel:
                     return false;
@@ -914,9 +915,8 @@ namespace BrariVio
             {
                 //remove temp file
                 string TempDataDir = System.IO.Path.Combine(Path.GetTempPath(),"fpsurvey");
-                // Every file in the temp folder except .fp files is deleted before archiving. If
-                // the folder is missing, the exception goes to the catch below and nothing is
-                // saved.
+                // Every file in the temp folder except .fp files is deleted before archiving.
+                Directory.CreateDirectory(TempDataDir);
                 string[] files = Directory.GetFiles(TempDataDir);
                 foreach (string localfile in files)
                 {
@@ -926,7 +926,7 @@ namespace BrariVio
 
                 // The archive is written to the chosen folder as the project name with the .fp
                 // extension.
-                string ff = projectDirectory + "\\" + projectName + ".fp";
+                string ff = Path.Combine(projectDirectory, projectName + ".fp");
                 SaveProjectArchive(ff);
                 this.Text = baseTitle + " : " + projectName;
                 statusLabel.Text = "Saved!";

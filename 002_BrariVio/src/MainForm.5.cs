@@ -31,6 +31,7 @@ namespace BrariVio
             if (dlg.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
             {
                 string folder = Path.Combine(Path.GetTempPath(), "tmp_fpd");
+                Directory.CreateDirectory(folder);
                 string[] files = Directory.GetFiles(folder);
                 foreach(string f in files)
                 {
@@ -39,11 +40,11 @@ namespace BrariVio
                         File.Delete(f);
                     }
                 }
-                eyEWUR83j6 = Path.GetFileNameWithoutExtension(dlg.FileName);
+                projectName = Path.GetFileNameWithoutExtension(dlg.FileName);
                 projectDirectory = Path.GetDirectoryName(dlg.FileName);
-                string projZipFile = projectDirectory + "\\" + eyEWUR83j6 + ".fpd";
+                string projZipFile = Path.Combine(projectDirectory, projectName + ".fpd");
                 SaveProjectArchive(projZipFile);
-                this.Text = baseTitle + " - " + eyEWUR83j6;
+                this.Text = baseTitle + " - " + projectName;
                 Session.Instance.ProjectChanged = false; // unchange the project status
             }
         }
@@ -97,7 +98,7 @@ namespace BrariVio
         private void OpenProject()
         {
             OpenFileDialog dlg = new OpenFileDialog();
-            dlg.Filter = "Brarivio Design files (*.fpd)|*.fpd|File (*.f1p)|*.f1p";
+            dlg.Filter = "Brarivio Design files (*.fpd;*.fp)|*.fpd;*.fp|File (*.f1p)|*.f1p";
             if (dlg.ShowDialog(this) == System.Windows.Forms.DialogResult.OK)
             {
                 ClearProject();
@@ -137,9 +138,9 @@ namespace BrariVio
                 }
        
                 // the project name is same to the file name
-                eyEWUR83j6 = Path.GetFileNameWithoutExtension(filename);
+                projectName = Path.GetFileNameWithoutExtension(filename);
                 projectDirectory = Path.GetDirectoryName(filename);
-                this.Text = baseTitle + @" - " + eyEWUR83j6;
+                this.Text = baseTitle + @" - " + projectName;
                 dimensionDecorator.Dimension_PPM = floorplan_drawing.dimension_ppm;
                 calibrationTab.Selected = true;
                 Session.Instance.ProjectChanged = false;

@@ -331,7 +331,7 @@ namespace BrariVio {
             this.zoneEditCommand.Name = "zoneEditCommand";
             this.zoneEditCommand.ShortcutText = "";
             this.zoneEditCommand.Text = "Show Array View";
-            this.zoneEditCommand.Click += new C1.Win.C1Command.ClickEventHandler(this.OnShowArrayViewClick);
+            this.zoneEditCommand.Click += new C1.Win.C1Command.ClickEventHandler(this.materialBrickLink_Click);
             this.floorContextMenu.CommandLinks.AddRange(new C1.Win.C1Command.C1CommandLink[] {
             this.floorRenameLink});
             this.floorContextMenu.ControlName = "C1ContextMenu3";
@@ -374,7 +374,7 @@ namespace BrariVio {
             this.ribbon.QatHolder = this.quickAccessToolbar;
             this.ribbon.RightToLeft = System.Windows.Forms.RightToLeft.No;
             this.ribbon.Size = new System.Drawing.Size(1030, 156);
-            this.ribbon.SelectedTabChanged += new System.EventHandler(this.OnSelectedTabChanged);
+            this.ribbon.SelectedTabChanged += new System.EventHandler(this.ribbonTab_SelectedTabChanging);
             this.applicationMenu.BottomPaneItems.Add(this.undoButton);
             this.applicationMenu.LeftPaneItems.Add(this.openButton);
             this.applicationMenu.LeftPaneItems.Add(this.saveButton);
@@ -812,17 +812,17 @@ namespace BrariVio {
             this.scanIntervalComboBox.TextAreaWidth = 60;
             this.scanIntervalComboBox.SelectedIndexChanged += new System.EventHandler(this.OnScanIntervalChanged);
             this.scanNowButton.Name = "scanNowButton";
-            this.scanNowButton.Text = "New Config";
+            this.scanNowButton.Text = "5 seg";
             this.scanExportButton.Name = "scanExportButton";
-            this.scanExportButton.Text = "Apply Config";
+            this.scanExportButton.Text = "10 seg";
             this.scanClearButton.Name = "scanClearButton";
-            this.scanClearButton.Text = "Save Config";
+            this.scanClearButton.Text = "30 seg";
             this.scanSettingsButton.Name = "scanSettingsButton";
-            this.scanSettingsButton.Text = "Rename Config";
+            this.scanSettingsButton.Text = "1 min";
             this.scanHistoryButton.Name = "scanHistoryButton";
-            this.scanHistoryButton.Text = "Copy Config";
+            this.scanHistoryButton.Text = "5 min";
             this.scanHelpButton.Name = "scanHelpButton";
-            this.scanHelpButton.Text = "Delete Config";
+            this.scanHelpButton.Text = "10 min";
             this.scanGroup.CanBeAddedToQat = false;
             this.scanGroup.Items.Add(this.showTxPowerCheckBox);
             this.scanGroup.Items.Add(this.showClientsCheckBox);
@@ -832,7 +832,7 @@ namespace BrariVio {
             this.showTxPowerCheckBox.Name = "showTxPowerCheckBox";
             this.showTxPowerCheckBox.Text = "RSRP Filtering - Client";
             this.showTxPowerCheckBox.ToolTip = "Enable client RSRP filtering on atomic level, False positive detector, RSRP filtering selectection will be based on client level (Main RF Configuration -> Activate -> Client Side)";
-            this.showTxPowerCheckBox.CheckedChanged += new System.EventHandler(this.OnClientRsrpFilterChanged);
+            this.showTxPowerCheckBox.CheckedChanged += new System.EventHandler(this.OnTxPowerToggled);
             this.showClientsCheckBox.Name = "showClientsCheckBox";
             this.showClientsCheckBox.Text = "RSRP Filtering - ZalnoFen";
             this.showClientsCheckBox.ToolTip = "Enable RSRP filtering on atomic level, False positive detector, RSRP filtering selectection will be based on ZalnoFen level (Main RF Configuration -> Activate -> ZalnoFen Side)";
@@ -1285,7 +1285,7 @@ namespace BrariVio {
             this.italicToggle.SmallImage = ((System.Drawing.Image)(resources.GetObject("e5oY8SvxTC.SmallImage")));
             this.italicToggle.Text = "Center";
             this.italicToggle.ToolTip = "Center map on screen";
-            this.italicToggle.Click += new System.EventHandler(this.OnCenterMapClick);
+            this.italicToggle.Click += new System.EventHandler(this.showRuler_Click);
             this.moveToggle.Name = "moveToggle";
             this.moveToggle.SmallImage = ((System.Drawing.Image)(resources.GetObject("e9AYROmcvg.SmallImage")));
             this.moveToggle.Text = "Reset";
@@ -1365,13 +1365,13 @@ namespace BrariVio {
             this.scanWorker.DoWork += new System.ComponentModel.DoWorkEventHandler(this.PollZalnoFens);
             this.scanWorker.RunWorkerCompleted += new System.ComponentModel.RunWorkerCompletedEventHandler(this.OnPollCompleted);
             this.scanTimer.Interval = 5000;
-            this.scanTimer.Tick += new System.EventHandler(this.OnScanTimerTick);
+            this.scanTimer.Tick += new System.EventHandler(this.TriggerScan);
             this.zalnoFenDB.DataSetName = "ZalnoFenDS";
             this.zalnoFenDB.SchemaSerializationMode = System.Data.SchemaSerializationMode.IncludeSchema;
             this.radiosAdapter.ClearBeforeFill = true;
             this.tunersAdapter.ClearBeforeFill = true;
             this.statusTimer.Interval = 1000;
-            this.statusTimer.Tick += new System.EventHandler(this.OnStatusTimerTick);
+            this.statusTimer.Tick += new System.EventHandler(this.timer_RT_Tick);
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.BackgroundColor = System.Drawing.SystemColors.Window;
