@@ -4,7 +4,6 @@ using System.Windows.Forms;
 using System.IO;
 using System.Drawing;
 
-using BrariVio.Wizard;
 
 namespace BrariVio
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Windows.Forms;
 using C1.Win.C1Command;
-using BrariVio.Entity;
 using BrariVio.DisplayPannel;
 using BrariVio.Framework;
 using C1.Win.C1FlexGrid;

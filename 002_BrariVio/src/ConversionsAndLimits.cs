@@ -1,0 +1,7 @@
+namespace BrariVio
+{
+    public static class ConversionsAndLimits
+    {
+        public const string ProductName = "BrariVio";
+    }
+}
