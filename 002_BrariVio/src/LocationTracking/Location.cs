@@ -1,0 +1,9 @@
+using System;
+
+namespace BrariVio.LocationTracking
+{
+    [Serializable]
+    public struct Location
+    {
+    }
+}
