@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
 using C1.Win.C1Ribbon;
@@ -63,6 +64,7 @@ namespace BrariVio
             tunersAdapter.Fill(hardwareData.tuners);
             radioTunersAdapter.Fill(hardwareData.radio_tuners);
             applicationsAdapter.Fill(hardwareData.applications);
+            PropagationMatrix.material_attenuation = hardwareData.materials.Select(m => (double)m.attenuation).ToArray();
             Session.Instance.CreateProjectTempDirectory();
             InitializeDisplayPanel();
             InitializeRibbonItems();
