@@ -3,7 +3,7 @@ using System.Data;
 namespace BrariVio
 {
     // Typed data set over the hardware database (Config.sdf).
-    public class HardwareDataSet : DataSet
+    public class HardwareDataSet : TypedDataSet
     {
         public HardwareDataSet()
         {

@@ -3,6 +3,18 @@ using System.Data;
 
 namespace BrariVio
 {
+    // Base of the hand-written typed data sets: keeps the schema serialization mode the designers set.
+    public class TypedDataSet : DataSet
+    {
+        private SchemaSerializationMode schemaSerializationMode = SchemaSerializationMode.IncludeSchema;
+
+        public override SchemaSerializationMode SchemaSerializationMode
+        {
+            get { return schemaSerializationMode; }
+            set { schemaSerializationMode = value; }
+        }
+    }
+
     // Base of the hand-written typed tables: columns given as name/type pairs, typed rows, typed indexer.
     public class TypedTable<TRow> : TypedTableBase<TRow> where TRow : DataRow
     {
@@ -16,6 +28,11 @@ namespace BrariVio
             {
                 this.Columns.Add((string)columns[i], (Type)columns[i + 1]);
             }
+        }
+
+        public int Count
+        {
+            get { return this.Rows.Count; }
         }
 
         public TRow this[int index]

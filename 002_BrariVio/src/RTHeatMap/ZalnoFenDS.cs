@@ -4,7 +4,7 @@ using System.Data;
 namespace BrariVio.RTHeatMap
 {
     // Controllers (ZalnoFens) and the access points they report; kept in memory and saved with the project.
-    public class ZalnoFenDS : DataSet
+    public class ZalnoFenDS : TypedDataSet
     {
         public ZalnoFenDS()
         {

@@ -3,7 +3,7 @@ using System.Data;
 namespace BrariVio.Reports
 {
     // Row types the floor report fills for its report designs.
-    public class ReportDataSet : DataSet
+    public class ReportDataSet : TypedDataSet
     {
         public class DeviceDetailDataTableDataTable : TypedTable<DeviceDetailDataTableRow>
         {

@@ -3,7 +3,7 @@ using System.Data;
 namespace BrariVio.SiteSurvey
 {
     // Scan samples of the survey paths, written and read as XML by ScanCache.
-    public class SurveyPathDS : DataSet
+    public class SurveyPathDS : TypedDataSet
     {
         public SurveyPathDS()
         {
