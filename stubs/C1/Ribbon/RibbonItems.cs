@@ -95,7 +95,7 @@ namespace C1.Win.C1Ribbon
             return string.IsNullOrEmpty(s) ? 0 : TextRenderer.MeasureText(s, Control.DefaultFont).Width;
         }
 
-        protected virtual Control CreateView()
+        internal static Button NewButton()
         {
             Button b = new Button();
             b.FlatStyle = FlatStyle.Flat;
@@ -103,6 +103,19 @@ namespace C1.Win.C1Ribbon
             b.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
             b.ImageAlign = ContentAlignment.MiddleLeft;
             b.TextAlign = ContentAlignment.MiddleLeft;
+            return b;
+        }
+
+        internal static void DropDown(Control c, ContextMenuStrip m, RibbonItemCollection items)
+        {
+            m.Items.Clear();
+            foreach (RibbonItem i in items) m.Items.Add(i.MenuView);
+            m.Show(c, 0, c.Height);
+        }
+
+        protected virtual Control CreateView()
+        {
+            Button b = NewButton();
             b.Click += delegate { OnClick(); };
             return b;
         }
@@ -185,7 +198,6 @@ namespace C1.Win.C1Ribbon
             c.Appearance = Appearance.Button;
             c.FlatStyle = FlatStyle.Flat;
             c.FlatAppearance.BorderSize = 0;
-            c.FlatAppearance.CheckedBackColor = Color.FromArgb(255, 226, 148);
             c.AutoCheck = false;
             c.TextImageRelation = System.Windows.Forms.TextImageRelation.ImageBeforeText;
             c.ImageAlign = ContentAlignment.MiddleLeft;
@@ -197,7 +209,7 @@ namespace C1.Win.C1Ribbon
         internal override void Sync()
         {
             base.Sync();
-            if (view != null) ((CheckBox)view).Checked = pressed;
+            if (view != null) { ((CheckBox)view).Checked = pressed; view.BackColor = pressed ? Color.FromArgb(255, 226, 148) : Color.White; }
             if (menuView != null) ((ToolStripMenuItem)menuView).Checked = pressed;
         }
     }
@@ -310,26 +322,34 @@ namespace C1.Win.C1Ribbon
     public class RibbonSplitButton : RibbonItem
     {
         private readonly RibbonItemCollection items = new RibbonItemCollection();
+        private readonly ContextMenuStrip menu = new ContextMenuStrip();
+        private Button main;
         public RibbonItemCollection Items { get { return items; } }
-        internal override int PrefWidth { get { return base.PrefWidth + 20; } }
+        internal override int PrefWidth { get { return base.PrefWidth + 16; } }
 
         protected override Control CreateView()
         {
-            ToolStripSplitButton b = new ToolStripSplitButton();
-            b.ButtonClick += delegate { OnClick(); };
-            b.DropDownOpening += delegate
-            {
-                b.DropDownItems.Clear();
-                foreach (RibbonItem i in items) b.DropDownItems.Add(i.MenuView);
-            };
-            b.DropDownItems.Add(new ToolStripMenuItem());
-            return RibbonGallery.Strip(b);
+            Panel p = new Panel();
+            main = NewButton();
+            main.Dock = DockStyle.Fill;
+            main.Click += delegate { OnClick(); };
+            Button arrow = NewButton();
+            arrow.Text = "\u25BE";
+            arrow.Width = 16;
+            arrow.Dock = DockStyle.Right;
+            arrow.Click += delegate { DropDown(p, menu, items); };
+            p.Controls.Add(main);
+            p.Controls.Add(arrow);
+            return p;
         }
 
         internal override void Sync()
         {
             base.Sync();
-            if (view != null) RibbonGallery.SyncStrip(view, Text, Icon);
+            if (main == null) return;
+            main.Text = Text;
+            main.Image = Icon;
+            Tips.SetToolTip(main, ToolTip);
         }
     }
 
@@ -372,44 +392,26 @@ namespace C1.Win.C1Ribbon
             }
         }
 
-        internal static ToolStrip Strip(ToolStripItem item)
-        {
-            ToolStrip s = new ToolStrip(item);
-            s.GripStyle = ToolStripGripStyle.Hidden;
-            s.Dock = DockStyle.None;
-            s.AutoSize = false;
-            s.BackColor = Color.Transparent;
-            s.RenderMode = ToolStripRenderMode.System;
-            return s;
-        }
-
-        internal static void SyncStrip(Control strip, string text, Image image)
-        {
-            ToolStripItem b = ((ToolStrip)strip).Items[0];
-            b.Text = text;
-            b.Image = image;
-            b.DisplayStyle = ToolStripItemDisplayStyle.ImageAndText;
-        }
-
         protected override Control CreateView()
         {
-            ToolStripDropDownButton b = new ToolStripDropDownButton();
-            b.DropDownOpening += delegate
+            Button b = NewButton();
+            ContextMenuStrip m = new ContextMenuStrip();
+            b.Click += delegate
             {
-                b.DropDownItems.Clear();
+                m.Items.Clear();
                 for (int n = 0; n < items.Count; n++)
                 {
                     int ix = n;
-                    ToolStripMenuItem m = new ToolStripMenuItem(items[n].Text, items[n].Icon);
-                    m.Checked = n == selectedIndex;
-                    m.Click += delegate { SelectedIndex = ix; };
-                    b.DropDownItems.Add(m);
+                    ToolStripMenuItem mi = new ToolStripMenuItem(items[n].Text, items[n].Icon);
+                    mi.Checked = n == selectedIndex;
+                    mi.Click += delegate { SelectedIndex = ix; };
+                    m.Items.Add(mi);
                 }
-                if (menuItems.Count > 0) b.DropDownItems.Add(new ToolStripSeparator());
-                foreach (RibbonItem i in menuItems) b.DropDownItems.Add(i.MenuView);
+                if (menuItems.Count > 0) m.Items.Add(new ToolStripSeparator());
+                foreach (RibbonItem i in menuItems) m.Items.Add(i.MenuView);
+                m.Show(b, 0, b.Height);
             };
-            b.DropDownItems.Add(new ToolStripMenuItem());
-            return Strip(b);
+            return b;
         }
 
         internal override void Sync()
@@ -417,7 +419,8 @@ namespace C1.Win.C1Ribbon
             base.Sync();
             if (view == null) return;
             RibbonItem sel = selectedIndex < 0 ? null : items[selectedIndex];
-            SyncStrip(view, sel == null ? Text : sel.Text, sel == null ? Icon : sel.Icon);
+            view.Text = (sel == null ? Text : sel.Text) + " \u25BE";
+            ((Button)view).Image = sel == null ? Icon : sel.Icon;
         }
     }
 
@@ -503,6 +506,7 @@ namespace C1.Win.C1Ribbon
     public class RibbonTrackBar : RibbonItem
     {
         private int min, max = 10, value, step = 1, tick = 1, width = 100;
+        private bool syncing;
         public event EventHandler ValueChanged;
         public int Minimum { get { return min; } set { min = value; Sync(); } }
         public int Maximum { get { return max; } set { max = value; Sync(); } }
@@ -530,7 +534,7 @@ namespace C1.Win.C1Ribbon
             TrackBar t = new TrackBar();
             t.AutoSize = false;
             t.TickStyle = TickStyle.None;
-            t.ValueChanged += delegate { Value = t.Value; };
+            t.ValueChanged += delegate { if (!syncing) Value = t.Value; };
             return t;
         }
 
@@ -539,11 +543,13 @@ namespace C1.Win.C1Ribbon
             base.Sync();
             TrackBar t = view as TrackBar;
             if (t == null) return;
+            syncing = true;
             t.Minimum = Math.Min(min, max);
             t.Maximum = max;
             t.SmallChange = step;
             t.TickFrequency = tick;
             t.Value = Math.Max(t.Minimum, Math.Min(max, value));
+            syncing = false;
         }
     }
 
@@ -551,6 +557,7 @@ namespace C1.Win.C1Ribbon
     {
         private decimal min, value;
         private string label;
+        private bool syncing;
         private NumericUpDown box;
 
         public string Label { get { return label; } set { label = value; Sync(); } }
@@ -568,7 +575,7 @@ namespace C1.Win.C1Ribbon
             box = new NumericUpDown();
             box.Maximum = decimal.MaxValue;
             box.Dock = DockStyle.Fill;
-            box.ValueChanged += delegate { value = box.Value; };
+            box.ValueChanged += delegate { if (!syncing) value = box.Value; };
             p.Controls.Add(box);
             p.Controls.Add(l);
             return p;
@@ -580,8 +587,10 @@ namespace C1.Win.C1Ribbon
             if (view == null) return;
             view.Controls[1].Text = label;
             view.Controls[1].Width = Measure(label) + 6;
+            syncing = true;
             box.Minimum = min;
             box.Value = Math.Max(min, value);
+            syncing = false;
         }
     }
 }
