@@ -104,6 +104,13 @@ namespace C1.Win.C1FlexGrid
             base.OnDataBindingComplete(e);
             Fit();
         }
+
+        // A click gives the grid the keyboard (Mono leaves focus where it was).
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            if (!ContainsFocus) Focus();
+            base.OnMouseDown(e);
+        }
     }
 
     public class C1FlexGrid : C1FlexGridBase
@@ -130,13 +137,6 @@ namespace C1.Win.C1FlexGrid
         {
             get { return MultiSelect ? SelectionModeEnum.ListBox : SelectionModeEnum.Default; }
             set { MultiSelect = value == SelectionModeEnum.ListBox; }
-        }
-
-        // A new data source starts with nothing selected.
-        protected override void OnDataBindingComplete(DataGridViewBindingCompleteEventArgs e)
-        {
-            base.OnDataBindingComplete(e);
-            ClearSelection();
         }
 
         protected override void OnSelectionChanged(EventArgs e)
