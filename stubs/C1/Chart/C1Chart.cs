@@ -7,7 +7,7 @@ using System.Windows.Forms;
 
 namespace C1.Win.C1Chart
 {
-    public enum SymbolShapeEnum { None, Dot }
+    public enum SymbolShapeEnum { None }
     public enum SeriesDisplayEnum { Show, Hide }
 
     public class SymbolStyle
@@ -116,7 +116,7 @@ namespace C1.Win.C1Chart
         {
             SetStyle(ControlStyles.AllPaintingInWmPaint | ControlStyles.OptimizedDoubleBuffer | ControlStyles.ResizeRedraw
                 | ControlStyles.UserPaint | ControlStyles.SupportsTransparentBackColor, true);
-            ChartGroups = new List<ChartGroup> { new ChartGroup(this), new ChartGroup(this) };
+            ChartGroups = new List<ChartGroup> { new ChartGroup(this) };
             ChartArea = new ChartArea(this);
         }
 

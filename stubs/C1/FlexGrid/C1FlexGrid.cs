@@ -59,7 +59,6 @@ namespace C1.Win.C1FlexGrid
         }
 
         public int Count { get { return rows.Count; } }
-        public Row this[int i] { get { return rows[i]; } }
         public IEnumerator GetEnumerator() { return rows.GetEnumerator(); }
     }
 
@@ -90,7 +89,6 @@ namespace C1.Win.C1FlexGrid
                 if (row == 0) return Columns[col - 1].HeaderText;
                 return base.Rows[row - 1].Cells[col - 1].Value;
             }
-            set { base.Rows[row - 1].Cells[col - 1].Value = value; }
         }
 
         private void Fit()
