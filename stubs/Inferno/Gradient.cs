@@ -40,11 +40,11 @@ namespace Inferno.Utilities
         private Gradient gradient;
         private readonly List<Marker> markers = new List<Marker>();
 
-        public event EventHandler Updated;
+        internal event EventHandler Updated;
 
         public GradientBuilder() { Gradient = new Gradient(); }
 
-        public List<Marker> Markers { get { return markers; } }
+        internal List<Marker> Markers { get { return markers; } }
 
         public Gradient Gradient
         {
