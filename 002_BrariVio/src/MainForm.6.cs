@@ -76,7 +76,6 @@ namespace BrariVio
 
         private void OnMainFormShown(object sender, EventArgs e)
         {
-            SplashScreenThreaded.SplashScreen.CloseForm();
             Activate();
         }
 
