@@ -65,7 +65,14 @@ namespace BrariVio
         void SNRHeatmapMouseUpHandler(object sender, MouseEventArgs e) { }
         void SNRHeatmapDoubleClickHandler(object sender, MouseEventArgs e) { }
         void refresh_threshold() { }
-        void template_measureSpectrum() { }
+        // The polar plot multipliers x1..x12 of the spectrum template.
+        void template_measureSpectrum()
+        {
+            for (int i = 1; i <= 12; i++)
+            {
+                dropDown_polar_mult.Items.Add(new RibbonButton("x" + i));
+            }
+        }
         void OnShowControlsClick(object sender, EventArgs e) { }
         void OnPropagationToggled(object sender, EventArgs e) { }
         void OnShowQTipClick(object sender, EventArgs e) { }
