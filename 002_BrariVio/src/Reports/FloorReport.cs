@@ -83,10 +83,6 @@ namespace BrariVio.Reports
             // which would break the index lookups by device_id.
             devicesTableAdapter.ClearBeforeFill = true;
             devicesTableAdapter.Fill(hardwareDataSet.devices);
-
-            // ClearSelected reads ap_drawing_layer, so it must run after the layers are assigned
-            // above.
-            ClearSelected();
         }
 
         public void SetReportDesigns(C1Report paramDeploymentPlacementReport, 
@@ -132,6 +128,23 @@ namespace BrariVio.Reports
 
         public C1Report Do_Report()
         {
+            // Highlights and the band are the live plan's: both are put back after the report.
+            List<AccessPoint> highlighted = ClearSelected();
+            double live_freq = PropagationMatrix.freq_to_calculate;
+            try
+            {
+                return Do_Report_Sections();
+            }
+            finally
+            {
+                PropagationMatrix.freq_to_calculate = live_freq;
+                foreach (AccessPoint ap in highlighted)
+                    ap.Highlighted = true;
+            }
+        }
+
+        private C1Report Do_Report_Sections()
+        {
             //create a C1Report object
             C1Report FinalReport = createFinalReport();
 
@@ -143,6 +156,7 @@ namespace BrariVio.Reports
                 // nothing and the call throws.
                 Field temp_field = FinalReport.Fields["srDeploymentPlacement"];
                 temp_field.Subreport = create_DeploymentPlacement_report();
+                temp_field.Visible = true;
             }
             else
             {
@@ -153,6 +167,7 @@ namespace BrariVio.Reports
             {
                 Field temp_field = FinalReport.Fields["srDevicePlacementDetail"];
                 temp_field.Subreport = create_DevicePlacementDetail_report();
+                temp_field.Visible = true;
             }
             else
             {
@@ -163,6 +178,7 @@ namespace BrariVio.Reports
             {
                 Field temp_field = FinalReport.Fields["srDeviceInventory"];
                 temp_field.Subreport = create_DeviceInventory_report();
+                temp_field.Visible = true;
             }
             else
             {
@@ -173,6 +189,7 @@ namespace BrariVio.Reports
             {
                 Field temp_field = FinalReport.Fields["srPropagationAnalysis"];
                 temp_field.Subreport = create_PropagationAnalysis_report();
+                temp_field.Visible = true;
             }
             else
             {
@@ -183,6 +200,7 @@ namespace BrariVio.Reports
             {
                 Field temp_field = FinalReport.Fields["srAutoPlacementZones"];
                 temp_field.Subreport = create_AutoPlacementZones_report();
+                temp_field.Visible = true;
             }
             else
             {
@@ -193,6 +211,7 @@ namespace BrariVio.Reports
             {
                 Field temp_field = FinalReport.Fields["srSiteSurveyReport"];
                 temp_field.Subreport = create_SiteSurvey_report();
+                temp_field.Visible = true;
             }
             else
             {
@@ -248,10 +267,7 @@ namespace BrariVio.Reports
             {
                 dr1 = (ReportDataSet.DeviceDetailDataTableRow)ddt1.NewRow();
                 dr1.name = ap.name;
-                // Device rows are looked up by position, not by key: the row at index device_id -
-                // 1 is taken to be that device, so ids must start at 1 and run without gaps in the
-                // order Fill returns them.
-                dr1.device = (string)hardwareDataSet.devices[ap.device_id - 1].name;
+                dr1.device = DeviceName(ap.device_id);
                 ddt1.Rows.Add(dr1);
             }
 
@@ -363,19 +379,17 @@ namespace BrariVio.Reports
                 //grab radio freq
                 BrariVio.HardwareDataSetTableAdapters.radio_tunersTableAdapter radio_tunersTableAdapter = new BrariVio.HardwareDataSetTableAdapters.radio_tunersTableAdapter();
                 HardwareDataSet.radio_tunersDataTable dataTable2 = radio_tunersTableAdapter.GetDataByDeviceRadioTuner(ap.device_id, ap.radio_id, ap.tuner_id);
-                // Rows[0] assumes the device/radio/tuner triple always matches at least one row;
-                // an empty result throws here.
-                HardwareDataSet.radio_tunersRow ttrow = (HardwareDataSet.radio_tunersRow)dataTable2.Rows[0];
+                HardwareDataSet.radio_tunersRow ttrow = dataTable2.Rows.Count > 0 ? (HardwareDataSet.radio_tunersRow)dataTable2.Rows[0] : null;
 
                 //fill in data row
                 dr.name = ap.name;
                 dr.imageBA = ImageToByteArray(cropBm);
-                dr.device = (string) hardwareDataSet.devices[ap.device_id - 1].name;
+                dr.device = DeviceName(ap.device_id);
                 dr.orientation = ap.orientation.ToString();
                 dr.direction = ap.direction_offset.ToString() + "°";
                 // The stored frequency is divided by 1000 for display, so 2400 is shown as "2.4
                 // GHz".
-                dr.radio1 = (ttrow.frequency / 1000d).ToString() + " GHz";
+                dr.radio1 = ttrow == null ? "" : (ttrow.frequency / 1000d).ToString() + " GHz";
                 dr.radio2 = "";
                 dr.txPower = ap.tx_power.ToString() + " dBm";
                 dataTable.Rows.Add(dr);
@@ -404,7 +418,7 @@ namespace BrariVio.Reports
 
                 //fill in data row
                 dr.name = ap.name;
-                dr.device = (string)hardwareDataSet.devices[ap.device_id - 1].name;
+                dr.device = DeviceName(ap.device_id);
 
                 //add to output data
                 dataTable.Rows.Add(dr);
@@ -701,6 +715,7 @@ namespace BrariVio.Reports
             propMap = new PropagationMatrix(floorplan_bitmap.Width, floorplan_bitmap.Height);
             propMap.ap_layer = ap_drawing_layer;
             propMap.drawing_layer = floorplan_layer;
+            propMap.zone_layer = zone_drawing_layer;
             propMap.gradient = _gradTypeEditor;
             propMap.propmap_type = displayType;
             // freq_to_calculate is static, so it is set for every PropagationMatrix. Building maps
@@ -813,14 +828,28 @@ namespace BrariVio.Reports
             return rpt;
         }
 
-        private void ClearSelected()
+        private List<AccessPoint> ClearSelected()
         {
             // Every access point is un-highlighted so that highlight styling does not appear in
-            // the drawn report images.
+            // the drawn report images; the ones cleared are returned.
+            List<AccessPoint> cleared = new List<AccessPoint>();
             foreach (AccessPoint o in ap_drawing_layer.Objects)
             {
+                if (o.Highlighted)
+                    cleared.Add(o);
                 o.Highlighted = false;
             }
+            return cleared;
+        }
+
+        private string DeviceName(int device_id)
+        {
+            foreach (HardwareDataSet.devicesRow d in hardwareDataSet.devices)
+            {
+                if (d.device_id == device_id)
+                    return d.name;
+            }
+            return "";
         }
         #endregion
     }
