@@ -74,8 +74,12 @@ namespace BrariVio
         internal static C1Report CreateFloorReport(ProjectFloor floor, GradientTypeEditorUI gradient, bool[] sel, string ssid)
         {
             C1Report[] designs = LoadReportDesigns();
+            // the plan as the display shows it: image and walls
+            Bitmap plan = new Bitmap(floor.fp_image);
+            using (Graphics g = Graphics.FromImage(plan))
+                floor.fp_layer.Draw(g);
             FloorReport floorReport = new FloorReport();
-            floorReport.SetData(floor.fp_layer, floor.ap_layer, floor.zone_layer, floor.survepath_layer, floor.fp_image, floor.name, gradient);
+            floorReport.SetData(floor.fp_layer, floor.ap_layer, floor.zone_layer, floor.survepath_layer, plan, floor.name, gradient);
             floorReport.SetReportDesigns(designs[0], designs[1], designs[2], designs[3], designs[4], designs[5], designs[6]);
             floorReport.SetUserSelections(sel[0], sel[1], sel[2], sel[3], sel[4], sel[5], sel[6], sel[7], sel[8], ssid);
             return floorReport.Do_Report();

@@ -55,6 +55,13 @@ namespace C1.C1Preview
             }
         }
 
+        // the page panel cannot take focus, so the form scrolls it
+        protected override void OnMouseWheel(MouseEventArgs e)
+        {
+            base.OnMouseWheel(e);
+            pagePanel.AutoScrollPosition = new Point(-pagePanel.AutoScrollPosition.X, -pagePanel.AutoScrollPosition.Y - e.Delta);
+        }
+
         void OnSaveClick(object sender, EventArgs e)
         {
             if (document == null)
