@@ -7,6 +7,13 @@ namespace BrariVio
 {
     public partial class MainForm : C1RibbonForm
     {
-        void rt_SyncToCurrentAP(object sender, EventArgs e) { }
+        // On a floor switch while polling runs, the live values already polled go to the new floor's access points.
+        void rt_SyncToCurrentAP(object sender, EventArgs e)
+        {
+            if (scanTimer.Enabled)
+            {
+                RTDoUpdate();
+            }
+        }
     }
 }

@@ -164,7 +164,7 @@ namespace BrariVio
                     /* query using product id + frequency */
                     var query = from a in hardwareData.devices
                                 join b in hardwareData.radios on a.device_id equals b.device_id
-                                where a.product_id == prod_id && b.radio == 1
+                                where a.product_id == prod_id && b.radio == ap.radio_id
                                 join c in hardwareData.tuners on a.device_id equals c.product_id
                                 where c.sub_product_id == 801 && c.is_support == 1 &&
                                 c.transmit_channel == 0 && c.frequency == freq_id
@@ -258,7 +258,7 @@ namespace BrariVio
 
             foreach (String str in strs)
             {
-                String[] strs1= str.Split(':');
+                String[] strs1= str.Split(new string[] { ": " }, 2, StringSplitOptions.None);
 
                 if (strs1[0].StartsWith("wtp_id"))
                 {
@@ -273,7 +273,7 @@ namespace BrariVio
                     RTUpdateWiFiDevice(wd);
                     wd = null;
                 }
-                if (strs1[0].StartsWith("name"))
+                if (strs1[0].StartsWith("name") && wd != null)
                 {
                     // This assumes a wtp_id line came earlier in the block. Otherwise wd is null
                     // here.

@@ -770,6 +770,7 @@ namespace BrariVio
                 rt_SyncToCurrentAP(null, null);
                 refresh_survey_layer(null, null);
                 refresh_zone_layer(null, null);
+                OnTxPowerToggled(null, null);
                 OnClientsToggled(null, null);
                 OnChannelToggled(null, null);
 
