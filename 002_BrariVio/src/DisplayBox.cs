@@ -695,9 +695,8 @@ namespace BrariVio
                 Pen pen = new Pen(Color.AliceBlue, 4);
                 GraphicsPath path = new GraphicsPath();
                 path.AddLine(obj.StartPoint, obj.EndPoint);
-                path.Widen(pen);
                 path.Transform(m);
-                if (path.IsVisible(x, y))
+                if (path.IsOutlineVisible(x, y, pen))
                 {
                     return obj;
                 }

@@ -884,7 +884,14 @@ namespace BrariVio
 
         void OnWebsiteClick(object sender, EventArgs e)
         {
-            Process.Start("https://live.forticreate.com/forticreate.helpdesk");
+            try
+            {
+                Process.Start("https://live.forticreate.com/forticreate.helpdesk");
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Website", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         void OnLicenseInfoClick(object sender, EventArgs e)

@@ -15,6 +15,7 @@ namespace BrariVio.DisplayPannel
         private const int FloorListHeight = 150;
         private SplitContainer splitContainer;
         private TreeViewCustom floorTree;
+        private ContextMenuStrip floorMenu;
         private Control paneControl;
         // set while nodes change in code, so that AfterSelect does not switch floors
         private bool updating;
@@ -30,6 +31,10 @@ namespace BrariVio.DisplayPannel
         {
             this.splitContainer = new SplitContainer();
             this.floorTree = new TreeViewCustom();
+            this.floorMenu = new ContextMenuStrip();
+            this.floorMenu.Items.Add("Add Floor", null, delegate { AddFloor(); });
+            this.floorMenu.Items.Add("Rename Floor", null, delegate { if (floorTree.SelectedNode != null) floorTree.SelectedNode.BeginEdit(); });
+            this.floorMenu.Items.Add("Delete Floor", null, delegate { DeleteFloor(); });
             this.splitContainer.Panel1.SuspendLayout();
             this.splitContainer.SuspendLayout();
             this.SuspendLayout();
@@ -46,6 +51,9 @@ namespace BrariVio.DisplayPannel
             this.floorTree.ShowLines = false;
             this.floorTree.ShowRootLines = false;
             this.floorTree.Name = "floorTree";
+            this.floorTree.LabelEdit = true;
+            this.floorTree.ContextMenuStrip = this.floorMenu;
+            this.floorTree.AfterLabelEdit += new NodeLabelEditEventHandler(this.floorTree_AfterLabelEdit);
             this.floorTree.AfterSelect += new TreeViewEventHandler(this.floorTree_AfterSelect);
             this.Controls.Add(this.splitContainer);
             this.Name = "FloorControl";
@@ -196,6 +204,14 @@ namespace BrariVio.DisplayPannel
             floorTree.SelectedNode = floorTree.Nodes[index];
             updating = false;
             Session.Instance.MainForm.SetActiveFloor(index);
+        }
+
+        private void floorTree_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
+        {
+            if (string.IsNullOrEmpty(e.Label))
+                e.CancelEdit = true;
+            else
+                Session.Instance.MainForm.RenameFloor(e.Node.Index, e.Label);
         }
 
         private void floorTree_AfterSelect(object sender, TreeViewEventArgs e)
