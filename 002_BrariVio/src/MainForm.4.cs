@@ -514,7 +514,7 @@ namespace BrariVio
                     // printButton is passed only as an event source. SaveProject does not read its
                     // sender.
                     SaveProject(printButton, new EventArgs());
-                    return true;
+                    return !Session.Instance.ProjectChanged;
                 case DialogResult.No:
                     Session.Instance.ProjectChanged = false;
                     return true;

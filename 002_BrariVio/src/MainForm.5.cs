@@ -83,7 +83,7 @@ namespace BrariVio
 
             // add other file to the zip file
             string zipFile = Path.Combine(Path.GetTempPath(), fileName);
-            using (ZipFile zip = new ZipFile(zipFile))
+            using (ZipFile zip = new ZipFile())
             {
                 string[] entries = Directory.GetFiles(dir);
                 foreach (string entry in entries)
@@ -245,7 +245,7 @@ namespace BrariVio
             // in case the design files or the zip file name has special character
             if (!File.Exists(fpta))
             {
-                string[] ftpaFiles = Directory.GetFiles(tmpdir, "*.fpd");
+                string[] ftpaFiles = Directory.GetFiles(tmpdir, "*.fp*");
                 fpta = ftpaFiles[0];    //  pick the first one
             }
             LoadProjectBinary(fpta);
