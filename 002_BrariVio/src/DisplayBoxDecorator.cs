@@ -280,8 +280,8 @@ namespace BrariVio
             // gets the size of the image by converting from float to int
             if(this.displayBox.FloorplanImage != null)
             {
-                int width = (int)(this.displayBox.PropagationAPImage.Width * this.zoomScale + 0.0f);
-                int height = (int)(this.displayBox.PropagationAPImage.Height * this.zoomScale + 0.0f);
+                int width = (int)(this.displayBox.FloorplanImage.Width * this.zoomScale + 0.0f);
+                int height = (int)(this.displayBox.FloorplanImage.Height * this.zoomScale + 0.0f);
 
                 sButtonToRightSize = new Size(45, height);
                 sButtonToBottomSize = new Size(width, 40);

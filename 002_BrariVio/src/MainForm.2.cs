@@ -598,6 +598,7 @@ namespace BrariVio
             // Each trackbar step is 0.25 zoom, so a zoom of 1.5 maps to step 6 and is shown as
             // 150%.
             zoomTrackBar.Value = (int)Math.Round(zoom / 0.25);
+            displayPannel.Zoom = zoom;
             int percent = (int)Math.Round((double)(zoom * 100f));
             zoomLabel.Text = percent + "%";
         }
