@@ -59,8 +59,9 @@ public class StartTests : IDisposable
         Raise(form.displayPannel, on, new MouseEventArgs(b, 1, x, y, 0));
     }
 
-    // Runs act; each dialog it opens gets the next answer. An answer returns true when its dialog stays open.
-    void Answer(Action act, params Func<Form, bool>[] answers)
+    // Runs act; each dialog it opens gets the next answer. An answer returns true when its dialog stays
+    // open, null when the dialog on top is not yet the one it is for.
+    void Answer(Action act, params Func<Form, bool?>[] answers)
     {
         int next = 0;
         bool busy = false;
@@ -79,12 +80,15 @@ public class StartTests : IDisposable
                 top.Close();
                 return;
             }
-            Func<Form, bool> a = answers[next++];
+            Func<Form, bool?> a = answers[next++];
             busy = true;
             top.BeginInvoke((MethodInvoker)delegate
             {
                 busy = false;
-                if (!a(top))
+                bool? stays = a(top);
+                if (stays == null)
+                    next--;
+                else if (!stays.Value)
                     done.Add(top);
             });
         };
@@ -108,29 +112,36 @@ public class StartTests : IDisposable
         return c.Controls.Cast<Control>().SelectMany(k => new[] { k }.Concat(All(k))).ToArray();
     }
 
-    static Func<Form, bool> Press(string text, bool stays = false)
+    static Func<Form, bool?> Press(string text, bool stays = false, Action<string> caption = null)
     {
         return f =>
         {
-            All(f).OfType<Button>().First(b => b.Visible && b.Text.Replace("&", "") == text).PerformClick();
+            Button button = All(f).OfType<Button>().FirstOrDefault(b => b.Visible && b.Text.Replace("&", "") == text);
+            if (button == null)
+                return null;
+            if (caption != null)
+                caption(f.Text);
+            button.PerformClick();
             return stays;
         };
     }
 
     // Types into the dialog's text box (or the file name box of a file dialog), then presses a button.
-    static Func<Form, bool> Type(string value, string button, bool stays = false)
+    static Func<Form, bool?> Type(string value, string button, bool stays = false)
     {
         return f =>
         {
             Control[] c = All(f);
             Control box = (Control)c.OfType<TextBoxBase>().FirstOrDefault(x => x.Visible && x.Enabled)
-                ?? c.OfType<ComboBox>().First(x => x.GetType() == typeof(ComboBox) && x.DropDownStyle == ComboBoxStyle.DropDown);
+                ?? c.OfType<ComboBox>().FirstOrDefault(x => x.GetType() == typeof(ComboBox) && x.DropDownStyle == ComboBoxStyle.DropDown);
+            if (box == null || !c.OfType<Button>().Any(b => b.Visible && b.Text.Replace("&", "") == button))
+                return null;
             box.Text = value;
             return Press(button, stays)(f);
         };
     }
 
-    static Func<Form, bool> Check(Action<Form> check)
+    static Func<Form, bool?> Check(Action<Form> check)
     {
         return f => { check(f); return true; };
     }
@@ -413,7 +424,7 @@ public class StartTests : IDisposable
     {
         string caption = null;
         foreach (string item in new[] { "OnHelpFileOneClick", "OnHelpFileTwoClick", "OnHelpFileThreeClick" })
-            Answer(() => Handler(item), Check(f => caption = f.Text), Press("OK"));
+            Answer(() => Handler(item), Press("OK", false, t => caption = t));
         Assert.Equal("", caption);
     }
 
@@ -433,7 +444,7 @@ public class StartTests : IDisposable
                 Assert.Equal(Session.Instance.licConfig.GenerateHardwareID(), c.OfType<TextBox>().First(t => t.Text.Contains("-")).Text);
                 Assert.NotEqual("", Session.Instance.licConfig.GenerateHardwareID());
             }),
-            Press("Browse", true), Type(lic, "Open"), Press("Import", true), Check(f => refusal = f.Text), Press("OK"), Press("Cancel"));
+            Press("Browse", true), Type(lic, "Open"), Press("Import", true), Press("OK", false, t => refusal = t), Press("Cancel"));
         if (!existed)
             File.Delete(copied);
         Assert.Equal("BrariVio Free", refusal);
