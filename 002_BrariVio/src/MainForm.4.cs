@@ -514,7 +514,7 @@ namespace BrariVio
                     // printButton is passed only as an event source. SaveProject does not read its
                     // sender.
                     SaveProject(printButton, new EventArgs());
-                    return true;
+                    return !Session.Instance.ProjectChanged;
                 case DialogResult.No:
                     Session.Instance.ProjectChanged = false;
                     return true;
@@ -885,7 +885,14 @@ namespace BrariVio
 
         void OnWebsiteClick(object sender, EventArgs e)
         {
-            Process.Start("https://live.forticreate.com/forticreate.helpdesk");
+            try
+            {
+                Process.Start("https://live.forticreate.com/forticreate.helpdesk");
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Website", MessageBoxButtons.OK, MessageBoxIcon.Error);
+            }
         }
 
         void OnLicenseInfoClick(object sender, EventArgs e)
