@@ -199,6 +199,7 @@ namespace BrariVio
                     foreach (AP theAP in zalnoFen.APList)
                         root.Nodes[1].Nodes.Add(theAP.SSID);
             }
+            FillCategories(root, a_lt_drawing);
             root.ExpandAll();
             switch (nNodeType)
             {
@@ -222,6 +223,45 @@ namespace BrariVio
                     else
                         this.treeViewLocation.SelectedNode = this.treeViewLocation.Nodes[0].LastNode;
                     break;
+            }
+        }
+
+        // Access points (same order as the SSIDs), their polled client counts, scanned APs no
+        // controller reports, and the devices located this session.
+        private void FillCategories(TreeNode root, DrawingLayer a_lt_drawing)
+        {
+            MainForm main = Session.Instance.MainForm;
+            foreach (ZalnoFen zalnoFen in a_lt_drawing.m_objects)
+            {
+                if (zalnoFen.APList == null)
+                    continue;
+                foreach (AP theAP in zalnoFen.APList)
+                {
+                    root.Nodes[2].Nodes.Add(theAP.MacAddress + (theAP.IsPlaced ? " (placed)" : ""));
+                    if (main == null)
+                        continue;
+                    foreach (RTHeatMap.ZalnoFenDS.wtp_devicesRow d in main.zalnoFenDB.wtp_devices)
+                        if (d.wtp_id == theAP.MacAddress && d.radio1_clients + d.radio2_clients > 0)
+                            root.Nodes[3].Nodes.Add(theAP.SSID + ": " + (d.radio1_clients + d.radio2_clients) + " clients");
+                }
+            }
+            if (main == null)
+                return;
+            foreach (WlanAP w in main.LocationCalibration.LastScan)
+            {
+                bool known = false;
+                foreach (ZalnoFen zalnoFen in a_lt_drawing.m_objects)
+                    if (zalnoFen.APList != null)
+                        foreach (AP theAP in zalnoFen.APList)
+                            known |= w.ssid == theAP.SSID || string.Equals(w.bssid, theAP.MacAddress, StringComparison.OrdinalIgnoreCase);
+                if (!known)
+                    root.Nodes[4].Nodes.Add(w.ssid + " (" + w.bssid + ")");
+            }
+            double ppm = main.LocationResults.dimension_ppm > 0 ? main.LocationResults.dimension_ppm : 1;
+            for (int i = 0; i < main.LocationResults.Located.Count; i++)
+            {
+                Point spot = main.LocationResults.Located[i].Spot;
+                root.Nodes[5].Nodes.Add(string.Format("Device {0}: {1:0.0} m, {2:0.0} m", i + 1, spot.X / ppm, spot.Y / ppm));
             }
         }
 

@@ -4,6 +4,7 @@ namespace BrariVio.LocationTracking{
 /// <summary>
 /// Being a struct, copies taken from a collection do not update the stored entry.
 /// </summary>
+[System.Serializable]
 public struct AP{
 public bool IsPlaced;
 public Location location;

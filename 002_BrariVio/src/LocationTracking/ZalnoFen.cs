@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 
 namespace BrariVio.LocationTracking
 {
@@ -27,6 +28,23 @@ namespace BrariVio.LocationTracking
             IPAddress = ipAddress;
             UserName = userName;
             Password = password;
+        }
+
+        // The placed reference access points: a green square with the SSID beside it.
+        public override void draw_shape(Graphics g, DisplayItems items)
+        {
+            if (APList == null)
+                return;
+            using (Font font = new Font(FontFamily.GenericSansSerif, 8f))
+            {
+                foreach (AP ap in APList)
+                {
+                    if (!ap.IsPlaced)
+                        continue;
+                    g.FillRectangle(Brushes.DarkGreen, ap.location.X - 6, ap.location.Y - 6, 12, 12);
+                    g.DrawString(ap.SSID, font, Brushes.DarkGreen, ap.location.X + 8, ap.location.Y - 6);
+                }
+            }
         }
     }
 }
