@@ -306,8 +306,11 @@ namespace BrariVio
 
         void OnDownloadSelectedReportClick(object sender, EventArgs e)
         {
-            if (ltSelectedZalnoFen >= 0)
-                DownloadLocationReport(ZalnoFenReportTable(ltSelectedZalnoFen));
+            if (ltSelectedZalnoFen < 0)
+                return;
+            DataTable t = ZalnoFenReportTable(ltSelectedZalnoFen);
+            t.TableName += " " + ((ZalnoFen)lt_drawing.m_objects[ltSelectedZalnoFen]).Name;
+            DownloadLocationReport(t);
         }
 
         void OnCalculateLogDegradationClick(object sender, EventArgs e)
