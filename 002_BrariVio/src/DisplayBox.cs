@@ -225,8 +225,7 @@ namespace BrariVio
             if (show_propagation_image)
             {
                 // Either image being set opens this block, but the AccessPoint case draws
-                // m_propagation_image_ap without checking it, and the survey case also takes its
-                // size from the AP image.
+                // m_propagation_image_ap without checking it.
                 if (m_propagation_image_ap != null || m_propagation_image_sv != null)
                 {
 
@@ -258,10 +257,10 @@ namespace BrariVio
                                 if (m_propagation_image_sv != null)
                                 {
                                     e.Graphics.DrawImage(m_propagation_image_sv,
-                                        new Rectangle(0, 0, m_propagation_image_ap.Width, m_propagation_image_ap.Height),
+                                        new Rectangle(0, 0, m_propagation_image_sv.Width, m_propagation_image_sv.Height),
                                         0,
                                         0,
-                                        m_propagation_image_ap.Width, m_propagation_image_ap.Height,
+                                        m_propagation_image_sv.Width, m_propagation_image_sv.Height,
                                         GraphicsUnit.Pixel,
                                         imgAttributes);
                                 }
@@ -288,10 +287,10 @@ namespace BrariVio
                                 if (m_propagation_image_sv != null)
                                 {
                                     e.Graphics.DrawImage(m_propagation_image_sv,
-                                        new Rectangle(0, 0, m_propagation_image_ap.Width, m_propagation_image_ap.Height),
+                                        new Rectangle(0, 0, m_propagation_image_sv.Width, m_propagation_image_sv.Height),
                                         0,
                                         0,
-                                        m_propagation_image_ap.Width, m_propagation_image_ap.Height,
+                                        m_propagation_image_sv.Width, m_propagation_image_sv.Height,
                                         GraphicsUnit.Pixel);
                                 }
                                 break;

@@ -79,11 +79,10 @@ namespace BrariVio
         {
             if (wlanScan != null)
             {
+                // The cache is cleared before the thread starts, so its first scan is kept.
+                cache.ClearData();
                 wlanScan.Start();
                 IsRunning = true;
-                // The cache is cleared after the thread starts, so a scan that completes very
-                // quickly can be cleared along with the old data.
-                cache.ClearData();
             }
         }
 

@@ -31,9 +31,9 @@ namespace BrariVio
         private Dictionary<int, List<WlanAP>> dictAPs;
 
         /// <summary>
-        /// static counter.
+        /// Sample counter of this cache.
         /// </summary>
-        static int CurIndex = 0;
+        int CurIndex = 0;
 
         /// <summary>
         /// Constructor.
@@ -63,9 +63,10 @@ namespace BrariVio
             newName += ".dat";
             newName = Path.Combine(Session.Instance.directoryToZip, newName);
 
-            // File.Move throws if the old file is missing or the new name already exists; nothing
-            // here catches it.
-            File.Move(oldName, newName);
+            // A path that has no data file yet has nothing to rename. File.Move throws if the new
+            // name already exists.
+            if (File.Exists(oldName))
+                File.Move(oldName, newName);
         }
 
         /// <summary>
@@ -199,21 +200,18 @@ namespace BrariVio
                 return;
             }
 
-            int index = 0;
-            // Only the first scan (index 0) is copied, whatever the number of scans held.
-            List<WlanAP> aplist = dictAPs[index];
-
             Point testpt = currPt;
 
             //
-            // throw the array of WlanAP objects into the data tables
-            // with the same X/Y coords for everything
+            // throw the array of WlanAP objects of every scan into the data tables
+            // with the same X/Y coords for everything; the first row is the landmark (Id 0)
             //
             uint hk = 0;
+            foreach (List<WlanAP> aplist in dictAPs.Values)
             foreach (WlanAP wap in aplist)
             {
                 SurveyPathDS.AccessPointRow apr = ds.AccessPoint.NewAccessPointRow();
-                apr.Id = (int)hk;
+                apr.Id = (int)hk++;
                 apr.LocX = testpt.X;
                 apr.LocY = testpt.Y;
                 apr.MacAddress = wap.bssid;
@@ -221,7 +219,7 @@ namespace BrariVio
                 apr.CenterFrequency = (int)wap.CenterFreq;
                 apr.Channel = (int)wap.Channel;
                 apr.SSID = wap.ssid;
-                apr.IsLandMark = true;
+                apr.IsLandMark = apr.Id == 0;
 
                 // Rows are only appended, so migrating at the same point twice stores duplicate
                 // rows.

@@ -30,6 +30,7 @@ namespace BrariVio
             // A new estimator is built on every call, so its model always comes from the current
             // samples and ppm.
             IHeatMapEstimator hmapper = new SurveyHeatMapperTwo(ppm);
+            hmapper.Range = range;
 
             bool success = hmapper.PopulateModel(samples);
 

@@ -51,7 +51,7 @@ namespace BrariVio
             interpVal = (interpVal > -20) ? -20 : interpVal;
             // Integer division truncates toward zero, which for negative values rounds up to the
             // higher signal. Example with a contour step of 5: -73 becomes -70.
-            interpVal = ((interpVal / conv) * conv);
+            if (conv > 0) interpVal = ((interpVal / conv) * conv);
 
             su.zval = interpVal;
         }

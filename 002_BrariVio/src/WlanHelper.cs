@@ -15,6 +15,8 @@ namespace BrariVio
 
             public void Init(WlanClient.WlanInterface selectedInterface)
             {
+                if (_interface != null)
+                    _interface.WlanNotification -= OnWlanNotification;
                 _interface = selectedInterface;
                 _interface.WlanNotification += OnWlanNotification;
             }
@@ -204,10 +206,10 @@ namespace BrariVio
         public void SelectInterface(int id)
         {
             WlanClient.WlanInterface[] interfaces= wclient.Interfaces;
-            // Each call adds another handler and another notification subscription, so calling
-            // this twice makes one scan invoke the callback twice.
+            // The handler is removed first, so selecting again keeps one callback per scan.
+            myinterface.ScanComplete -= new EventHandler(OnScanComplete);
             myinterface.ScanComplete += new EventHandler(OnScanComplete);
-            myinterface.Init(interfaces[0]);
+            myinterface.Init(interfaces[id]);
 
         }
 

@@ -72,6 +72,14 @@ namespace ScanWorkers
         /// </summary>
         public void Start()
         {
+            // A previous thread is ended first; the new one scans right away, as the first one does.
+            if (m_BackgroundThread != null)
+            {
+                Stop();
+                m_BackgroundThread.Join();
+            }
+            m_ShouldTerminate = false;
+            m_CanRun.Set();
             m_BackgroundThread = new Thread(new ThreadStart(Setup));
             m_BackgroundThread.Name = "WlanScanner";
             m_BackgroundThread.IsBackground = true;
@@ -90,6 +98,8 @@ namespace ScanWorkers
                 // it was actually taken.
                 System.Threading.Monitor.Enter(m_Mutex, ref lockTaken);
                 m_ShouldTerminate = true;
+                // The waiting loop is woken so that it ends.
+                m_CanRun.Set();
             }
             finally
             {
@@ -124,10 +134,10 @@ namespace ScanWorkers
             {
                 try
                 {
-                    // Waiting here blocks until a scan is requested, and is not cut short by Stop;
-                    // a stopped worker waits until one more request comes in.
+                    // Waiting here blocks until a scan is requested or Stop wakes it.
                     m_CanRun.WaitOne();
-                    
+                    if (m_ShouldTerminate) break;
+
                     // query the radio system for its readings
                     wlanHelper.ScanNetwork(new Action<List<WlanAP>>(OnScanComplete));
 
