@@ -224,8 +224,7 @@ namespace BrariVio
 
             if (show_propagation_image)
             {
-                // Either image being set opens this block, but the AccessPoint case draws
-                // m_propagation_image_ap without checking it.
+                // Either image being set opens this block; each case draws only its own image.
                 if (m_propagation_image_ap != null || m_propagation_image_sv != null)
                 {
 
@@ -244,6 +243,7 @@ namespace BrariVio
                         switch (PropagationImageMode)
                         {
                             case Mode.AccessPoint:
+                                if (m_propagation_image_ap != null)
                                 e.Graphics.DrawImage(m_propagation_image_ap,
                                     new Rectangle(0, 0, m_propagation_image_ap.Width, m_propagation_image_ap.Height),
                                     0,
@@ -275,6 +275,7 @@ namespace BrariVio
                         switch (PropagationImageMode)
                         {
                             case Mode.AccessPoint:
+                                if (m_propagation_image_ap != null)
                                 e.Graphics.DrawImage(m_propagation_image_ap,
                                     new Rectangle(0, 0, m_propagation_image_ap.Width, m_propagation_image_ap.Height),
                                     0,

@@ -34,6 +34,7 @@ public class SurveyTests : IDisposable
         form.FloorControl.NewFloor("F1");
         Call("LoadSurveyDatabase");
         Call("OnRibbonTabChanged", Get("propagationTab"), EventArgs.Empty);
+        form.displayPannel.PropagationImageMode = DisplayBox.Mode.SuerveyPath;
     }
 
     public void Dispose()
@@ -74,13 +75,13 @@ public class SurveyTests : IDisposable
     }
 
     // Four points, "Office" strongest at the first and weakest at the last; right click ends the path.
-    SurveyPathDrawObj DrawPath()
+    SurveyPathDrawObj DrawPath(int y = 150)
     {
         int[] office = { -35, -50, -65, -85 };
         for (int i = 0; i < 4; i++)
         {
             Aps(office[i], -60, -70);
-            Click(50 + 100 * i, 150);
+            Click(50 + 100 * i, y);
         }
         Mouse("DrawMouseUpHandler", MouseButtons.Right, 0, 0);
         return (SurveyPathDrawObj)form.surveypath_drawing.m_objects[form.surveypath_drawing.m_objects.Count - 1];
@@ -130,5 +131,137 @@ public class SurveyTests : IDisposable
         // Locating "Lab" maps only its readings: weakest at the first point.
         form.locateToolStripMenuItem_Click(new List<string> { "00:11:22:33:44:03" });
         Assert.Equal(-70, (int)map.GetBlockSNR(50, 150));
+    }
+
+    // Answers the next dialog the pane opens: the rename box, then the delete question.
+    static void Answer(string text, DialogResult result)
+    {
+        Timer t = new Timer { Interval = 50 };
+        t.Tick += delegate
+        {
+            Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Modal);
+            if (dialog == null) return;
+            t.Stop();
+            foreach (TextBox box in dialog.Controls.OfType<TextBox>()) box.Text = text;
+            dialog.DialogResult = result;
+        };
+        t.Start();
+    }
+
+    void PaneCommand(string name, int pathIndex)
+    {
+        SurveyLeftPane pane = (SurveyLeftPane)Get("surveyPane");
+        TreeView tree = (TreeView)typeof(SurveyLeftPane).GetField("treeView1", Any).GetValue(pane);
+        tree.SelectedNode = tree.Nodes[0].Nodes[pathIndex];
+        typeof(SurveyLeftPane).GetMethod(name, Any).Invoke(pane, new object[] { null, null });
+    }
+
+    [Fact]
+    public void RenameKeepsThePathsDataAndDeleteRemovesThePath()
+    {
+        DrawPath();
+        DrawPath(250);
+        Answer("Hall", DialogResult.OK);
+        PaneCommand("copeContextMenu_Click", 0);
+        SurveyPathDrawObj hall = (SurveyPathDrawObj)form.surveypath_drawing.m_objects[0];
+        Assert.Equal("Hall", hall.name);
+        form.AnalyseSurveyPath(0);
+        Assert.Equal(12, Grid().Rows.Count);
+        Assert.Equal("Hall #1", Grid().Rows[0]["Point"]);
+        Answer(null, DialogResult.Yes);
+        PaneCommand("RenameSurveyPath", 0);
+        Assert.Equal(new[] { "SurveyPath 2" }, form.surveypath_drawing.m_objects.Cast<SurveyPathDrawObj>().Select(p => p.name));
+    }
+
+    [Fact]
+    public void SurveyDataIsSavedWithTheProjectAndReadBack()
+    {
+        string name = DrawPath().name;
+        string file = Path.Combine(Path.GetTempPath(), "survey_" + Guid.NewGuid().ToString("N") + ".fpd");
+        Call("SaveProjectArchive", file);
+        Call("ClearProject");
+        Assert.Empty(Directory.GetFiles(Session.Instance.directoryToZip));
+        Call("LoadProjectFile", file);
+        File.Delete(file);
+        SurveyPathDrawObj path = (SurveyPathDrawObj)form.surveypath_drawing.m_objects[0];
+        Assert.Equal(name, path.name);
+        Assert.Equal(4, path.points.Count);
+        ScanCache read = new ScanCache();
+        read.LoadData(new[] { name });
+        Assert.Equal(12, read.ds.AccessPoint.Count);
+        form.AnalyseSurveyPath(0);
+        Assert.Equal(12, Grid().Rows.Count);
+    }
+
+    [Fact]
+    public void DraggedPointTakesItsMeasurementsAlong()
+    {
+        string name = DrawPath().name;
+        Mouse("DrawMouseDownHandler", MouseButtons.Left, 150, 150);
+        form.displayPannel.update_cursor(150, 200);
+        Mouse("DrawMouseUpHandler", MouseButtons.Left, 150, 200);
+        ScanCache read = new ScanCache();
+        read.LoadData(new[] { name });
+        Assert.Equal(-50, read.ds.AccessPoint.Single(r => r.LocX == 150 && r.LocY == 200 && r.SSID == "Office").RSSI);
+        Assert.DoesNotContain(read.ds.AccessPoint, r => r.LocY == 150 && r.LocX == 150);
+    }
+
+    [Fact]
+    public void ScanningStartsAgainForTheNextPath()
+    {
+        DrawPath();
+        string name = DrawPath(250).name;
+        ScanCache read = new ScanCache();
+        read.LoadData(new[] { name });
+        Assert.Equal(12, read.ds.AccessPoint.Count);
+    }
+
+    [Fact]
+    public void SelectingTheInterfaceAgainGivesOneCallbackPerScan()
+    {
+        WlanHelper wlan = new WlanHelper();
+        wlan.Init();
+        wlan.SelectInterface(0);
+        wlan.SelectInterface(0);
+        int calls = 0;
+        wlan.ScanNetwork(aps => System.Threading.Interlocked.Increment(ref calls));
+        for (int i = 0; i < 100 && calls == 0; i++) System.Threading.Thread.Sleep(50);
+        System.Threading.Thread.Sleep(100);
+        Assert.Equal(1, calls);
+    }
+
+    static ScanRefreshCompleteEventArgs Scan(params string[] macs)
+    {
+        return new ScanRefreshCompleteEventArgs(macs.Select(m => new WlanAP(m) { ssid = "S", rssi = -50 }).ToList());
+    }
+
+    [Fact]
+    public void EveryScanAtAPointIsStoredWithOneLandmark()
+    {
+        ScanCache cache = new ScanCache();
+        cache.AddData(null, Scan("a", "b"));
+        new ScanCache().ClearData();
+        cache.AddData(null, Scan("c"));
+        cache.MigrateCacheManual(new Point(10, 20));
+        Assert.Equal(new[] { "a", "b", "c" }, cache.ds.AccessPoint.Select(r => r.MacAddress));
+        Assert.Equal(new[] { 0, 1, 2 }, cache.ds.AccessPoint.Select(r => r.Id));
+        Assert.Single(cache.ds.AccessPoint, r => r.IsLandMark);
+        Assert.Equal(new[] { new Point(10, 20) }, cache.ReadData());
+    }
+
+    [Fact]
+    public void HeatMapReachesOnlyAsFarAsItsRange()
+    {
+        SignalLevelVisualizer map = new SignalLevelVisualizer(200, 100, 10);
+        map.GetHeatMap(HeatMapType.SignalLevel, new List<HMSample> { new HMSample(50, 50, -40) }, 2, -95);
+        Assert.Equal(-40, map.GetBlockSNR(55, 50));
+        Assert.Equal(-127, map.GetBlockSNR(100, 50));
+    }
+
+    [Fact]
+    public void RenamingAPathWithoutDataFileKeepsGoing()
+    {
+        new ScanCache().RenameData("never scanned", "renamed");
+        Assert.False(File.Exists(Path.Combine(Session.Instance.directoryToZip, "renamed.dat")));
     }
 }
