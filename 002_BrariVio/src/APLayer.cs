@@ -28,7 +28,7 @@ namespace BrariVio
         public APLayer()
         {
             FileExtension = ".apl";
-            show_items_flags = DrawingObject.DisplayItems.OBJ_NAME;
+            show_items_flags = DrawingObject.DisplayItems.OBJ_NAME | DrawingObject.DisplayItems.AP_DEVICE_TYPE;
         }
 
         /// <summary>

@@ -106,11 +106,11 @@ namespace BrariVio
         /// </summary>
         private void checkedListBox1_ItemCheck(object sender, ItemCheckEventArgs e)
         {            
-            if (this.checkedListBox1.SelectedIndex == -1)
+            if (e.Index == -1)
                 return;
             ChartDataSeriesCollection cs = this.c1Chart1.ChartGroups[0].ChartData.SeriesList;
-            ChartDataSeries series = cs[this.checkedListBox1.SelectedIndex];
-            if (!this.checkedListBox1.GetItemChecked(this.checkedListBox1.SelectedIndex))
+            ChartDataSeries series = cs[e.Index];
+            if (!this.checkedListBox1.GetItemChecked(e.Index))
                 series.Display = SeriesDisplayEnum.Show;
             else
                 series.Display = SeriesDisplayEnum.Hide;

@@ -622,7 +622,7 @@ namespace BrariVio
                     sbyte signal = matrix.GetBlockSNR2(p.X, p.Y);
                     if (signal != -128)
                     {
-                        string contentToShow = RbHelpMsgDefaultString + String.Format("稳定覆盖余量: {0}dB,  RSSI {1}dBm", signal, signal - PropagationMatrix.contour_range);
+                        string contentToShow = RbHelpMsgDefaultString + String.Format("稳定覆盖余量: {0}dB,  RSSI {1}dBm", signal, signal - 95);
                         toolTip.SetToolTip(this.displayPannel, contentToShow);
                     }
                 }

@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.Windows.Forms;
 using C1.Win.C1Ribbon;
+using BrariVio.Framework;
 
 namespace BrariVio
 {
@@ -56,15 +57,186 @@ namespace BrariVio
             }
         }
 
-        void HeatmapConstruction(object sender, MouseEventArgs e) { }
-        void HeatmapMouseDownHandler(object sender, MouseEventArgs e) { }
-        void HeatmapMouseUpHandler(object sender, MouseEventArgs e) { }
-        void HeatmapDoubleClickHandler(object sender, MouseEventArgs e) { }
-        void SNRHeatmapConstruction(object sender, MouseEventArgs e) { }
-        void SNRHeatmapMouseDownHandler(object sender, MouseEventArgs e) { }
-        void SNRHeatmapMouseUpHandler(object sender, MouseEventArgs e) { }
-        void SNRHeatmapDoubleClickHandler(object sender, MouseEventArgs e) { }
-        void refresh_threshold() { }
+        AccessPoint selectedAccessPoint;
+        AccessPoint copiedAccessPoint;
+        Point pastePoint;
+
+        // Client point of the display to plan coordinates.
+        Point ToPlan(int x, int y)
+        {
+            return new Point((int)((x - displayPannel.AutoScrollPosition.X) / displayPannel.Zoom), (int)((y - displayPannel.AutoScrollPosition.Y) / displayPannel.Zoom));
+        }
+
+        ProjectFloor ActiveFloor()
+        {
+            foreach (ProjectFloor f in floorsDB)
+                if (f.ap_layer == ap_drawing) return f;
+            return null;
+        }
+
+        string NextAccessPointName()
+        {
+            int n = ap_drawing.Objects.Count + 1;
+            while (ap_drawing.Objects.Exists(a => a.name == "AP" + n)) n++;
+            return "AP" + n;
+        }
+
+        void AccessPointsChanged(AccessPoint ap)
+        {
+            UpdateCoverage(ap);
+            plannerPane.RefreshUI(ap_drawing);
+            displayPannel.Invalidate();
+            Session.Instance.ProjectChanged = true;
+        }
+
+        void RemoveAccessPoint(AccessPoint ap)
+        {
+            lock (ap_drawing.Objects)
+                ap_drawing.Objects.Remove(ap);
+            AccessPointsChanged(ap);
+        }
+
+        // Edits a copy; on OK the copy takes the access point's place in the layer.
+        void EditAccessPoint(AccessPoint ap)
+        {
+            EditAccessPointForm form = new EditAccessPointForm();
+            AccessPoint copy = new AccessPoint(ap);
+            form.SetAccessPoint(copy, zalnoFenDB, ap_drawing);
+            if (form.ShowDialog(this) != DialogResult.OK) return;
+            copy.UpdateTextNames();
+            lock (ap_drawing.Objects)
+            {
+                int i = ap_drawing.Objects.IndexOf(ap);
+                if (i < 0) return;
+                ap_drawing.Objects[i] = copy;
+            }
+            RTDoUpdate();
+            AccessPointsChanged(copy);
+        }
+
+        void HeatmapConstruction(object sender, MouseEventArgs e)
+        {
+            displayPannel.update_cursor(e.X, e.Y);
+            if (!isDrawing && matrix != null)
+                UpdateCursor(ToPlan(e.X, e.Y));
+        }
+
+        // Left: drag the access point under the mouse, or place a copy of the gallery's model.
+        void HeatmapMouseDownHandler(object sender, MouseEventArgs e)
+        {
+            displayPannel.update_cursor(e.X, e.Y);
+            if (e.Button != MouseButtons.Left || ap_drawing == null || displayPannel.FloorplanImage == null) return;
+            AccessPoint hit = displayPannel.GetAPHitObject(e.X, e.Y) as AccessPoint;
+            if (hit != null)
+            {
+                dragAccessPoint = hit;
+                currentObject = hit;
+                mouseDownPoint = hit.p;
+                isDrawing = true;
+                return;
+            }
+            if (shapeGallery.SelectedIndex < 0 || shapeGallery.SelectedIndex >= loadedItems.Count) return;
+            AccessPoint ap = new AccessPoint((AccessPoint)loadedItems[shapeGallery.SelectedIndex]);
+            ap.name = NextAccessPointName();
+            ap.UpdateTextNames();
+            displayPannel.AddAPObject(ap);
+            AccessPointsChanged(ap);
+        }
+
+        // Left: a dragged access point is dropped and its coverage recomputed. Right: the menu.
+        void HeatmapMouseUpHandler(object sender, MouseEventArgs e)
+        {
+            displayPannel.update_cursor(e.X, e.Y);
+            if (e.Button == MouseButtons.Right)
+            {
+                selectedAccessPoint = displayPannel.GetAPHitObject(e.X, e.Y) as AccessPoint;
+                pastePoint = ToPlan(e.X, e.Y);
+                if (selectedAccessPoint != null || copiedAccessPoint != null)
+                    apContextMenu.ShowContextMenu(displayPannel, new Point(e.X, e.Y));
+                return;
+            }
+            AccessPoint moved = dragAccessPoint;
+            isDrawing = false;
+            currentObject = null;
+            dragAccessPoint = null;
+            if (moved != null && moved.p != mouseDownPoint)
+                AccessPointsChanged(moved);
+        }
+
+        void HeatmapDoubleClickHandler(object sender, MouseEventArgs e)
+        {
+            isDrawing = false;
+            currentObject = null;
+            dragAccessPoint = null;
+            AccessPoint hit = displayPannel.GetAPHitObject(e.X, e.Y) as AccessPoint;
+            if (hit != null)
+                EditAccessPoint(hit);
+        }
+
+        void SNRHeatmapConstruction(object sender, MouseEventArgs e)
+        {
+            displayPannel.update_cursor(e.X, e.Y);
+        }
+
+        // Left: starts a zone of the type chosen in surveyModeComboBox, or adds a corner to it.
+        void SNRHeatmapMouseDownHandler(object sender, MouseEventArgs e)
+        {
+            displayPannel.update_cursor(e.X, e.Y);
+            if (e.Button != MouseButtons.Left || zone_drawing == null || displayPannel.FloorplanImage == null) return;
+            if (isDrawing && currentObject is CoverageZone)
+            {
+                displayPannel.AddObjectPoint(currentObject);
+                return;
+            }
+            CoverageZone zone = new CoverageZone((CoverageZone.CoverageType)Math.Max(0, surveyModeComboBox.SelectedIndex));
+            displayPannel.AddZoneObject(zone);
+            currentObject = zone;
+            isDrawing = true;
+        }
+
+        // Right: ends the zone being drawn, or selects the zone under the mouse.
+        void SNRHeatmapMouseUpHandler(object sender, MouseEventArgs e)
+        {
+            if (e.Button != MouseButtons.Right || zone_drawing == null) return;
+            if (isDrawing)
+            {
+                FinishZone();
+                return;
+            }
+            selectedCoverageZone = displayPannel.GetCoverageZoneHitObject(e.X, e.Y);
+            statusLabel.Text = selectedCoverageZone == null ? "No zone selected" : "Zone selected: " + selectedCoverageZone.type;
+        }
+
+        void SNRHeatmapDoubleClickHandler(object sender, MouseEventArgs e)
+        {
+            FinishZone();
+        }
+
+        // The corner that followed the mouse and repeated clicks are dropped; under 3 corners no zone.
+        void FinishZone()
+        {
+            CoverageZone zone = currentObject as CoverageZone;
+            isDrawing = false;
+            currentObject = null;
+            if (zone == null) return;
+            while (zone.num_points > 1 && zone.points[zone.num_points - 1].Equals(zone.points[zone.num_points - 2]))
+                zone.points.RemoveAt(zone.num_points - 1);
+            if (zone.num_points < 3)
+                zone_drawing.m_objects.Remove(zone);
+            else
+                selectedCoverageZone = zone;
+            Session.Instance.ProjectChanged = true;
+            refresh_zone_layer(null, null);
+        }
+
+        // The threshold combo holds dBm; cells below it are hidden (snr_floor is above -95 dBm).
+        void refresh_threshold()
+        {
+            if (fontComboBox.SelectedIndex < 0) return;
+            PropagationMatrix.snr_floor = Convert.ToInt32(fontComboBox.Items[fontComboBox.SelectedIndex].Text) + 95;
+            drawingReadyEvent.Set();
+        }
+
         // The polar plot multipliers x1..x12 of the spectrum template.
         void template_measureSpectrum()
         {
@@ -73,34 +245,218 @@ namespace BrariVio
                 dropDown_polar_mult.Items.Add(new RibbonButton("x" + i));
             }
         }
-        void OnShowControlsClick(object sender, EventArgs e) { }
-        void OnPropagationToggled(object sender, EventArgs e) { }
-        void OnShowQTipClick(object sender, EventArgs e) { }
-        void OnOpenMapFilesClick(object sender, EventArgs e) { }
-        void OnSetBackgroundClick(object sender, EventArgs e) { }
-        void OnRemoveBackgroundClick(object sender, EventArgs e) { }
-        void OnShowLabelsClick(object sender, EventArgs e) { }
-        void OnRsrpToggleClick(object sender, EventArgs e) { }
-        void OnLockLayerToggled(object sender, EventArgs e) { }
-        void OnSinrToggleClick(object sender, EventArgs e) { }
-        void OnNewColorRangeClick(object sender, EventArgs e) { }
-        void OnEditColorRangeClick(object sender, EventArgs e) { }
-        void OnCellColorChanged(object sender, EventArgs e) { }
-        void OnTransmitterLabelChanged(object sender, EventArgs e) { }
-        void OnPowerValueChanged(object sender, EventArgs e) { }
-        void OnResetHideValueClick(object sender, EventArgs e) { }
-        void OnFemtoSymbolClick(object sender, EventArgs e) { }
-        void OnMacroSymbolClick(object sender, EventArgs e) { }
-        void OnPicoSymbolClick(object sender, EventArgs e) { }
-        void OnRrhSymbolClick(object sender, EventArgs e) { }
-        void OnFixedSymbolClick(object sender, EventArgs e) { }
-        void OnOmniSymbolClick(object sender, EventArgs e) { }
-        void OnSetDefaultAntennaClick(object sender, EventArgs e) { }
-        void OnZoomLevelChanged(object sender, EventArgs e) { }
-        void OnCutCommandClick(object sender, C1.Win.C1Command.ClickEventArgs e) { }
-        void OnCopyCommandClick(object sender, C1.Win.C1Command.ClickEventArgs e) { }
-        void OnPasteCommandClick(object sender, C1.Win.C1Command.ClickEventArgs e) { }
-        void OnDeleteCommandClick(object sender, C1.Win.C1Command.ClickEventArgs e) { }
-        void refresh_zone_layer(object sender, EventArgs e) { }
+        void OnShowControlsClick(object sender, EventArgs e)
+        {
+            OnPropagationToggled(sender, e);
+        }
+
+        void OnPropagationToggled(object sender, EventArgs e)
+        {
+            displayPannel.show_propagation_image = propagationButton.Pressed;
+            displayPannel.Invalidate();
+        }
+
+        void OnShowQTipClick(object sender, EventArgs e)
+        {
+            toolTip.Active = propagationStateButton.Pressed;
+        }
+
+        void OnOpenMapFilesClick(object sender, EventArgs e)
+        {
+            OnOpenProjectClick(sender, e);
+        }
+
+        // A picture file becomes the active floor's plan; the matrix takes its size.
+        void OnSetBackgroundClick(object sender, EventArgs e)
+        {
+            ProjectFloor floor = ActiveFloor();
+            if (floor == null) return;
+            OpenFileDialog dlg = new OpenFileDialog();
+            dlg.Filter = "Picture Files (JPEG, PNG, BMP)|*.jpg;*.jpeg;*.png;*.bmp";
+            if (dlg.ShowDialog(this) != DialogResult.OK) return;
+            try
+            {
+                using (Bitmap b = new Bitmap(dlg.FileName))
+                    floor.fp_image = new Bitmap(b);
+            }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Set Background", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                return;
+            }
+            displayPannel.FloorplanImage = floor.fp_image;
+            CreatePropagationMatrix();
+            Session.Instance.ProjectChanged = true;
+        }
+
+        // The plan picture is replaced by a white one of the same size.
+        void OnRemoveBackgroundClick(object sender, EventArgs e)
+        {
+            ProjectFloor floor = ActiveFloor();
+            if (floor == null || floor.fp_image == null) return;
+            Bitmap b = new Bitmap(floor.fp_image.Width, floor.fp_image.Height);
+            using (Graphics g = Graphics.FromImage(b))
+                g.Clear(Color.White);
+            floor.fp_image = b;
+            displayPannel.FloorplanImage = b;
+            Session.Instance.ProjectChanged = true;
+        }
+
+        void OnShowLabelsClick(object sender, EventArgs e)
+        {
+            showNoiseCheckBox.Checked = !showNoiseCheckBox.Checked;
+        }
+
+        void OnRsrpToggleClick(object sender, EventArgs e)
+        {
+            OnLockLayerToggled(sender, e);
+        }
+
+        // RSRP: the map shows the signal; RxSINR: the data rate it carries.
+        void OnLockLayerToggled(object sender, EventArgs e)
+        {
+            sinrToggle.Pressed = !lockLayerToggle.Pressed;
+            showDataRateToggle.Pressed = sinrToggle.Pressed;
+            showHeatMapToggle.Pressed = !sinrToggle.Pressed;
+            SetMapType();
+        }
+
+        void OnSinrToggleClick(object sender, EventArgs e)
+        {
+            lockLayerToggle.Pressed = !sinrToggle.Pressed;
+            OnLockLayerToggled(sender, e);
+        }
+
+        // A new zone starts at the next click on the plan.
+        void OnNewColorRangeClick(object sender, EventArgs e)
+        {
+            FinishZone();
+            selectedCoverageZone = null;
+            statusLabel.Text = "Click on the plan to draw a " + surveyModeComboBox.Text + " zone; double click ends it";
+        }
+
+        // The selected zone takes the type chosen in surveyModeComboBox.
+        void OnEditColorRangeClick(object sender, EventArgs e)
+        {
+            if (selectedCoverageZone == null || surveyModeComboBox.SelectedIndex < 0) return;
+            selectedCoverageZone.type = (CoverageZone.CoverageType)surveyModeComboBox.SelectedIndex;
+            selectedCoverageZone.name = selectedCoverageZone.type.ToString();
+            Session.Instance.ProjectChanged = true;
+            refresh_zone_layer(null, null);
+        }
+
+        void OnCellColorChanged(object sender, EventArgs e)
+        {
+            displayPannel.show_propagation_image = showCoverageCheckBox.Checked;
+            displayPannel.Invalidate();
+        }
+
+        void SetLabelFlag(DrawingObject.DisplayItems flag, bool on)
+        {
+            if (on)
+                ap_drawing.show_items_flags |= flag;
+            else
+                ap_drawing.show_items_flags &= ~flag;
+            displayPannel.Invalidate();
+        }
+
+        void OnTransmitterLabelChanged(object sender, EventArgs e)
+        {
+            SetLabelFlag(DrawingObject.DisplayItems.OBJ_NAME | DrawingObject.DisplayItems.AP_DEVICE_TYPE, showNoiseCheckBox.Checked);
+        }
+
+        void OnPowerValueChanged(object sender, EventArgs e)
+        {
+            SetLabelFlag(DrawingObject.DisplayItems.RT_TX_POWER, showWallsCheckBox.Checked);
+        }
+
+        void OnResetHideValueClick(object sender, EventArgs e)
+        {
+            fontComboBox.SelectedIndex = 20;
+            refresh_threshold();
+        }
+
+        // The symbol chosen picks the model of the next placed access point, in gallery order.
+        void SelectSymbol(RibbonToggleButton symbol, int model)
+        {
+            foreach (RibbonToggleButton t in new RibbonToggleButton[] { showFloorsToggle, showApToggle, showRulerToggle, snapToWallsToggle })
+                t.Pressed = t == symbol;
+            if (model < shapeGallery.Items.Count)
+                shapeGallery.SelectedIndex = model;
+        }
+
+        void OnFemtoSymbolClick(object sender, EventArgs e) { SelectSymbol(showFloorsToggle, 0); }
+        void OnMacroSymbolClick(object sender, EventArgs e) { SelectSymbol(showApToggle, 1); }
+        void OnPicoSymbolClick(object sender, EventArgs e) { SelectSymbol(showRulerToggle, 2); }
+        void OnRrhSymbolClick(object sender, EventArgs e) { SelectSymbol(snapToWallsToggle, 3); }
+
+        // Fixed: SNR map and tooltip; Omni: data-rate map and tooltip (as UpdateCursor reads them).
+        void SetMapType()
+        {
+            if (matrix == null) return;
+            matrix.propmap_type = showDataRateToggle.Pressed ? PropagationMatrix.PropMapDispaly.DATARATE : PropagationMatrix.PropMapDispaly.SNR;
+            drawingReadyEvent.Set();
+        }
+
+        void OnFixedSymbolClick(object sender, EventArgs e) { SetMapType(); }
+        void OnOmniSymbolClick(object sender, EventArgs e) { SetMapType(); }
+
+        // Omni (H plane pattern) or sector (E plane) antenna for the next placed access points.
+        void OnSetDefaultAntennaClick(object sender, EventArgs e)
+        {
+            bool omni = true;
+            foreach (AccessPoint t in loadedItems)
+            {
+                t.orientation = t.orientation == AccessPoint.Orientation.Horizontal ? AccessPoint.Orientation.Vertical : AccessPoint.Orientation.Horizontal;
+                omni = t.orientation == AccessPoint.Orientation.Horizontal;
+            }
+            addFloorButton.Description = omni ? "0 (Omni)" : "1 (Sector)";
+        }
+
+        void OnZoomLevelChanged(object sender, EventArgs e)
+        {
+            refresh_threshold();
+        }
+
+        void OnCutCommandClick(object sender, C1.Win.C1Command.ClickEventArgs e)
+        {
+            if (selectedAccessPoint == null) return;
+            copiedAccessPoint = new AccessPoint(selectedAccessPoint);
+            RemoveAccessPoint(selectedAccessPoint);
+            selectedAccessPoint = null;
+        }
+
+        void OnCopyCommandClick(object sender, C1.Win.C1Command.ClickEventArgs e)
+        {
+            if (selectedAccessPoint != null)
+                copiedAccessPoint = new AccessPoint(selectedAccessPoint);
+        }
+
+        void OnPasteCommandClick(object sender, C1.Win.C1Command.ClickEventArgs e)
+        {
+            if (copiedAccessPoint == null || ap_drawing == null) return;
+            AccessPoint ap = new AccessPoint(copiedAccessPoint);
+            ap.p = pastePoint;
+            ap.name = NextAccessPointName();
+            ap.Highlighted = false;
+            ap_drawing.AddObject(ap);
+            AccessPointsChanged(ap);
+        }
+
+        void OnDeleteCommandClick(object sender, C1.Win.C1Command.ClickEventArgs e)
+        {
+            if (selectedAccessPoint == null) return;
+            RemoveAccessPoint(selectedAccessPoint);
+            selectedAccessPoint = null;
+        }
+
+        // Zones of every type are shown and the matrix rebuilds its cells from them.
+        void refresh_zone_layer(object sender, EventArgs e)
+        {
+            zone_drawing.show_items_flags |= DrawingObject.DisplayItems.CZ_NORMAL | DrawingObject.DisplayItems.CZ_LIMITED | DrawingObject.DisplayItems.CZ_EXCLUSION;
+            if (matrix != null)
+                drawQueue.Enqueue(new DrawingObject { name = "zones" });
+            displayPannel.Invalidate();
+        }
     }
 }

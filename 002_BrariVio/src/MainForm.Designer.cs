@@ -856,6 +856,7 @@ namespace BrariVio {
             this.opacityTrackBar.Name = "opacityTrackBar";
             this.opacityTrackBar.ToolTip = resources.GetString("eKIYpNi5HP.ToolTip");
             this.opacityTrackBar.Width = 127;
+            this.opacityTrackBar.ValueChanged += new System.EventHandler(this.OnTransparencyChanged);
             this.opacityGroup.Items.Add(this.gridSizeBox);
             this.opacityGroup.Items.Add(this.opacityResetButton);
             this.opacityGroup.Items.Add(this.opacityApplyButton);
@@ -879,6 +880,7 @@ namespace BrariVio {
             0,
             0,
             0});
+            this.gridSizeBox.ValueChanged += new System.EventHandler(this.OnGridSizeChanged);
             this.opacityResetButton.Name = "opacityResetButton";
             this.opacityResetButton.SmallImage = ((System.Drawing.Image)(resources.GetObject("ew0YB37Ejx.SmallImage")));
             this.opacityResetButton.Text = "Add Client";
@@ -893,6 +895,7 @@ namespace BrariVio {
             this.opacityIncreaseButton.Text = "Remove All";
             this.opacityDecreaseButton.Name = "opacityDecreaseButton";
             this.opacityDecreaseButton.Text = "Apply Config";
+            this.opacityDecreaseButton.Click += new System.EventHandler(this.OnConfigureClick);
             this.scanPauseButton.Name = "scanPauseButton";
             this.scanPauseButton.SmallImage = ((System.Drawing.Image)(resources.GetObject("eZKWAU7oFQ.SmallImage")));
             this.scanPauseButton.Text = "Show Selected";
@@ -905,6 +908,7 @@ namespace BrariVio {
             this.antennaGainToggle.Pressed = true;
             this.antennaGainToggle.SmallImage = ((System.Drawing.Image)(resources.GetObject("e8XW17CRNw.SmallImage")));
             this.antennaGainToggle.Text = "Send Config";
+            this.antennaGainToggle.Click += new System.EventHandler(this.OnAntennaGainChanged);
             this.calibrationContextGroup.Name = "calibrationContextGroup";
             this.calibrationContextGroup.Tabs.Add(this.propagationTab);
             this.calibrationContextGroup.Text = "Table";

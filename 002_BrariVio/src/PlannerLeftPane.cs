@@ -54,7 +54,7 @@ namespace BrariVio
             this.c1List.Dock = DockStyle.Fill;
             this.c1List.Caption = "Access Point Info";
             this.c1List.DataMode = DataModeEnum.AddItem;
-            this.c1List.AddItemSeparator = ';';
+            this.c1List.AddItemSeparator = ':';
             this.c1List.AddItemCols = 0;
             this.c1List.AllowColMove = false;
             this.c1List.AllowRowSizing = RowSizingEnum.AllRows;
@@ -91,7 +91,7 @@ namespace BrariVio
                 this.treeView.SelectedNode = this.treeView.Nodes[0].Nodes[index];
                 AccessPoint accessPoint = Session.Instance.MainForm.ap_drawing.Objects[index];
                 this.c1List.ClearItems();
-                this.c1List.AddItemTitles("Key;Value");
+                this.c1List.AddItemTitles("Key:Value");
                 this.c1List.AddItem("Name:" + accessPoint.name);
                 this.c1List.AddItem("AP Model:" + accessPoint.device_name_text);
                 HardwareDataSetTableAdapters.radio_tunersTableAdapter radioTunersTableAdapter = new HardwareDataSetTableAdapters.radio_tunersTableAdapter();
@@ -99,7 +99,7 @@ namespace BrariVio
                 radioTunersTableAdapter.FillByDevice(hardwareDataSet.radio_tuners, accessPoint.device_id);
                 foreach (HardwareDataSet.radio_tunersRow radioTunersRow in hardwareDataSet.radio_tuners)
                 {
-                    string str1 = "Radio:" + radioTunersRow.radio.ToString() + "  Frequency:" + (radioTunersRow.frequency / 1000.0).ToString() + "GHz";
+                    string str1 = "Radio " + radioTunersRow.radio.ToString() + "  Frequency " + (radioTunersRow.frequency / 1000.0).ToString() + "GHz";
                     if (radioTunersRow.radio == accessPoint.radio_id && radioTunersRow.tuner_id == accessPoint.tuner_id)
                     {
                         this.c1List.AddItem("Selected Radio:" + str1);
@@ -185,8 +185,7 @@ namespace BrariVio
             if (accessPointForm.ShowDialog() != DialogResult.OK)
                 return;
             ap2.UpdateTextNames();
-            mainForm.ap_drawing.Objects.Remove(ap1);
-            mainForm.ap_drawing.Objects.Add(ap2);
+            mainForm.ap_drawing.Objects[index] = ap2;
             mainForm.RTDoUpdate();
             mainForm.UpdateCoverage(ap2);
             mainForm.displayPannel.Invalidate();

@@ -562,7 +562,8 @@ namespace C1.Win.C1Ribbon
 
         public string Label { get { return label; } set { label = value; Sync(); } }
         public decimal Minimum { get { return min; } set { min = value; Sync(); } }
-        public decimal Value { get { return value; } set { this.value = Math.Max(min, value); Sync(); } }
+        public event EventHandler ValueChanged;
+        public decimal Value { get { return value; } set { this.value = Math.Max(min, value); Sync(); if (ValueChanged != null) ValueChanged(this, EventArgs.Empty); } }
 
         internal override int PrefWidth { get { return Measure(label) + 76; } }
 
@@ -575,7 +576,7 @@ namespace C1.Win.C1Ribbon
             box = new NumericUpDown();
             box.Maximum = decimal.MaxValue;
             box.Dock = DockStyle.Fill;
-            box.ValueChanged += delegate { if (!syncing) value = box.Value; };
+            box.ValueChanged += delegate { if (!syncing) Value = box.Value; };
             p.Controls.Add(box);
             p.Controls.Add(l);
             return p;
