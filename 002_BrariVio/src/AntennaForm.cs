@@ -106,7 +106,7 @@ namespace BrariVio
         /// </summary>
         private void checkedListBox1_ItemCheck(object sender, ItemCheckEventArgs e)
         {            
-            if (e.Index == -1)
+            if (e.Index >= this.c1Chart1.ChartGroups[0].ChartData.SeriesList.Count)
                 return;
             ChartDataSeriesCollection cs = this.c1Chart1.ChartGroups[0].ChartData.SeriesList;
             ChartDataSeries series = cs[e.Index];
@@ -293,15 +293,15 @@ namespace BrariVio
             // 
             // deviceCombo
             // 
-            this.deviceCombo.DataSource = this.hardwareDataSet;
-            this.deviceCombo.DisplayMember = "devices.name";
+            this.deviceCombo.DataSource = this.hardwareDataSet.devices;
+            this.deviceCombo.DisplayMember = "name";
             this.deviceCombo.Enabled = false;
             this.deviceCombo.FormattingEnabled = true;
             this.deviceCombo.Location = new Point(12, 13);
             this.deviceCombo.Name = "deviceCombo";
             this.deviceCombo.Size = new Size(166, 21);
             this.deviceCombo.TabIndex = 0;
-            this.deviceCombo.ValueMember = "devices.device_id";
+            this.deviceCombo.ValueMember = "device_id";
             this.deviceCombo.SelectedIndexChanged += new EventHandler(this.deviceCombo_SelectedIndexChanged);
             // 
             // c1Chart1
