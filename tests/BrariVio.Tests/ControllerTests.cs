@@ -19,6 +19,7 @@ public class ControllerCollection { }
 [Collection("Controller")]
 public class ControllerTests : IDisposable
 {
+    static ControllerTests() { TestSetup.Init(); }
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
     const string Blocks = "name: stray\nwtp_id: GAP221A000000001\nname: Lobby\nradio_n:1\nstat_n:0: 4\nchan_n:0: 6\ntxpw_n:0: 17\n" +
         "radio_n:2\nstat_n:0: 2\nchan_n:0: 44\ntxpw_n:0: 20\n###END###\nwtp_id: XYZ999000\n###END###\n" +

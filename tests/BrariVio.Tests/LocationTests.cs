@@ -20,6 +20,7 @@ public class LocationCollection { }
 [Collection("Location")]
 public class LocationTests : IDisposable
 {
+    static LocationTests() { TestSetup.Init(); }
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
     static readonly string[] Names = { "Lobby", "Office", "Lab" };
     static readonly PointF[] ApsM = { new PointF(2, 2), new PointF(28, 3), new PointF(12, 18) };

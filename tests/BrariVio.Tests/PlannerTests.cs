@@ -9,11 +9,22 @@ using System.Windows.Forms;
 using BrariVio;
 using Xunit;
 
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 // The planner jobs on a started MainForm: its own UI thread runs the form, each test body runs there.
-public class PlannerTests
+public class PlannerTests : IClassFixture<PlannerTests.Closer>
 {
+    static PlannerTests() { TestSetup.Init(); }
+    // Ends the form and its UI thread once the class is done, so later tests own the program alone.
+    public class Closer : IDisposable
+    {
+        public void Dispose()
+        {
+            if (form == null) return;
+            form.Invoke((Action)(() => { BrariVio.Framework.Session.Instance.ProjectChanged = false; form.Close(); }));
+            form = null;
+        }
+    }
+
     static MainForm form;
     static readonly object gate = new object();
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
@@ -33,6 +44,7 @@ public class PlannerTests
             }
         }
         Exception error = null;
+        BrariVio.Framework.Session.Instance.MainForm = form;
         form.Invoke((Action)(() => { try { body(); } catch (Exception ex) { error = ex; } }));
         if (error != null) throw new Exception(error.Message, error);
     }

@@ -10,6 +10,7 @@ using Xunit;
 
 public class ReportTests
 {
+    static ReportTests() { TestSetup.Init(); }
     static readonly string[] Sections = { "srDeploymentPlacement", "srDevicePlacementDetail", "srDeviceInventory",
         "srPropagationAnalysis", "srAutoPlacementZones", "srSiteSurveyReport" };
 

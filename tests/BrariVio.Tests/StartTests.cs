@@ -19,13 +19,13 @@ public class StartCollection { }
 [Collection("Start")]
 public class StartTests : IDisposable
 {
+    static StartTests() { TestSetup.Init(); }
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
     readonly string dir = Path.Combine(Path.GetTempPath(), "StartTests_" + Guid.NewGuid().ToString("N"));
     readonly MainForm form;
 
     public StartTests()
     {
-        ThreadPool.SetMinThreads(64, 64);
         Directory.CreateDirectory(dir);
         form = new MainForm();
         form.Show();

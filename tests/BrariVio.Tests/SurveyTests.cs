@@ -17,6 +17,7 @@ public class SurveyCollection { }
 [Collection("Survey")]
 public class SurveyTests : IDisposable
 {
+    static SurveyTests() { TestSetup.Init(); }
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
     readonly string scanFile = Path.GetTempFileName();
     readonly MainForm form;
