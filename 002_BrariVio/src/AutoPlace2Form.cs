@@ -46,6 +46,7 @@ namespace BrariVio
         private void AutoPlaceForm_Load(object sender, EventArgs e)
         {
             autoplaner.Configure(matrix, ap, zoneLayer, drawingLayer, apLayer, est_radius, overlap, signal_level);            
+            timer1.Enabled = true;
             backgroundWorker1.RunWorkerAsync();
         }
 
@@ -57,18 +58,28 @@ namespace BrariVio
         {
             UpdateStatus("Initializing APs...");
             autoplaner.ClearResults();
+            if (Stopped(e)) return;
 
             UpdateStatus("Distributing APs...");
             autoplaner.RenderCoverageMap();
+            if (Stopped(e)) return;
 
             UpdateStatus("Dropping overlaps...");
             autoplaner.ApplyPinnedAccessPoints();
+            if (Stopped(e)) return;
 
             UpdateStatus("Calculating Rruns...");
             autoplaner.PlaceAtCandidates();
+            if (Stopped(e)) return;
 
             UpdateStatus("Finished!");
             autoplaner.PlanAllAccessPoints();
+        }
+
+        private bool Stopped(DoWorkEventArgs e)
+        {
+            e.Cancel = backgroundWorker1.CancellationPending;
+            return e.Cancel;
         }
 
         /// <summary>
@@ -77,7 +88,7 @@ namespace BrariVio
         /// </summary>
         private void backgroundWorker1_RunWorkerCompleted(object sender, RunWorkerCompletedEventArgs e)
         {
-            if (e.Cancelled)
+            if (e.Cancelled || e.Error != null)
             {
                 DialogResult = DialogResult.Cancel;
             }
@@ -117,6 +128,7 @@ namespace BrariVio
 
         private void button1_Click(object sender, EventArgs e)
         {
+            backgroundWorker1.CancelAsync();
             timer1.Enabled = false;
             timer1.Dispose();
         }
@@ -199,7 +211,7 @@ namespace BrariVio
             // 
             // timer1
             // 
-            this.timer1.Enabled = true;
+            this.timer1.Enabled = false;
             this.timer1.Interval = 250;
             this.timer1.Tick += new EventHandler(this.timer1_Tick);
             // 

@@ -34,6 +34,11 @@ namespace BrariVio
 			InitializeComponent();
 		}
 		
+		public string ProfileName
+		{
+			get { return profileListBox.Text; }
+		}
+		
 		private void SetEditingEnabled(bool enabled)
 		{
 			apCharacteristicsGroupBox.Enabled = enabled;
@@ -47,18 +52,27 @@ namespace BrariVio
 			applicationsTableAdapter.Fill(hardwareDataSet.applications);
 			// ClearBeforeFill is set, so each fill replaces the table's rows before the first one
 			// is selected.
-			profileListBox.SelectedIndex = 0;
+			if (profileListBox.Items.Count > 0)
+				profileListBox.SelectedIndex = 0;
+			else
+				SetEditingEnabled(false);
 		}
 		
 		private void ShowSelectedProfile()
 		{
+			if (profileListBox.SelectedIndex == -1)
+				return;
 			// Rows are indexed by list position, so the list's row order must match the table's;
 			// both come from the same applications table through the binding source.
 			HardwareDataSet.applicationsRow row = (HardwareDataSet.applicationsRow)hardwareDataSet.applications.Rows[profileListBox.SelectedIndex];
 			// The combo items are strings, so the value is matched by its ToString text; a value
 			// not in the list gives IndexOf -1, which clears the selection.
 			powerComboBox.SelectedIndex = powerComboBox.Items.IndexOf(row.power.ToString());
+			if (powerComboBox.SelectedIndex == -1)
+				powerComboBox.Text = row.power.ToString();
 			sensitivityComboBox.SelectedIndex = sensitivityComboBox.Items.IndexOf(row.sensitivity.ToString());
+			if (sensitivityComboBox.SelectedIndex == -1)
+				sensitivityComboBox.Text = row.sensitivity.ToString();
 			if (row.orientation == StringTable.LookupTable.eOuA5tcKO(54970))
 			{
 				lateralRadioButton.Checked = true;
@@ -166,7 +180,13 @@ namespace BrariVio
 			
 			// The profile name serves both as the new value and as the key of the row to update,
 			// so an edit never renames a profile.
-			applicationsTableAdapter.UpdateQuery(profileListBox.Text, System.Convert.ToDouble(sensitivityComboBox.Text), System.Convert.ToDouble(powerComboBox.Text), overlap, orientation, false, profileListBox.Text);
+			double sensitivity, power;
+			if (!double.TryParse(sensitivityComboBox.Text, out sensitivity) || !double.TryParse(powerComboBox.Text, out power))
+			{
+				ShowSelectedProfile();
+				return;
+			}
+			applicationsTableAdapter.UpdateQuery(profileListBox.Text, sensitivity, power, overlap, orientation, false, profileListBox.Text);
 
 			int index = profileListBox.SelectedIndex;
 			LoadProfiles();

@@ -32,7 +32,7 @@ namespace BrariVio
         /// <summary>dB per wall, indexed by Obstruction.material (rows of the materials table).</summary>
         public static double[] material_attenuation = new double[0];
 
-        const double NOISE_FLOOR = -95;      // dBm
+        public const double NOISE_FLOOR = -95;      // dBm
         const double REFLECTION_LOSS = 6;    // dB per bounce
         const double DEFAULT_PPM = 10;       // pixels per metre while the plan has no scale
         const float NONE = -999;
