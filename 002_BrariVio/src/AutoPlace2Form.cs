@@ -74,6 +74,7 @@ namespace BrariVio
 
             UpdateStatus("Finished!");
             autoplaner.PlanAllAccessPoints();
+            Stopped(e);
         }
 
         private bool Stopped(DoWorkEventArgs e)
