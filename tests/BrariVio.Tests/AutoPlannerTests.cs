@@ -17,6 +17,7 @@ public class AutoPlannerCollection { }
 [Collection("AutoPlanner")]
 public class AutoPlannerTests : IDisposable
 {
+    static AutoPlannerTests() { TestSetup.Init(); }
     static readonly Rectangle Zone = new Rectangle(20, 20, 360, 260), Excl = new Rectangle(250, 180, 130, 100);
 
     public AutoPlannerTests()
