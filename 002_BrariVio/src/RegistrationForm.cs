@@ -5,14 +5,11 @@ using System.Windows.Forms;
 namespace BrariVio
 {
     /// <summary>
-    /// Modal registration dialog. Registered reports the outcome to the caller; a registration is
-    /// also recorded (IsReg, name, e-mail) under the current user's SOFTWARE key named by
-    /// ProductEntry.
+    /// Modal registration dialog. Registered reports the outcome to the caller.
     /// </summary>
     public class RegistrationForm : Form
     {
         #region Constructor
-        const string RegKeyRegistered = "IsReg";
         public RegistrationForm()
         {
             InitializeComponent();
@@ -45,28 +42,12 @@ namespace BrariVio
         }
 
         /// <summary>
-        /// btnRegister carries DialogResult OK. A failed registry write is swallowed, so Registered
-        /// still holds for this session, as with EulaForm.
+        /// Registering needs the maker's registration service, which this program cannot reach:
+        /// Registered stays false and nothing is recorded.
         /// </summary>
         private void btnRegister_Click(object sender, EventArgs e)
         {
-            this._Registered = true;
-            saveToRegistry();
-        }
-
-        private void saveToRegistry()
-        {
-            try
-            {
-                Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey("SOFTWARE", true);
-                key = key.CreateSubKey(this.ProductEntry);
-                key.SetValue("RegisteredName", txtName.Text.Trim(), Microsoft.Win32.RegistryValueKind.String);
-                key.SetValue("RegisteredEmail", txtEmail.Text.Trim(), Microsoft.Win32.RegistryValueKind.String);
-                key.SetValue(RegKeyRegistered, 1, Microsoft.Win32.RegistryValueKind.DWord);
-            }
-            catch
-            {
-            }
+            MessageBox.Show("The registration service cannot be reached.", "Registration", MessageBoxButtons.OK, MessageBoxIcon.Warning);
         }
         #endregion
 
