@@ -17,6 +17,9 @@ namespace BrariVio
     {
         private readonly List<AccessPoint> objects = new List<AccessPoint>();
 
+        // The access points drawn; null draws all (set by the results tab's device filters).
+        public static Predicate<AccessPoint> Shown;
+
         public DrawingObject.DisplayItems show_items_flags { get; set; }
         public string FileExtension { get; set; }
 
@@ -62,7 +65,8 @@ namespace BrariVio
         public void Draw(Graphics g)
         {
             foreach (AccessPoint ap in get_ap_devices())
-                ap.draw_shape(g, show_items_flags);
+                if (Shown == null || Shown(ap))
+                    ap.draw_shape(g, show_items_flags);
         }
 
         /// <summary>

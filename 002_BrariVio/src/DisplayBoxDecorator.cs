@@ -104,6 +104,8 @@ namespace BrariVio
             this.SetupPanel();
             this.btnToBottom.Paint += new PaintEventHandler(this.btnToBottom_Paint);
             this.btnToRight.Paint += new PaintEventHandler(this.btnToRight_Paint);
+            this.btnToBottom.MouseUp += delegate(object s, MouseEventArgs e) { if (RulerMouseUp != null) RulerMouseUp(s, e); };
+            this.btnToRight.MouseUp += delegate(object s, MouseEventArgs e) { if (RulerMouseUp != null) RulerMouseUp(s, e); };
             this.dimension_PPM = 0;
             this.enumDispUnits = MeasureLine.DisplayUnits.English;
             // lay out the display box without the rulers. They only show when ShowRuler(true) is called
@@ -112,6 +114,17 @@ namespace BrariVio
         #endregion
 
         #region Methods
+        public event MouseEventHandler RulerMouseUp;
+
+        // The rulers start again at the plan's current scroll position (a scroll made in code raises no Scroll).
+        public void AlignRulerStart()
+        {
+            this.bmpToRightDisplacement = -this.displayBox.AutoScrollPosition.X;
+            this.bmpToBottomDisplacement = -this.displayBox.AutoScrollPosition.Y;
+            this.btnToBottom.Invalidate();
+            this.btnToRight.Invalidate();
+        }
+
         private void SetupPanel()
         {
             // add all the components to the Ruler UserControl

@@ -1,26 +1,161 @@
 using System;
 using System.Drawing;
+using System.Globalization;
+using System.Linq;
 using System.Windows.Forms;
 using C1.Win.C1Ribbon;
+using BrariVio.Framework;
+using BrariVio.RTHeatMap;
 
 namespace BrariVio
 {
     public partial class MainForm : C1RibbonForm
     {
-        void placeAPHandlerMouseMove(object sender, MouseEventArgs e) { }
-        void placeAPHandlerMouseDown(object sender, MouseEventArgs e) { }
-        void placeAPHandlerMouseUp(object sender, MouseEventArgs e) { }
-        void OnDragModeChanged(object sender, EventArgs e) { }
-        void OnEditModeChanged(object sender, EventArgs e) { }
-        void OnAddModeChanged(object sender, EventArgs e) { }
-        void OnDeleteModeChanged(object sender, EventArgs e) { }
-        void OnHighlightModeChanged(object sender, EventArgs e) { }
-        void OnZalnoFenFilterChanged(object sender, EventArgs e) { }
-        void OnAdminFilterChanged(object sender, EventArgs e) { }
-        void OnModelFilterChanged(object sender, EventArgs e) { }
-        void OnZoomUnitChanged(object sender, EventArgs e) { }
-        void OnAlignRulerStartClick(object sender, C1.Win.C1Command.ClickEventArgs e) { }
-        void OnClearRulerClick(object sender, C1.Win.C1Command.ClickEventArgs e) { }
-        void OnClearDrawingClick(object sender, C1.Win.C1Command.ClickEventArgs e) { }
+        // The access point under the mouse among those the device filters show.
+        AccessPoint ShownHit(MouseEventArgs e)
+        {
+            AccessPoint hit = displayPannel.GetAPHitObject(e.X, e.Y) as AccessPoint;
+            return hit != null && ShownByFilters(hit) ? hit : null;
+        }
+
+        void placeAPHandlerMouseMove(object sender, MouseEventArgs e)
+        {
+            HeatmapConstruction(sender, e);
+        }
+
+        // Left: the checked Mode acts on the access point under the mouse (Add places one).
+        void placeAPHandlerMouseDown(object sender, MouseEventArgs e)
+        {
+            displayPannel.update_cursor(e.X, e.Y);
+            if (e.Button != MouseButtons.Left || ap_drawing == null || displayPannel.FloorplanImage == null) return;
+            if (showAreaCheckBox.Checked)
+            {
+                PlaceGalleryAccessPoint();
+                return;
+            }
+            AccessPoint hit = ShownHit(e);
+            if (hit == null) return;
+            if (showDimensionsCheckBox.Checked)
+                StartDrag(hit);
+            else if (showAngleCheckBox.Checked)
+                EditAccessPoint(hit);
+            else if (showPerimeterCheckBox.Checked)
+                RemoveAccessPoint(hit);
+            else if (showMeasureCheckBox.Checked)
+            {
+                hit.Highlighted = !hit.Highlighted;
+                displayPannel.Invalidate();
+                Session.Instance.ProjectChanged = true;
+            }
+        }
+
+        // Left: a dragged access point is dropped. Right: the ruler and drawing menu.
+        void placeAPHandlerMouseUp(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Right)
+            {
+                fontContextMenu.ShowContextMenu(displayPannel, new Point(e.X, e.Y));
+                return;
+            }
+            DropAccessPoint();
+        }
+
+        // One mode at a time: checking a box clears the others.
+        void SelectMode(RibbonCheckBox box)
+        {
+            if (!box.Checked) return;
+            foreach (RibbonCheckBox b in new RibbonCheckBox[] { showDimensionsCheckBox, showAngleCheckBox, showAreaCheckBox, showPerimeterCheckBox, showMeasureCheckBox })
+                if (b != box) b.Checked = false;
+            statusLabel.Text = box.Text + " mode";
+        }
+
+        void OnDragModeChanged(object sender, EventArgs e) { SelectMode(showDimensionsCheckBox); }
+        void OnEditModeChanged(object sender, EventArgs e) { SelectMode(showAngleCheckBox); }
+        void OnAddModeChanged(object sender, EventArgs e) { SelectMode(showAreaCheckBox); }
+        void OnDeleteModeChanged(object sender, EventArgs e) { SelectMode(showPerimeterCheckBox); }
+        void OnHighlightModeChanged(object sender, EventArgs e) { SelectMode(showMeasureCheckBox); }
+
+        // The chosen item; null for "All" (item 0) or none.
+        static string FilterText(RibbonComboBox c)
+        {
+            return c.SelectedIndex > 0 ? c.Items[c.SelectedIndex].Text : null;
+        }
+
+        // The controller reporting the access point's synced device, or null.
+        ZalnoFenDS.zalnofensRow ControllerOf(AccessPoint ap)
+        {
+            if (!ap.sync2zalnofen) return null;
+            return (from c in zalnoFenDB.zalnofens
+                    join d in zalnoFenDB.wtp_devices on c.fgt_id equals d.fgt_id
+                    where d.wtp_id == ap.sync_wtp_id
+                    select c).FirstOrDefault();
+        }
+
+        // The model's code, its last word: "FAP-221C" and "GaldaviaAP 221C" are both 221C.
+        static string ModelCode(string name)
+        {
+            return name.Substring(name.LastIndexOfAny(new char[] { '-', ' ' }) + 1);
+        }
+
+        // On the results tab only the access points of the chosen controller, controller user and model are shown.
+        bool ShownByFilters(AccessPoint ap)
+        {
+            if (!surveyResultsTab.Selected) return true;
+            string fgt = FilterText(unitsComboBox), admin = FilterText(adminComboBox), model = FilterText(paperComboBox);
+            if (model != null && !hardwareData.devices.Any(d => d.device_id == ap.device_id && string.Equals(ModelCode(d.name), ModelCode(model), StringComparison.OrdinalIgnoreCase)))
+                return false;
+            if (fgt == null && admin == null) return true;
+            ZalnoFenDS.zalnofensRow c = ControllerOf(ap);
+            return c != null && (fgt == null || c.name == fgt) && (admin == null || c.user == admin);
+        }
+
+        void OnDeviceFilterChanged()
+        {
+            APLayer.Shown = ShownByFilters;
+            displayPannel.Invalidate();
+        }
+
+        void OnZalnoFenFilterChanged(object sender, EventArgs e) { OnDeviceFilterChanged(); }
+        void OnAdminFilterChanged(object sender, EventArgs e) { OnDeviceFilterChanged(); }
+        void OnModelFilterChanged(object sender, EventArgs e) { OnDeviceFilterChanged(); }
+
+        // The chosen length ("1 meter", "5 feet") is zoomed to one major ruler division (50 px).
+        void OnZoomUnitChanged(object sender, EventArgs e)
+        {
+            if (themeGallery.SelectedIndex < 0 || floorplan_drawing.dimension_ppm <= 0) return;
+            string[] w = themeGallery.Items[themeGallery.SelectedIndex].Text.Split(' ');
+            double length;
+            if (w.Length < 2 || !double.TryParse(w[0], NumberStyles.Float, CultureInfo.InvariantCulture, out length) || length <= 0) return;
+            if (w[1].StartsWith("f", StringComparison.OrdinalIgnoreCase))
+                length *= 0.3048;
+            float zoom = (float)Math.Max(0.5, Math.Min(5.0, 50.0 / (floorplan_drawing.dimension_ppm * length)));
+            displayPannel.Zoom = zoom;
+            zoomTrackBar.Value = Math.Max(zoomTrackBar.Minimum, (int)Math.Round(zoom / 0.25));
+            zoomLabel.Text = (int)Math.Round(zoom * 100f) + "%";
+        }
+
+        void OnRulerMouseUp(object sender, MouseEventArgs e)
+        {
+            if (e.Button == MouseButtons.Right)
+                floorContextMenu.ShowContextMenu((Control)sender, new Point(e.X, e.Y));
+        }
+
+        void OnAlignRulerStartClick(object sender, C1.Win.C1Command.ClickEventArgs e)
+        {
+            dimensionDecorator.AlignRulerStart();
+        }
+
+        // The ruler is taken off the plan, as the released Center toggle does.
+        void OnClearRulerClick(object sender, C1.Win.C1Command.ClickEventArgs e)
+        {
+            italicToggle.Pressed = false;
+            dimensionDecorator.ShowRuler(false);
+            italicToggle.Text = "Show Ruler";
+        }
+
+        void OnClearDrawingClick(object sender, C1.Win.C1Command.ClickEventArgs e)
+        {
+            OnClearFloorplanClick(sender, e);
+        }
     }
 }

@@ -129,12 +129,23 @@ namespace BrariVio
             AccessPoint hit = displayPannel.GetAPHitObject(e.X, e.Y) as AccessPoint;
             if (hit != null)
             {
-                dragAccessPoint = hit;
-                currentObject = hit;
-                mouseDownPoint = hit.p;
-                isDrawing = true;
+                StartDrag(hit);
                 return;
             }
+            PlaceGalleryAccessPoint();
+        }
+
+        void StartDrag(AccessPoint hit)
+        {
+            dragAccessPoint = hit;
+            currentObject = hit;
+            mouseDownPoint = hit.p;
+            isDrawing = true;
+        }
+
+        // An access point of the gallery's model at the cursor.
+        void PlaceGalleryAccessPoint()
+        {
             if (shapeGallery.SelectedIndex < 0 || shapeGallery.SelectedIndex >= loadedItems.Count) return;
             AccessPoint ap = new AccessPoint((AccessPoint)loadedItems[shapeGallery.SelectedIndex]);
             ap.name = NextAccessPointName();
@@ -155,6 +166,11 @@ namespace BrariVio
                     apContextMenu.ShowContextMenu(displayPannel, new Point(e.X, e.Y));
                 return;
             }
+            DropAccessPoint();
+        }
+
+        void DropAccessPoint()
+        {
             AccessPoint moved = dragAccessPoint;
             isDrawing = false;
             currentObject = null;
