@@ -15,6 +15,12 @@ namespace SplashScreenThreaded
 
         public static void ShowSplashScreen()
         {
+            // Mono's WinForms crashes natively now and then when a second thread runs a message
+            // loop while the main form starts: there the splash is left out.
+            if (Type.GetType("Mono.Runtime") != null)
+            {
+                return;
+            }
             try
             {
                 using (Form form = CreateForm())
