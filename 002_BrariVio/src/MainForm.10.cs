@@ -4,7 +4,6 @@ using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using C1.Win.C1Ribbon;
-using BrariVio.Framework;
 using BrariVio.RTHeatMap;
 
 namespace BrariVio
@@ -43,9 +42,13 @@ namespace BrariVio
                 RemoveAccessPoint(hit);
             else if (showMeasureCheckBox.Checked)
             {
-                hit.Highlighted = !hit.Highlighted;
+                // As the planner pane's selection: one access point at a time, a second click clears it.
+                bool on = !hit.Highlighted;
+                foreach (AccessPoint ap in ap_drawing.Objects)
+                    ap.Highlighted = false;
+                hit.Highlighted = on;
+                plannerPane.RefreshUI(ap_drawing, on ? ap_drawing.Objects.IndexOf(hit) : -1);
                 displayPannel.Invalidate();
-                Session.Instance.ProjectChanged = true;
             }
         }
 

@@ -116,7 +116,10 @@ namespace BrariVio
         private void RefreshNodes(BrariVio.APLayer a)
         {
             TreeNode node1 = this.treeView.Nodes[0];
+            // Removing the selected node selects another one, whose index may not exist in the new layer.
+            this.treeView.AfterSelect -= new TreeViewEventHandler(this.tree_nodeSelected);
             node1.Nodes.Clear();
+            this.treeView.AfterSelect += new TreeViewEventHandler(this.tree_nodeSelected);
             foreach (AccessPoint accessPoint in a.Objects)
             {
                 TreeNode node2 = new TreeNode(accessPoint.name);
