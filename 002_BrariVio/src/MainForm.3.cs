@@ -587,6 +587,7 @@ namespace BrariVio
                 displayPannel.MouseMove += new MouseEventHandler(OnDisplayMouseMove);
                 displayPannel.MouseUp += new MouseEventHandler(OnDisplayMouseUp);
                 displayPannel.MouseWheel += new MouseEventHandler(displayPannel_MouseWheel);
+                displayPannel.MouseEnter += new EventHandler(FocusDisplayPanel);
                 dimensionDecorator.RulerMouseUp += new MouseEventHandler(OnRulerMouseUp);
             }
         }

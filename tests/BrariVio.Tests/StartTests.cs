@@ -284,9 +284,11 @@ public class StartTests : IDisposable
         Raise(tree, "OnAfterLabelEdit", new NodeLabelEditEventArgs(tree.Nodes[1], "Roof"));
         Assert.Equal("Roof", Floor(1).name);
         Assert.Equal(new[] { "Floor 1", "Roof" }, TreeNames());
-        Answer(() => menu[2].PerformClick(), Press("OK"));
-        Assert.Equal(new[] { "Floor 1" }, TreeNames());
-        Assert.Equal("Floor 1", Floor(0).name);
+        // the menu acts on the floor it is opened on ("Floor 1"), not on the selected one ("Roof")
+        Cursor.Position = tree.PointToScreen(new Point(tree.Nodes[0].Bounds.X + 5, tree.Nodes[0].Bounds.Y + 5));
+        tree.ContextMenuStrip.Show(tree, tree.PointToClient(Cursor.Position));
+        Answer(() => menu[2].PerformClick());
+        Assert.Equal(new[] { "Roof" }, TreeNames());
         Assert.Same(Floor(0).fp_image, form.displayPannel.FloorplanImage);
     }
 
@@ -410,11 +412,14 @@ public class StartTests : IDisposable
     public void MouseWheelZoomsInAndOut()
     {
         NewBlankProject();
-        Raise(form.displayPannel, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, 120));
+        // the mouse enters the plan; Mono sends wheel turns to the focused control
+        Raise(form.displayPannel, "OnMouseEnter", EventArgs.Empty);
+        Control focused = All(form).Single(c => c.Focused);
+        Raise(focused, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, 120));
         Assert.Equal(1.25f, form.displayPannel.Zoom);
         Assert.Equal("125%", ((RibbonItem)Get("zoomLabel")).Text);
-        Raise(form.displayPannel, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120));
-        Raise(form.displayPannel, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120));
+        Raise(focused, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120));
+        Raise(focused, "OnMouseWheel", new MouseEventArgs(MouseButtons.None, 0, 10, 10, -120));
         Assert.Equal(0.75f, form.displayPannel.Zoom);
         Assert.Equal(3, ((RibbonTrackBar)Get("zoomTrackBar")).Value);
     }

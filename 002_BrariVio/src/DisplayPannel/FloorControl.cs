@@ -21,6 +21,8 @@ namespace BrariVio.DisplayPannel
         private bool updating;
         // set when NewFloor finds several floors without a node (a project being loaded)
         private bool bulkLoad;
+        // the floor under the mouse when the menu opened (else the selected one): the menu acts on it
+        private TreeNode menuNode;
 
         public FloorControl()
         {
@@ -33,8 +35,9 @@ namespace BrariVio.DisplayPannel
             this.floorTree = new TreeViewCustom();
             this.floorMenu = new ContextMenuStrip();
             this.floorMenu.Items.Add("Add Floor", null, delegate { AddFloor(); });
-            this.floorMenu.Items.Add("Rename Floor", null, delegate { if (floorTree.SelectedNode != null) floorTree.SelectedNode.BeginEdit(); });
-            this.floorMenu.Items.Add("Delete Floor", null, delegate { DeleteFloor(); });
+            this.floorMenu.Items.Add("Rename Floor", null, delegate { if (menuNode != null) menuNode.BeginEdit(); });
+            this.floorMenu.Items.Add("Delete Floor", null, delegate { DeleteFloor(menuNode); });
+            this.floorMenu.Opening += delegate { menuNode = floorTree.GetNodeAt(floorTree.PointToClient(Cursor.Position)) ?? floorTree.SelectedNode; };
             this.splitContainer.Panel1.SuspendLayout();
             this.splitContainer.SuspendLayout();
             this.SuspendLayout();
@@ -127,13 +130,17 @@ namespace BrariVio.DisplayPannel
             }
         }
 
-        /// <summary>
-        /// Deletes the selected floor and activates the one now at its place; the last floor of a
-        /// project is kept.
-        /// </summary>
         public void DeleteFloor()
         {
-            TreeNode node = floorTree.SelectedNode;
+            DeleteFloor(floorTree.SelectedNode);
+        }
+
+        /// <summary>
+        /// Deletes the floor of the node; when it was the selected floor, the one now at its place
+        /// becomes active. The last floor of a project is kept.
+        /// </summary>
+        public void DeleteFloor(TreeNode node)
+        {
             if (node == null)
                 return;
             MainForm mainForm = Session.Instance.MainForm;
@@ -143,11 +150,13 @@ namespace BrariVio.DisplayPannel
                 return;
             }
             int index = node.Index;
+            bool selected = node == floorTree.SelectedNode;
             mainForm.ProjectDeleteFloor(index);
             updating = true;
             floorTree.Nodes.RemoveAt(index);
             updating = false;
-            SelectFloor(Math.Min(index, floorTree.Nodes.Count - 1));
+            if (selected)
+                SelectFloor(Math.Min(index, floorTree.Nodes.Count - 1));
         }
 
         public void ClearAllFloors()
