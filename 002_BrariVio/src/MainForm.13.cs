@@ -77,6 +77,7 @@ namespace BrariVio
             {
                 AccessPoint ap = new AccessPoint(model);
                 ap.p = p;
+                ap.name = NextAccessPointName();
                 ap_drawing.AddObject(ap);
                 UpdateCoverage(ap);
             }

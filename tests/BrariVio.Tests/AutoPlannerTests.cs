@@ -200,6 +200,7 @@ public class AutoPlannerTests : IDisposable
             Assert.Equal(16, ap.tx_power);   // "Location" profile
             Assert.True(Zone.Contains(ap.p) && !Excl.Contains(ap.p));
         }
+        Assert.Equal(f.ap_drawing.Objects.Count, f.ap_drawing.Objects.Select(a => a.name).Distinct().Count());
         f.Dispose();
     }
 
