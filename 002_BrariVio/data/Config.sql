@@ -12,12 +12,24 @@ CREATE TABLE marker (identification INT NOT NULL, position FLOAT NOT NULL, color
 INSERT INTO materials VALUES ('Wood wall', 3.5), ('Wood door', 2.8), ('Brick wall', 8), ('Drywall', 3.2),
   ('Block wall', 6), ('Concrete wall', 12), ('Clear glass', 2.5), ('Coated glass', 10), ('Cubicle panel', 1.5);
 
--- device_id runs 1, 2, 3 in row order; product_id is the six-character prefix of a controller's wtp id.
-INSERT INTO devices VALUES (1, 'GAP11C', 'GaldaviaAP 11C', NULL), (2, 'GAP221', 'GaldaviaAP 221C', NULL), (3, 'GAP320', 'GaldaviaAP 320C', NULL);
-INSERT INTO radios VALUES (1, 1), (2, 1), (2, 2), (3, 1), (3, 2);
+-- device_id runs 1 to 11 in row order; product_id is the six-character prefix of a controller's wtp id.
+INSERT INTO devices VALUES (1, 'GAP11C', 'GaldaviaAP 11C', NULL), (2, 'GAP221', 'GaldaviaAP 221C', NULL), (3, 'GAP320', 'GaldaviaAP 320C', NULL),
+  (4, 'GAP210', 'GaldaviaAP 210B', NULL), (5, 'GP223C', 'GaldaviaAP 223C', NULL), (6, 'GP223E', 'GaldaviaAP 223E', NULL),
+  (7, 'GAP23J', 'GaldaviaAP 23JE', NULL), (8, 'GAP321', 'GaldaviaAP 321C', NULL), (9, 'GAP421', 'GaldaviaAP 421E', NULL),
+  (10, 'GAP422', 'GaldaviaAP 422E', NULL), (11, 'GAP423', 'GaldaviaAP 423E', NULL);
+INSERT INTO radios VALUES (1, 1), (2, 1), (2, 2), (3, 1), (3, 2), (4, 1), (5, 1), (5, 2), (6, 1), (6, 2),
+  (7, 1), (7, 2), (8, 1), (8, 2), (9, 1), (9, 2), (10, 1), (10, 2), (11, 1), (11, 2);
 INSERT INTO radio_tuners VALUES (1, 1, 1, 2400), (1, 1, 2, 5500),
   (2, 1, 1, 2400), (2, 1, 2, 5500), (2, 2, 3, 2400),
-  (3, 1, 1, 2400), (3, 1, 2, 5500), (3, 2, 3, 5500);
+  (3, 1, 1, 2400), (3, 1, 2, 5500), (3, 2, 3, 5500),
+  (4, 1, 1, 2400), (4, 1, 2, 5500),
+  (5, 1, 1, 2400), (5, 1, 2, 5500), (5, 2, 3, 5500),
+  (6, 1, 1, 2400), (6, 1, 2, 5500), (6, 2, 3, 5500),
+  (7, 1, 1, 2400), (7, 1, 2, 5500), (7, 2, 3, 5500),
+  (8, 1, 1, 2400), (8, 1, 2, 5500), (8, 2, 3, 5500),
+  (9, 1, 1, 2400), (9, 1, 2, 5500), (9, 2, 3, 5500),
+  (10, 1, 1, 2400), (10, 1, 2, 5500), (10, 2, 3, 5500),
+  (11, 1, 1, 2400), (11, 1, 2, 5500), (11, 2, 3, 5500);
 INSERT INTO tuners SELECT DISTINCT device_id, 801, 1, 0, frequency FROM radio_tuners;
 
 -- Dipole-like patterns every 30 degrees: near-omni H plane, E plane with nulls at 0 and 180; +2 dB at 5.5 GHz.

@@ -132,8 +132,8 @@ namespace BrariVio
             if (w[1].StartsWith("f", StringComparison.OrdinalIgnoreCase))
                 length *= 0.3048;
             float zoom = (float)Math.Max(0.5, Math.Min(5.0, 50.0 / (floorplan_drawing.dimension_ppm * length)));
-            displayPannel.Zoom = zoom;
             zoomTrackBar.Value = Math.Max(zoomTrackBar.Minimum, (int)Math.Round(zoom / 0.25));
+            displayPannel.Zoom = zoom;
             zoomLabel.Text = (int)Math.Round(zoom * 100f) + "%";
         }
 

@@ -578,6 +578,11 @@ namespace BrariVio
             }
             // Index 20 in that list is -80.
             fontComboBox.SelectedIndex = 20;
+            /* zoom units: a length is zoomed to one ruler division */
+            foreach (string unit in new string[] { "1 meter", "2 meters", "5 meters", "10 meters", "5 feet", "10 feet", "20 feet", "50 feet" })
+            {
+                themeGallery.Items.Add(new C1.Win.C1Ribbon.RibbonGalleryItem(unit, null));
+            }
             /* default threshold value */
             refresh_threshold();
             // The ribbon starts disabled.

@@ -147,12 +147,20 @@ public class ResultsTests : IClassFixture<ResultsTests.Closer>
         {
             NewFloor();
             RibbonComboBox models = F<RibbonComboBox>(form, "paperComboBox");
+            RibbonGallery gallery = F<RibbonGallery>(form, "shapeGallery");
+            int placed = gallery.SelectedIndex;
+            // the model the program presets (FAP-321C) is a catalogue device: its access point shows
+            models.SelectedIndex = 7;
+            gallery.SelectedIndex = Enumerable.Range(0, gallery.Items.Count).First(i => gallery.Items[i].Text == "GaldaviaAP 321C");
+            Mode("showAreaCheckBox");
+            Click(200, 250);
+            gallery.SelectedIndex = placed;
+            Assert.Equal(new[] { false, false, true }, form.ap_drawing.Objects.Select(a => APLayer.Shown(a)).ToArray());
             models.SelectedIndex = Enumerable.Range(0, models.Items.Count).First(i => models.Items[i].Text == "FAP-221C");
-            Assert.False(APLayer.Shown(Ap(0)));
-            Assert.True(APLayer.Shown(Ap(1)));
+            Assert.Equal(new[] { false, true, false }, form.ap_drawing.Objects.Select(a => APLayer.Shown(a)).ToArray());
             Mode("showPerimeterCheckBox");
             Click(100, 100);
-            Assert.Equal(2, form.ap_drawing.Objects.Count);
+            Assert.Equal(3, form.ap_drawing.Objects.Count);
             F<RibbonTab>(form, "planTab").Selected = true;
             Assert.True(APLayer.Shown(Ap(0)));
         });
@@ -188,12 +196,10 @@ public class ResultsTests : IClassFixture<ResultsTests.Closer>
         {
             NewFloor();
             RibbonGallery g = F<RibbonGallery>(form, "themeGallery");
-            g.Items.Add(new RibbonGalleryItem("1 meter", null));
-            g.Items.Add(new RibbonGalleryItem("2 meters", null));
-            g.SelectedIndex = 1;
+            g.SelectedIndex = Enumerable.Range(0, g.Items.Count).First(i => g.Items[i].Text == "2 meters");
             Assert.Equal(2.5f, Box.Zoom);
-            g.SelectedIndex = 0;
-            Assert.Equal(5f, Box.Zoom);
+            g.SelectedIndex = Enumerable.Range(0, g.Items.Count).First(i => g.Items[i].Text == "5 feet");
+            Assert.Equal(3.28f, Box.Zoom, 2);
         });
     }
 
