@@ -257,12 +257,12 @@ namespace BrariVio
                     string message = string.Format("确定要删除测量路径[{0}]吗？", node.Text);
                     DialogResult res = MessageBox.Show(message, "删除测量路径", MessageBoxButtons.YesNo);
                     if (res == DialogResult.Yes)
-                        paths.RemoveAt(node.Index);
+                        RemovePath(paths, node.Index);
                     break;
                 case NodeType.SurveyPoint:
                     // delete only one point
                     if (node.Parent.Nodes.Count == 1)
-                        paths.RemoveAt(node.Parent.Index);
+                        RemovePath(paths, node.Parent.Index);
                     else
                         ((SurveyPathDrawObj)paths[node.Parent.Index]).points.RemoveAt(node.Index);
                     break;
@@ -280,6 +280,13 @@ namespace BrariVio
             treeView1.Invalidate();
             Session.Instance.MainForm.displayPannel.Invalidate();     
             Session.Instance.ProjectChanged = true;
+        }
+
+        // A deleted path's data file ("<name>.dat", as ScanCache names it) goes with it.
+        private static void RemovePath(ArrayList paths, int index)
+        {
+            System.IO.File.Delete(System.IO.Path.Combine(Session.Instance.directoryToZip, ((SurveyPathDrawObj)paths[index]).name + ".dat"));
+            paths.RemoveAt(index);
         }
 
         /// <summary>

@@ -172,6 +172,12 @@ public class SurveyTests : IDisposable
         Answer(null, DialogResult.Yes);
         PaneCommand("RenameSurveyPath", 0);
         Assert.Equal(new[] { "SurveyPath 2" }, form.surveypath_drawing.m_objects.Cast<SurveyPathDrawObj>().Select(p => p.name));
+        // the deleted path's name is free again, its data file gone with it
+        Answer("Hall", DialogResult.OK);
+        PaneCommand("copeContextMenu_Click", 0);
+        form.AnalyseSurveyPath(0);
+        Assert.Equal(12, Grid().Rows.Count);
+        Assert.Equal("Hall #1", Grid().Rows[0]["Point"]);
     }
 
     [Fact]
