@@ -8,46 +8,14 @@ using System.Threading;
 using System.Windows.Forms;
 using BrariVio;
 using Xunit;
+using static UiForm;
 
 
 // The planner jobs on a started MainForm: its own UI thread runs the form, each test body runs there.
-public class PlannerTests : IClassFixture<PlannerTests.Closer>
+public class PlannerTests : IClassFixture<UiForm>
 {
     static PlannerTests() { TestSetup.Init(); }
-    // Ends the form and its UI thread once the class is done, so later tests own the program alone.
-    public class Closer : IDisposable
-    {
-        public void Dispose()
-        {
-            if (form == null) return;
-            form.Invoke((Action)(() => { BrariVio.Framework.Session.Instance.ProjectChanged = false; form.Close(); }));
-            form = null;
-        }
-    }
-
-    static MainForm form;
-    static readonly object gate = new object();
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
-    static void OnUi(Action body)
-    {
-        lock (gate)
-        {
-            if (form == null)
-            {
-                ManualResetEvent up = new ManualResetEvent(false);
-                Thread t = new Thread(() => { form = new MainForm(); form.Shown += delegate { up.Set(); }; Application.Run(form); });
-                t.SetApartmentState(ApartmentState.STA);
-                t.IsBackground = true;
-                t.Start();
-                Assert.True(up.WaitOne(60000));
-            }
-        }
-        Exception error = null;
-        BrariVio.Framework.Session.Instance.MainForm = form;
-        form.Invoke((Action)(() => { try { body(); } catch (Exception ex) { error = ex; } }));
-        if (error != null) throw new Exception(error.Message, error);
-    }
 
     static object F(object o, string name) { return o.GetType().GetField(name, Any).GetValue(o); }
     static object Call(object o, string name, params object[] args) { return o.GetType().GetMethod(name, Any).Invoke(o, args); }

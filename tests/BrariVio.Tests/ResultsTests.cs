@@ -9,45 +9,13 @@ using BrariVio;
 using BrariVio.RTHeatMap;
 using C1.Win.C1Ribbon;
 using Xunit;
+using static UiForm;
 
 // The results tab ("Main" of the unnamed group) and the ruler and drawing menus on a started MainForm.
-public class ResultsTests : IClassFixture<ResultsTests.Closer>
+public class ResultsTests : IClassFixture<UiForm>
 {
     static ResultsTests() { TestSetup.Init(); }
-    public class Closer : IDisposable
-    {
-        public void Dispose()
-        {
-            APLayer.Shown = null;
-            if (form == null) return;
-            form.Invoke((Action)(() => { BrariVio.Framework.Session.Instance.ProjectChanged = false; form.Close(); }));
-            form = null;
-        }
-    }
-
-    static MainForm form;
-    static readonly object gate = new object();
     const BindingFlags Any = BindingFlags.Instance | BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic;
-
-    static void OnUi(Action body)
-    {
-        lock (gate)
-        {
-            if (form == null)
-            {
-                ManualResetEvent up = new ManualResetEvent(false);
-                Thread t = new Thread(() => { form = new MainForm(); form.Shown += delegate { up.Set(); }; Application.Run(form); });
-                t.SetApartmentState(ApartmentState.STA);
-                t.IsBackground = true;
-                t.Start();
-                Assert.True(up.WaitOne(60000));
-            }
-        }
-        Exception error = null;
-        BrariVio.Framework.Session.Instance.MainForm = form;
-        form.Invoke((Action)(() => { try { body(); } catch (Exception ex) { error = ex; } }));
-        if (error != null) throw new Exception(error.Message, error);
-    }
 
     static T F<T>(object o, string name) { return (T)o.GetType().GetField(name, Any).GetValue(o); }
     static void Call(string name, params object[] args) { typeof(MainForm).GetMethod(name, Any).Invoke(form, args); }
