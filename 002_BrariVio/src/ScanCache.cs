@@ -70,6 +70,14 @@ namespace BrariVio
         }
 
         /// <summary>
+        /// Deletes the data (xml) file of a deleted survey path, so that its name is free again.
+        /// </summary>
+        public void DeleteData(string surveyPathName)
+        {
+            File.Delete(Path.Combine(Session.Instance.directoryToZip, surveyPathName + ".dat"));
+        }
+
+        /// <summary>
         /// Writes all the serialized data as text to the disk.  Note that 
         /// ScanCache.ClearData() should be called before any subsequent scanning
         /// is done, otherwise the data could be overwritten - especially the

@@ -282,10 +282,10 @@ namespace BrariVio
             Session.Instance.ProjectChanged = true;
         }
 
-        // A deleted path's data file ("<name>.dat", as ScanCache names it) goes with it.
+        // A deleted path's data file goes with it.
         private static void RemovePath(ArrayList paths, int index)
         {
-            System.IO.File.Delete(System.IO.Path.Combine(Session.Instance.directoryToZip, ((SurveyPathDrawObj)paths[index]).name + ".dat"));
+            Session.Instance.MainForm.scanner.cache.DeleteData(((SurveyPathDrawObj)paths[index]).name);
             paths.RemoveAt(index);
         }
 
