@@ -33,18 +33,9 @@ public class PlannerTests : IClassFixture<UiForm>
         return done();
     }
 
-    // A 400x300 floor, 10 px per metre, a concrete wall at x = 200 (the program's New path without its dialogs).
     static void NewFloor()
     {
-        ProjectFloor floor = new ProjectFloor();
-        floor.fp_image = new Bitmap(400, 300);
-        floor.fp_layer.dimension_ppm = 10;
-        floor.fp_layer.AddObject(new Obstruction(200, 0, 200, 300, 5, 4));
-        form.floorsDB.Add(floor);
-        form.FloorControl.NewFloor("T" + form.floorsDB.Count);
-        Box.Zoom = 1;
-        Box.AutoScrollPosition = new Point(0, 0);
-        Assert.Same(floor.ap_layer, form.ap_drawing);
+        Assert.Same(UiForm.NewFloor("T").ap_layer, form.ap_drawing);
     }
 
     static AccessPoint Place(int model, int x, int y)

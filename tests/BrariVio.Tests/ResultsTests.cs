@@ -31,15 +31,8 @@ public class ResultsTests : IClassFixture<UiForm>
     // A 400x300 floor at 10 px per metre with a wall, AP1 (11C) at (100,100), AP2 (221C) at (300,200), on the results tab.
     static void NewFloor()
     {
-        ProjectFloor floor = new ProjectFloor();
-        floor.fp_image = new Bitmap(400, 300);
-        floor.fp_layer.dimension_ppm = 10;
-        floor.fp_layer.AddObject(new Obstruction(200, 0, 200, 300, 5, 4));
-        form.floorsDB.Add(floor);
-        form.FloorControl.NewFloor("R" + form.floorsDB.Count);
+        UiForm.NewFloor("R");
         Call("SetRibbonEnabled", true);
-        Box.Zoom = 1;
-        Box.AutoScrollPosition = new Point(0, 0);
         int[] model = { 1, 2 };
         Point[] at = { new Point(100, 100), new Point(300, 200) };
         for (int i = 0; i < 2; i++)

@@ -1,4 +1,5 @@
 using System;
+using System.Drawing;
 using System.Threading;
 using System.Windows.Forms;
 using BrariVio;
@@ -43,6 +44,21 @@ public class UiForm : IDisposable
         BrariVio.Framework.Session.Instance.MainForm = form;
         form.Invoke((Action)(() => { try { body(); } catch (Exception ex) { error = ex; } }));
         if (error != null) throw new Exception(error.Message, error);
+    }
+
+    // A 400x300 floor, 10 px per metre, a concrete wall at x = 200, named prefix + its number (the
+    // program's New path without its dialogs); it becomes the active floor at zoom 1, scrolled home.
+    internal static ProjectFloor NewFloor(string prefix)
+    {
+        ProjectFloor floor = new ProjectFloor();
+        floor.fp_image = new Bitmap(400, 300);
+        floor.fp_layer.dimension_ppm = 10;
+        floor.fp_layer.AddObject(new Obstruction(200, 0, 200, 300, 5, 4));
+        form.floorsDB.Add(floor);
+        form.FloorControl.NewFloor(prefix + form.floorsDB.Count);
+        form.displayPannel.Zoom = 1;
+        form.displayPannel.AutoScrollPosition = new Point(0, 0);
+        return floor;
     }
 
     public void Dispose()
