@@ -80,6 +80,7 @@ namespace BrariVio
                 using (FileStream s = new FileStream(file + FileExtension, FileMode.Open))
                 {
                     BinaryFormatter formatter = new BinaryFormatter();
+                    formatter.Binder = new ProjectFileBinder();
                     formatter.Deserialize(s);
                     while (s.Length != s.Position)
                         AddObject((DrawingObject)formatter.Deserialize(s));
@@ -88,6 +89,7 @@ namespace BrariVio
             catch (Exception ex)
             {
                 Console.WriteLine(ex.Message);
+                throw;
             }
         }
     }

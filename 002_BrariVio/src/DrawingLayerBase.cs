@@ -53,6 +53,7 @@ namespace BrariVio
             catch(Exception ex) {
                 System.Console.WriteLine(Resources.unh_file_type + FileExtension);
                 System.Console.WriteLine(ex.Message);
+                throw;
             }
         }
 
@@ -61,6 +62,7 @@ namespace BrariVio
             // load from disk and deserialize
             string fn = file + FileExtension;
             IFormatter formatter = new BinaryFormatter();
+            formatter.Binder = new ProjectFileBinder();
             m_objects.Clear(); // clear objects
 
             try
@@ -78,6 +80,7 @@ namespace BrariVio
             catch
             {
                 System.Console.WriteLine(Resources.unhFileObj);
+                throw;
             }
         }
     }

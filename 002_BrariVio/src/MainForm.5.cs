@@ -169,6 +169,7 @@ namespace BrariVio
         private void LoadProjectBinary(string filePath)
         {
             IFormatter binFormatter = new BinaryFormatter();
+            binFormatter.Binder = new ProjectFileBinder();
             using (Stream bdr = new FileStream(filePath, FileMode.Open))
             {
                 int version = (int)binFormatter.Deserialize(bdr);

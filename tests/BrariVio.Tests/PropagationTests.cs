@@ -1,5 +1,7 @@
+using System;
 using System.Drawing;
 using System.IO;
+using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
 using BrariVio;
 using Xunit;
@@ -89,5 +91,25 @@ public class PropagationTests
         Assert.Equal("Lobby", back.name);
         Assert.Equal(AccessPoint.Orientation.Vertical, back.orientation);
         Assert.Equal("FP221C0001", back.sync_wtp_id);
+    }
+
+    [Fact]
+    public void LayerFileWithAnotherKindOfObjectOrAMissingFolderFailsToTheCaller()
+    {
+        string file = Path.Combine(Path.GetTempPath(), "layer_" + Guid.NewGuid().ToString("N"));
+        DrawingLayer layer = new DrawingLayer();
+        layer.m_objects.Add(new Obstruction(0, 0, 10, 0, 0, 4));
+        layer.save(file);
+        layer.load(file);
+        Assert.IsType<Obstruction>(Assert.Single(layer.m_objects));
+
+        using (FileStream s = File.Create(file + layer.FileExtension))
+        {
+            new BinaryFormatter().Serialize(s, 10.0);
+            new BinaryFormatter().Serialize(s, new Version(1, 2));
+        }
+        Assert.Throws<SerializationException>(() => layer.load(file));
+        Assert.ThrowsAny<IOException>(() => layer.save(Path.Combine(file, "floor")));
+        File.Delete(file + layer.FileExtension);
     }
 }
