@@ -41,7 +41,7 @@ namespace BrariVio
             get { return zoomScale; }
             // Changing the zoom resizes the ruler buttons and drops both cached bitmaps so they
             // are redrawn at the new size; while the rulers are hidden only the renderer scale is
-            // changed.
+            // changed, and showing them again does the rest.
             set 
             {
                 zoomScale = value;
@@ -51,8 +51,7 @@ namespace BrariVio
                     ProcessSizeSettings();
                     ProcessRulerDivisionsbyZoom();
 
-                    this.bmpToBottom = null;
-                    this.bmpToRight = null;
+                    DropRulerImages();
 
                     btnToRight.Invalidate();
                     btnToBottom.Invalidate();
@@ -66,8 +65,7 @@ namespace BrariVio
             { 
                 // Drops the cached rulers; a value of 0 makes both paint handlers skip drawing.
                 dimension_PPM = value;                
-                bmpToBottom = null;
-                bmpToRight = null;
+                DropRulerImages();
                 btnToRight.Invalidate();
                 btnToBottom.Invalidate();            
             }
@@ -79,8 +77,7 @@ namespace BrariVio
             {
                 enumDispUnits = value;
                 m_ruler.SetUnits(value);
-                bmpToBottom = null;
-                bmpToRight = null;
+                DropRulerImages();
                 btnToRight.Invalidate();
                 btnToBottom.Invalidate(); 
             }
@@ -123,6 +120,15 @@ namespace BrariVio
             this.bmpToBottomDisplacement = -this.displayBox.AutoScrollPosition.Y;
             this.btnToBottom.Invalidate();
             this.btnToRight.Invalidate();
+        }
+
+        // Disposes the cached ruler bitmaps; the next paint draws them again.
+        private void DropRulerImages()
+        {
+            if (bmpToBottom != null) bmpToBottom.Dispose();
+            if (bmpToRight != null) bmpToRight.Dispose();
+            bmpToBottom = null;
+            bmpToRight = null;
         }
 
         private void SetupPanel()
@@ -178,6 +184,8 @@ namespace BrariVio
         private void PrepareRulerLayout()
         {
             this.ProcessSizeSettings();
+            this.ProcessRulerDivisionsbyZoom();
+            this.DropRulerImages();
             this.tableLayoutPanel.Controls.Clear();
             this.tableLayoutPanel.ColumnStyles.Clear();
             this.tableLayoutPanel.RowStyles.Clear();
@@ -211,16 +219,15 @@ namespace BrariVio
         #region Button Events
         private void btnToBottom_Paint(object sender, PaintEventArgs e)
         {
-            // With no pixels-per-meter scale the ruler is left blank; this also avoids dividing by
-            // zero in ProcessRuleSettings.
-            if (0 == this.Dimension_PPM)
+            // With no pixels-per-meter scale, or no image to size it from, the ruler is left blank;
+            // this also avoids dividing by zero in ProcessRuleSettings.
+            if (0 == this.Dimension_PPM || 0 == sButtonToBottomSize.Width)
                 return;
 
             Graphics g = null;
             if (bmpToBottom == null)
             {
-                // Cached bitmap as wide as the zoomed image; a zero size (no image loaded yet)
-                // makes the Bitmap constructor throw before the try block.
+                // Cached bitmap as wide as the zoomed image.
                 this.bmpToBottom = new Bitmap(sButtonToBottomSize.Width, sButtonToBottomSize.Height);
                 g = Graphics.FromImage(this.bmpToBottom);
                 try
@@ -250,7 +257,7 @@ namespace BrariVio
 
         private void btnToRight_Paint(object sender, PaintEventArgs e)
         {
-            if (0 == this.Dimension_PPM)
+            if (0 == this.Dimension_PPM || 0 == sButtonToRightSize.Height)
                 return;
 
             Graphics g = null;
@@ -305,8 +312,9 @@ namespace BrariVio
 
         /// <summary>
         /// Label value per major tick = 50 px / pixels-per-meter, converted to feet for English
-        /// units. E.g. 20 ppm gives 2.5 m; in feet 8.2 rounds to 8. Convert.ToInt32 uses banker's
-        /// rounding, so 2.5 becomes 2.
+        /// units and rounded to a whole unit of at least 1; the tick spacing is that length in
+        /// pixels. E.g. 20 ppm gives 2.5 m, which Convert.ToInt32 (banker's rounding) makes 2, so
+        /// ticks are 40 px apart; 30 ppm gives 2 m every 60 px.
         /// </summary>
         private void ProcessRuleSettings(out int majorDivisionDimension, out int majorDivisionDimension_Sizes)
         {
@@ -315,8 +323,8 @@ namespace BrariVio
             // convert from meters to feet if we are using english units
             if (EnumDisplayUnits == MeasureLine.DisplayUnits.English)
                 position *= METERS_TO_FEET;
-            majorDivisionDimension = Convert.ToInt32(position);
-            majorDivisionDimension_Sizes = Convert.ToInt32(DisplayBoxSize);
+            majorDivisionDimension = Math.Max(1, Convert.ToInt32(position));
+            majorDivisionDimension_Sizes = Convert.ToInt32(DisplayBoxSize * majorDivisionDimension / position);
         }
 
         private void ProcessRulerDivisionsbyZoom()
@@ -395,9 +403,8 @@ namespace Ruler
         /// <param name="width">The width of the ruler.</param>
         public void DrawHorizontalRuler(Graphics g, int width, int majorDivCount_values, int majorDivCount)
         {
-            // Spacing of minor ticks in unzoomed pixels; with 50 and 4 divisions, 50/4 truncates
-            // to 12, so minor ticks do not split the major interval evenly.
-            int markSize = majorDivCount / Divisions;
+            // Spacing of minor ticks in unzoomed pixels; with 50 and 4 divisions it is 12.5.
+            double markSize = (double)majorDivCount / Divisions;
             int units = width / majorDivCount;
             if (GetScale() < 1.0F)
             {
@@ -428,7 +435,7 @@ namespace Ruler
 
                 for (int div2 = 1; div2 <= Divisions - 1; div2++)
                 {
-                    int subDiv = (markSize * div2) + div;
+                    int subDiv = (int)(markSize * div2) + div;
                     subPos = ProcessMeasureForZoom(subDiv);
                     if (subPos >= width)
                         return;
@@ -439,9 +446,9 @@ namespace Ruler
                         g.DrawLine(pen, new Point(subPos, 0), new Point(subPos, 5));
                 }
 
-                // A new Font and brush are created on every major tick and never disposed.
-                Font font = new Font("Arial", 8);
-                g.DrawString(numberSign.ToString(), font, new System.Drawing.SolidBrush(Color.Black), nPos, 20);
+                using (Font font = new Font("Arial", 8))
+                using (SolidBrush brush = new SolidBrush(Color.Black))
+                    g.DrawString(numberSign.ToString(), font, brush, nPos, 20);
 
                 // Labels go up by the real distance per tick; e.g. step 8 gives 0, 8, 16, ...
                 numberSign += majorDivCount_values;
@@ -455,7 +462,7 @@ namespace Ruler
         /// <param name="height">The height of the ruler.</param>
         public void DrawVerticalRuler(Graphics g, int height, int majorDivCount_size, int majorDivCount)
         {
-            int markSize = majorDivCount / Divisions;
+            double markSize = (double)majorDivCount / Divisions;
             int units = height / majorDivCount;
             if (GetScale() < 1.0F)
             {
@@ -483,7 +490,7 @@ namespace Ruler
 
                 for (int div2 = 1; div2 <= Divisions - 1; div2++)
                 {
-                    int subDiv = (markSize * div2) + div;
+                    int subDiv = (int)(markSize * div2) + div;
                     subPos = ProcessMeasureForZoom(subDiv);
                     if (subPos >= height)
                         return;
@@ -494,8 +501,9 @@ namespace Ruler
                         g.DrawLine(pen, new Point(40, subPos), new Point(35, subPos));
                 }
 
-                Font font = new Font("Arial", 8);
-                g.DrawString(numberSign.ToString(), font, new System.Drawing.SolidBrush(Color.Black), 0, nPos);
+                using (Font font = new Font("Arial", 8))
+                using (SolidBrush brush = new SolidBrush(Color.Black))
+                    g.DrawString(numberSign.ToString(), font, brush, 0, nPos);
                 numberSign += majorDivCount_size;
             }
         }
@@ -553,13 +561,12 @@ namespace Ruler
             }
             finally
             {
-                // If a bitmap failed to allocate in the try block, these Dispose calls throw
-                // NullReferenceException out of the finally block.
-                topRulerGraphic.Dispose();
-                leftRulerGraphic.Dispose();
-                topRulerBmp.Dispose();
-                leftRulerBmp.Dispose();
-                gOut.Dispose();
+                // Only what the try block got to allocate is disposed.
+                if (topRulerGraphic != null) topRulerGraphic.Dispose();
+                if (leftRulerGraphic != null) leftRulerGraphic.Dispose();
+                if (topRulerBmp != null) topRulerBmp.Dispose();
+                if (leftRulerBmp != null) leftRulerBmp.Dispose();
+                if (gOut != null) gOut.Dispose();
             }
 
             // May be null or only partly drawn when drawing failed, because exceptions are

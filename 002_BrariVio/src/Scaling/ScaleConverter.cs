@@ -20,8 +20,8 @@ namespace Scaling
       double num = ReferencePixels / this.pixelsPerMeter;
       if (this.displayUnits == BrariVio.MeasureLine.DisplayUnits.English)
         num *= FeetPerMeter;
-      length = Convert.ToInt32(num);
-      pixels = Convert.ToInt32(ReferencePixels);
+      length = Math.Max(1, Convert.ToInt32(num));
+      pixels = Convert.ToInt32(ReferencePixels * length / num);
     }
   }
 }
