@@ -62,6 +62,7 @@ namespace BrariVio
 			// 
 			// comboBox1
 			// 
+			this.comboBox1.DropDownStyle = System.Windows.Forms.ComboBoxStyle.DropDownList;
 			this.comboBox1.FormattingEnabled = true;
 			this.comboBox1.Location = new System.Drawing.Point( 118, 31 );
 			this.comboBox1.Name = "comboBox1";

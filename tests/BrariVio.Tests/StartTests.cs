@@ -342,7 +342,14 @@ public class StartTests : IDisposable
     {
         NewBlankProject();
         Click("dimensionToggle");
-        Answer(() => Drag(100, 100, 300, 100), Type("0", "Done", true), Press("OK"), Type("20", "Done"));
+        string unit = null;
+        Answer(() => Drag(100, 100, 300, 100), Type("0", "Done", true), Press("OK"), Check(f =>
+        {
+            ComboBox units = All(f).OfType<ComboBox>().Single();
+            units.Text = "furlongs";
+            unit = units.Text;
+        }), Type("20", "Done"));
+        Assert.NotEqual("furlongs", unit);
         Assert.Equal(200 / (20 * 0.30479999953), Walls.dimension_ppm, 6);
         Assert.Equal(Walls.dimension_ppm, ((DisplayBoxDecorator)Get("dimensionDecorator")).Dimension_PPM);
         Assert.Empty(Walls.m_objects);
