@@ -126,6 +126,7 @@ namespace BrariVio
 					System.Windows.Forms.MessageBox.Show(StringTable.LookupTable.eOuA5tcKO(55028), StringTable.LookupTable.eOuA5tcKO(55132), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 				}
 			}
+			form.Dispose();
 		}
 
 		private void deleteButton_Click(object sender, System.EventArgs e)

@@ -76,7 +76,6 @@ namespace BrariVio
 
 			// Fill it (translucent), outline in a different color.
 			Brush br = new SolidBrush( color );
-			// The pen is not disposed after drawing, unlike the brush.
 			Pen pn = new Pen( colorOutline, 3 );
 			pn.DashStyle = System.Drawing.Drawing2D.DashStyle.Dash;
 
@@ -91,6 +90,7 @@ namespace BrariVio
 
 			// Cleanup
 			br.Dispose();
+			pn.Dispose();
 		}
 
 		// Adjusts the shape's location while dragging a control handle.

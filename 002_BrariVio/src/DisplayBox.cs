@@ -378,6 +378,7 @@ namespace BrariVio
                 Point point = new Point(x - m_cursor_radius, y - m_cursor_radius);
                 Rectangle r = new Rectangle(point, new Size(m_cursor_radius * 2, m_cursor_radius * 2));
                 e.Graphics.DrawRectangle(blackPen, r);
+                blackPen.Dispose();
             }
 
         }
@@ -692,13 +693,15 @@ namespace BrariVio
             for (int i = nCnt - 1; i >= 0; i--)
             {
                 Obstruction obj = floorplan_drawing.m_objects[i] as Obstruction;
-                Pen pen = new Pen(Color.AliceBlue, 4);
-                GraphicsPath path = new GraphicsPath();
-                path.AddLine(obj.StartPoint, obj.EndPoint);
-                path.Transform(m);
-                if (path.IsOutlineVisible(x, y, pen))
+                using (Pen pen = new Pen(Color.AliceBlue, 4))
+                using (GraphicsPath path = new GraphicsPath())
                 {
-                    return obj;
+                    path.AddLine(obj.StartPoint, obj.EndPoint);
+                    path.Transform(m);
+                    if (path.IsOutlineVisible(x, y, pen))
+                    {
+                        return obj;
+                    }
                 }
             }
             return null;

@@ -78,6 +78,10 @@ namespace BrariVio
 
             g.DrawString(str1, drawFont, drawBrush, textL);
             g.DrawString(str2, drawFont, drawBrush, textR);
+            drawBrush.Dispose();
+            drawFont.Dispose();
+            b.Dispose();
+            g.Dispose();
 
             return gImage;
         }

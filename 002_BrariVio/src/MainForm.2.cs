@@ -328,11 +328,12 @@ namespace BrariVio
 
                 foreach (RTHeatMap.ZalnoFenDS.zalnofensRow fgt in zalnoFenDB.zalnofens)
                 {
+                    Tamir.SharpSsh.SshExec objSecureShell = null;
                     try
                     {
                         // A new SSH session is opened per controller per cycle and closed before
-                        // its output is parsed.
-                        Tamir.SharpSsh.SshExec objSecureShell = new Tamir.SharpSsh.SshExec(fgt.ip_addr, fgt.user);
+                        // its output is parsed, or in finally when a step fails.
+                        objSecureShell = new Tamir.SharpSsh.SshExec(fgt.ip_addr, fgt.user);
                         objSecureShell.Password = fgt.password;
 
                         Console.Write("Connecting to device via SSH...");
@@ -361,6 +362,11 @@ namespace BrariVio
                         // A failure on one controller is reported and the loop moves on to the
                         // next one.
                         SetStatusText("Connection failed. Reason): " + ex.Message );
+                    }
+                    finally
+                    {
+                        if (objSecureShell != null)
+                            objSecureShell.Close();
                     }
                 }
 

@@ -483,8 +483,6 @@ namespace BrariVio
                         Console.WriteLine("Add " + program);
                     }
                 }  
-                sqlCERdr.Close();
-                sqlCeCmd.Dispose();
             }
             catch (Exception ex)
             {
@@ -492,6 +490,10 @@ namespace BrariVio
             }
             finally
             {
+                if (sqlCERdr != null)
+                    sqlCERdr.Close();
+                if (sqlCeCmd != null)
+                    sqlCeCmd.Dispose();
                 if (sqlCEConn != null)
                 {
                     sqlCEConn.Close();

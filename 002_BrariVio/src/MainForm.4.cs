@@ -296,6 +296,7 @@ namespace BrariVio
                     }
                 }
 
+                setScaleForm.Dispose();
                 displayPannel.update_cursor(e.X, e.Y);
                 // The dimension line only serves to measure. It is always taken back off the
                 // drawing, whether the scale was accepted, rejected or cancelled.

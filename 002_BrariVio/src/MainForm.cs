@@ -405,6 +405,7 @@ namespace BrariVio
             ZalnoFenManagerForm smf = new ZalnoFenManagerForm();
             smf.Data = zalnoFenDB;
             smf.ShowDialog();
+            smf.Dispose();
         }
 
         /// <summary>

@@ -105,8 +105,9 @@ namespace BrariVio
 			g.DrawString( sDimensions, font, brush, p );
 
 			// Cleanup
+			pen.Dispose();
 			rectPen.Dispose();
-			// The font is not disposed here along with the other drawing objects.
+			font.Dispose();
 			brush.Dispose();
 			rectBrush.Dispose();
 		}

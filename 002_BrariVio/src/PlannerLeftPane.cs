@@ -185,7 +185,9 @@ namespace BrariVio
             EditAccessPointForm accessPointForm = new EditAccessPointForm();
             AccessPoint ap2 = new AccessPoint(ap1);
             accessPointForm.SetAccessPoint(ap2, mainForm.zalnoFenDB, mainForm.ap_drawing);
-            if (accessPointForm.ShowDialog() != DialogResult.OK)
+            DialogResult result = accessPointForm.ShowDialog();
+            accessPointForm.Dispose();
+            if (result != DialogResult.OK)
                 return;
             ap2.UpdateTextNames();
             mainForm.ap_drawing.Objects[index] = ap2;
@@ -214,6 +216,7 @@ namespace BrariVio
             AntennaForm antennaForm = new AntennaForm();
             antennaForm.device_id = accessPoint.device_id;
             antennaForm.ShowDialog();
+            antennaForm.Dispose();
         }
 
         protected override void Dispose(bool disposing)

@@ -88,6 +88,7 @@ namespace BrariVio
                                 GraphicsUnit.Pixel);
                             g2.Dispose();
 
+                            TempBitmap.Dispose();
                             TempBitmap = tmp2;
                         }
 
@@ -144,7 +145,7 @@ namespace BrariVio
 
                 Font f = new Font("Monospaced", 12f, FontStyle.Bold);
                 DestBrush = new SolidBrush(Color.DarkGray);
-                Point p = new Point(r.Y + (m2 * 2), r.Y + m2);
+                Point p = new Point(r.X + (m2 * 2), r.Y + m2);
 
                 g.DrawString("BrariVio Eval", f, DestBrush, p);
 

@@ -20,7 +20,7 @@ namespace BrariVio
 
     public override void draw_shape(Graphics g, DrawingObject.DisplayItems show_items)
     {
-      Rectangle rectangle = new Rectangle(this.center, new Size(10, 10));
+      Rectangle rectangle = new Rectangle(this.center.X - 5, this.center.Y - 5, 10, 10);
       if (this.clr == 0)
       {
         g.FillEllipse(Brushes.Chocolate, rectangle);

@@ -35,8 +35,7 @@ namespace BrariVio
                 // when indexing the matrix.
                 if (x < rWidth && y < rHeight)
                 {
-                    // The sample's own cell keeps the strongest reading, but the smear below then
-                    // overwrites it with this sample's value.
+                    // The sample's own cell keeps the strongest reading; the smear below leaves it out.
                     rmatrix.mdata[x, y].signal_level = Math.Max(
                         rmatrix.mdata[x, y].signal_level, (sbyte)sample.zval);
 
@@ -47,7 +46,7 @@ namespace BrariVio
                         for (int smy = y - smearRange; smy < y + smearRange; smy++)
                         {
                             if (smx < rWidth && smy < rHeight
-                                && smx >= 0 && smy >= 0)
+                                && smx >= 0 && smy >= 0 && (smx != x || smy != y))
                             {
                                 rmatrix.mdata[smx, smy].signal_level = (sbyte)sample.zval;
                             }

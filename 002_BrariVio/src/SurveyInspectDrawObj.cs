@@ -30,6 +30,8 @@ namespace BrariVio
                 Rectangle rc = new Rectangle(pp.X, pp.Y, 6, 6);
                 g.FillEllipse(b, rc);
             }
+            p.Dispose();
+            b.Dispose();
         }
 
         public override void reset_location(Point p)

@@ -77,6 +77,9 @@ namespace BrariVio
                     g.FillEllipse(b, rr);
                 }
             }
+            p.Dispose();
+            dashPen.Dispose();
+            b.Dispose();
         }
 
         public override void reset_location(Point p)

@@ -153,6 +153,7 @@ namespace BrariVio
                     brush.Dispose();
                 }
             }
+            graphics.Dispose();
 
             return bitmap;
         }

@@ -384,6 +384,7 @@ namespace BrariVio.Reports
                 //fill in data row
                 dr.name = ap.name;
                 dr.imageBA = ImageToByteArray(cropBm);
+                cropBm.Dispose();
                 dr.device = DeviceName(ap.device_id);
                 dr.orientation = ap.orientation.ToString();
                 dr.direction = ap.direction_offset.ToString() + "°";
@@ -394,6 +395,7 @@ namespace BrariVio.Reports
                 dr.txPower = ap.tx_power.ToString() + " dBm";
                 dataTable.Rows.Add(dr);
             }
+            tempbitmap.Dispose();
 
             rpt.DataSource.Recordset = dataTable;
             rpt.Render();
@@ -645,6 +647,7 @@ namespace BrariVio.Reports
                               0, 0, tempbitmap.Width, tempbitmap.Height,
                               GraphicsUnit.Pixel,
                               imageAttributes);
+                tempbitmap2.Dispose();
 
                 //Now draw APs
                 DrawingLayer tempdrawlayer = new DrawingLayer();
@@ -699,6 +702,7 @@ namespace BrariVio.Reports
                 g.DrawImage(tempsrc, r, 0, 0, tempsrc.Width, tempsrc.Height,
                                   GraphicsUnit.Pixel,
                                   imageAttributes);
+                tempsrc.Dispose();
 
                 DrawingLayer tempdrawlayer = new DrawingLayer();
                 tempdrawlayer.m_objects = ap_drawing_layer.get_ap_devices();

@@ -36,7 +36,7 @@ namespace ScanWorkers
         private Thread m_BackgroundThread;
         private AutoResetEvent m_Event;
         private AutoResetEvent m_CanRun;
-        private bool m_ShouldTerminate = false;
+        private volatile bool m_ShouldTerminate = false;
         private object m_Mutex;
 
         /// <summary>
