@@ -251,6 +251,17 @@ public class PlannerTests : IClassFixture<UiForm>
             ListView list = (ListView)F(F(pane, "c1List"), "list");
             Assert.Equal("AP2", list.Items[0].SubItems[1].Text);
             Assert.Equal("GaldaviaAP 11C", list.Items[1].SubItems[1].Text);
+            // an edited access point keeps its place in the list
+            tree.SelectedNode = tree.Nodes[0].Nodes[0];
+            WhenShown<EditAccessPointForm>(d =>
+            {
+                ((TextBox)F(d, "nameBox")).Text = "Lobby";
+                ((Button)F(d, "okButton")).PerformClick();
+            });
+            Call(pane, "editClick", null, null);
+            Assert.Equal("Lobby", form.ap_drawing.Objects[0].name);
+            Assert.Equal("Lobby", list.Items[0].SubItems[1].Text);
+            tree.SelectedNode = tree.Nodes[0].Nodes[1];
             Assert.True(Until(() => Snr(300, 150) > 30));
             Call(pane, "deleteClick", null, null);
             Assert.DoesNotContain(b, form.ap_drawing.Objects);

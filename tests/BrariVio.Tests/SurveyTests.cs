@@ -126,6 +126,15 @@ public class SurveyTests : IDisposable
     {
         DrawPath();
         Assert.NotNull(form.displayPannel.PropagationSVImage);
+        // the plan paints with only the survey map, in either image mode
+        form.displayPannel.PropagationAPImage = null;
+        foreach (DisplayBox.Mode mode in new[] { DisplayBox.Mode.AccessPoint, DisplayBox.Mode.SuerveyPath })
+            using (Bitmap b = new Bitmap(400, 300))
+            using (Graphics g = Graphics.FromImage(b))
+            {
+                form.displayPannel.PropagationImageMode = mode;
+                typeof(Control).GetMethod("OnPaint", Any).Invoke(form.displayPannel, new object[] { new PaintEventArgs(g, new Rectangle(0, 0, 400, 300)) });
+            }
         SurveyVisualizerBase map = (SurveyVisualizerBase)Get("surveyVisualizer");
         Assert.True(map.GetBlockSNR(60, 150) > map.GetBlockSNR(340, 150));
         Assert.True(map.GetBlockSNR(60, 150) > map.GetBlockSNR(160, 150));
