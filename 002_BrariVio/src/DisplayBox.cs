@@ -729,6 +729,7 @@ namespace BrariVio
                 path.AddPolygon(pointArr);
                 path.Transform(m);
                 PointF[] pointsF = path.PathPoints;
+                path.Dispose();
 
                 if (pointInPolygon(new Point(x, y), pointsF))
                 {
