@@ -4,6 +4,13 @@ using System.ComponentModel;
 namespace Infralution.Controls
 {
     /// <summary>
+    /// The form that shows the progress of a background worker
+    /// </summary>
+    public class BackgroundWorkerProgressForm : Form
+    {
+    }
+
+    /// <summary>
     /// The delegate for the ProgressWorkCompleted event
     /// </summary>
     /// <param name="progressForm">The progress form</param>

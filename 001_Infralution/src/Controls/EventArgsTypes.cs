@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 
 namespace Infralution.Controls
 {
@@ -28,13 +27,6 @@ namespace Infralution.Controls
     /// The event data for the ValidateTextError event
     /// </summary>
     public class ValidateTextErrorEventArgs : EventArgs
-    {
-    }
-
-    /// <summary>
-    /// The form that shows the progress of a background worker
-    /// </summary>
-    public class BackgroundWorkerProgressForm : Form
     {
     }
 }

@@ -1,6 +1,3 @@
-using System.Windows.Forms;
-using System.Drawing.Design;
-
 namespace Infralution.Controls
 {
     /// <summary>

@@ -1,7 +1,3 @@
-using System.Windows.Forms;
-using System.Drawing.Design;
-using System.ComponentModel.Design.Serialization;
-
 namespace Infralution.Controls
 {
     /// <summary>
