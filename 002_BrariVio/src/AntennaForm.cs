@@ -94,8 +94,7 @@ namespace BrariVio
                 series.LineStyle.Thickness = 2;
                 foreach (BrariVio.HardwareDataSet.antennasRow row in anttable)
                 {
-                    PointF p = new PointF((float)row.direction, (float)row.gain);
-                    series.PointData.Add(p);
+                    series.PointData.Add(new PointF((float)row.direction, (float)row.gain));
                 }
             }
         }
@@ -108,8 +107,7 @@ namespace BrariVio
         {            
             if (e.Index >= this.c1Chart1.ChartGroups[0].ChartData.SeriesList.Count)
                 return;
-            ChartDataSeriesCollection cs = this.c1Chart1.ChartGroups[0].ChartData.SeriesList;
-            ChartDataSeries series = cs[e.Index];
+            ChartDataSeries series = this.c1Chart1.ChartGroups[0].ChartData.SeriesList[e.Index];
             if (!this.checkedListBox1.GetItemChecked(e.Index))
                 series.Display = SeriesDisplayEnum.Show;
             else

@@ -107,8 +107,7 @@ namespace BrariVio
         private void UpdateStatus(string message)
         {
             if (this.InvokeRequired) {
-                SetStatusDelegate updateStatus = UpdateStatus;
-                this.Invoke(updateStatus, new object[] { message });
+                this.Invoke(new SetStatusDelegate(UpdateStatus), new object[] { message });
                 return;
             }
             lblSubTask.Text = message;

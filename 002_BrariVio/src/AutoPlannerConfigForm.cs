@@ -73,7 +73,7 @@ namespace BrariVio
 			sensitivityComboBox.SelectedIndex = sensitivityComboBox.Items.IndexOf(row.sensitivity.ToString());
 			if (sensitivityComboBox.SelectedIndex == -1)
 				sensitivityComboBox.Text = row.sensitivity.ToString();
-			if (row.orientation == StringTable.LookupTable.eOuA5tcKO(54970))
+			if (row.orientation == StringTable.LookupTable.GetString(54970))
 			{
 				lateralRadioButton.Checked = true;
 			}
@@ -116,14 +116,14 @@ namespace BrariVio
 				{
 					// New profiles start with fixed values and are not built-in; after the reload
 					// the last item is selected, assuming the new row sorts last.
-					applicationsTableAdapter.Insert(form.ProfileName, -70, 12.0, 1.0, StringTable.LookupTable.eOuA5tcKO(54976), false);
+					applicationsTableAdapter.Insert(form.ProfileName, -70, 12.0, 1.0, StringTable.LookupTable.GetString(54976), false);
 					LoadProfiles();
 					profileListBox.SelectedIndex = profileListBox.Items.Count - 1;
 				}
 				catch (System.Exception ex)
 				{
-					System.Console.WriteLine(StringTable.LookupTable.eOuA5tcKO(54982) + ex.Message);
-					System.Windows.Forms.MessageBox.Show(StringTable.LookupTable.eOuA5tcKO(55028), StringTable.LookupTable.eOuA5tcKO(55132), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
+					System.Console.WriteLine(StringTable.LookupTable.GetString(54982) + ex.Message);
+					System.Windows.Forms.MessageBox.Show(StringTable.LookupTable.GetString(55028), StringTable.LookupTable.GetString(55132), System.Windows.Forms.MessageBoxButtons.OK, System.Windows.Forms.MessageBoxIcon.Hand);
 				}
 			}
 			form.Dispose();
@@ -169,11 +169,11 @@ namespace BrariVio
 			
 			if (lateralRadioButton.Checked)
 			{
-				orientation = StringTable.LookupTable.eOuA5tcKO(55170);
+				orientation = StringTable.LookupTable.GetString(55170);
 			}
 			else
 			{
-				orientation = StringTable.LookupTable.eOuA5tcKO(55176);
+				orientation = StringTable.LookupTable.GetString(55176);
 			}
 			
 			// Inverse of the scaling in ShowSelectedProfile: track value 12 is stored as 1.2.

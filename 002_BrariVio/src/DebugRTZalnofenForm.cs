@@ -20,7 +20,7 @@ namespace BrariVio
         }
         private void DebugRTZalnofenForm_Load(object sender, System.EventArgs e)
         {
-            dg.DataSource = (object)ZalnoFenData;
+            dg.DataSource = ZalnoFenData;
             // Selects the "Throughput" table of the data set; the grid expects a table or member
             // by that name.
             dg.DataMember = "Throughput";

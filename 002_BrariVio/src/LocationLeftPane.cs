@@ -142,8 +142,7 @@ namespace BrariVio
             //use the Delegate Invokation in C#
             if (this.InvokeRequired)
             {
-                RefreshUICallBack d = new RefreshUICallBack(RefreshUI);
-                this.Invoke(d, new object[] { lt_drawing });
+                this.Invoke(new RefreshUICallBack(RefreshUI), new object[] { lt_drawing });
                 return;
             }
 
@@ -163,7 +162,7 @@ namespace BrariVio
             // keep our position in the tree
             TreeNode oldNode = this.treeViewLocation.SelectedNode;
             int nodeIndex = 0;
-            int ssidIndex = 0;
+            int leafIndex = 0;
             switch (nNodeType)
             {
                 case NodeType.Node:
@@ -173,10 +172,10 @@ namespace BrariVio
                 case NodeType.Root:
                     break;
                 default:
-                    // For a leaf, nodeIndex is its category and ssidIndex its position inside it;
+                    // For a leaf, nodeIndex is its category and leafIndex its position inside it;
                     // e.g. the third SSID gives 1 and 2.
                     nodeIndex = oldNode.Parent.Index;
-                    ssidIndex = oldNode.Index;
+                    leafIndex = oldNode.Index;
                     break;
             }
             // outer tree structure to maintain position in the tree when refresh the tree
@@ -216,8 +215,8 @@ namespace BrariVio
                 default:
                     // The leaf is clamped first to the same category's last child; a category with
                     // no children gives LastNode null, which clears the selection.
-                    if (nodeIndex <= this.treeViewLocation.Nodes[0].Nodes.Count-1 && ssidIndex <= this.treeViewLocation.Nodes[0].Nodes[nodeIndex].Nodes.Count-1)
-                        this.treeViewLocation.SelectedNode = this.treeViewLocation.Nodes[0].Nodes[nodeIndex].Nodes[ssidIndex];
+                    if (nodeIndex <= this.treeViewLocation.Nodes[0].Nodes.Count-1 && leafIndex <= this.treeViewLocation.Nodes[0].Nodes[nodeIndex].Nodes.Count-1)
+                        this.treeViewLocation.SelectedNode = this.treeViewLocation.Nodes[0].Nodes[nodeIndex].Nodes[leafIndex];
                     else if (nodeIndex <= this.treeViewLocation.Nodes[0].Nodes.Count-1)
                         this.treeViewLocation.SelectedNode = this.treeViewLocation.Nodes[0].Nodes[nodeIndex].LastNode;
                     else

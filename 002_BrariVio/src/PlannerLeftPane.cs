@@ -20,11 +20,11 @@ namespace BrariVio
         private C1CommandHolder c1CommandHolder;
         private C1ContextMenu c1ContextMenu;
         private C1CommandLink c1CommandLink;
-        private C1Command command;
+        private C1Command cmdMenuEdit;
         private C1CommandLink c1CommandLink2;
-        private C1Command command2;
+        private C1Command cmdMenuAntenna;
         private C1CommandLink c1CommandLink3;
-        private C1Command command3;
+        private C1Command cmdMenuDelete;
         private SplitContainer splitContainer;
 
         public PlannerLeftPane()
@@ -43,7 +43,7 @@ namespace BrariVio
             this.treeView.Size = new System.Drawing.Size(190, 360);
             this.treeView.TabIndex = 0;
             this.treeView.HideSelection = false;
-            this.treeView.NodeMouseClick += new TreeNodeMouseClickEventHandler(this.tree_nodeMouseRightClick);
+            this.treeView.NodeMouseClick += new TreeNodeMouseClickEventHandler(this.tree_nodeMouseClick);
             this.treeView.AfterSelect += new TreeViewEventHandler(this.tree_nodeSelected);
             TreeNode node = new TreeNode();
             node.Name = "Node0";
@@ -99,43 +99,42 @@ namespace BrariVio
                 radioTunersTableAdapter.FillByDevice(hardwareDataSet.radio_tuners, accessPoint.device_id);
                 foreach (HardwareDataSet.radio_tunersRow radioTunersRow in hardwareDataSet.radio_tuners)
                 {
-                    string str1 = "Radio " + radioTunersRow.radio.ToString() + "  Frequency " + (radioTunersRow.frequency / 1000.0).ToString() + "GHz";
+                    string radioText = "Radio " + radioTunersRow.radio.ToString() + "  Frequency " + (radioTunersRow.frequency / 1000.0).ToString() + "GHz";
                     if (radioTunersRow.radio == accessPoint.radio_id && radioTunersRow.tuner_id == accessPoint.tuner_id)
                     {
-                        this.c1List.AddItem("Selected Radio:" + str1);
+                        this.c1List.AddItem("Selected Radio:" + radioText);
                     }
                 }
-                string str2 = accessPoint.orientation == AccessPoint.Orientation.Horizontal ? "Horizontal" : "Vertical";
-                this.c1List.AddItem("Orientation:" + str2);
+                this.c1List.AddItem("Orientation:" + (accessPoint.orientation == AccessPoint.Orientation.Horizontal ? "Horizontal" : "Vertical"));
                 this.c1List.AddItem("Show Coverage:" + accessPoint.enabled.ToString());
             }
             else
                 this.c1List.ClearItems();
         }
 
-        private void RefreshNodes(BrariVio.APLayer a)
+        private void RefreshNodes(BrariVio.APLayer ap_drawing)
         {
-            TreeNode node1 = this.treeView.Nodes[0];
+            TreeNode rootNode = this.treeView.Nodes[0];
             // Removing the selected node selects another one, whose index may not exist in the new layer.
             this.treeView.AfterSelect -= new TreeViewEventHandler(this.tree_nodeSelected);
-            node1.Nodes.Clear();
+            rootNode.Nodes.Clear();
             this.treeView.AfterSelect += new TreeViewEventHandler(this.tree_nodeSelected);
-            foreach (AccessPoint accessPoint in a.Objects)
+            foreach (AccessPoint accessPoint in ap_drawing.Objects)
             {
-                TreeNode node2 = new TreeNode(accessPoint.name);
-                node2.Tag = (object) "AP";
-                node1.Nodes.Add(node2);
+                TreeNode apNode = new TreeNode(accessPoint.name);
+                apNode.Tag = "AP";
+                rootNode.Nodes.Add(apNode);
                 if (accessPoint.Highlighted)
-                    this.treeView.SelectedNode = node2;
+                    this.treeView.SelectedNode = apNode;
             }
             string str = "中继器";
-            if (a.Objects.Count > 0)
-                str = string.Format("中继器 ({0})", (object) a.Objects.Count.ToString());
-            node1.Text = str;
+            if (ap_drawing.Objects.Count > 0)
+                str = string.Format("中继器 ({0})", ap_drawing.Objects.Count.ToString());
+            rootNode.Text = str;
             this.treeView.Nodes[0].ExpandAll();
         }
 
-        private void tree_nodeMouseRightClick(object sender, TreeNodeMouseClickEventArgs e)
+        private void tree_nodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
         {
             this.treeView.SelectedNode = e.Node;
             if (e.Node.Parent == null || e.Button != MouseButtons.Right)
@@ -181,18 +180,18 @@ namespace BrariVio
         {
             int index = this.treeView.SelectedNode.Index;
             MainForm mainForm = Session.Instance.MainForm;
-            AccessPoint ap1 = Session.Instance.MainForm.ap_drawing.Objects[index];
+            AccessPoint originalAp = Session.Instance.MainForm.ap_drawing.Objects[index];
             EditAccessPointForm accessPointForm = new EditAccessPointForm();
-            AccessPoint ap2 = new AccessPoint(ap1);
-            accessPointForm.SetAccessPoint(ap2, mainForm.zalnoFenDB, mainForm.ap_drawing);
+            AccessPoint editedAp = new AccessPoint(originalAp);
+            accessPointForm.SetAccessPoint(editedAp, mainForm.zalnoFenDB, mainForm.ap_drawing);
             DialogResult result = accessPointForm.ShowDialog();
             accessPointForm.Dispose();
             if (result != DialogResult.OK)
                 return;
-            ap2.UpdateTextNames();
-            mainForm.ap_drawing.Objects[index] = ap2;
+            editedAp.UpdateTextNames();
+            mainForm.ap_drawing.Objects[index] = editedAp;
             mainForm.RTDoUpdate();
-            mainForm.UpdateCoverage(ap2);
+            mainForm.UpdateCoverage(editedAp);
             mainForm.displayPannel.Invalidate();
             this.RefreshUI(mainForm.ap_drawing, index);
             Session.Instance.ProjectChanged = true;
@@ -210,7 +209,7 @@ namespace BrariVio
             Session.Instance.ProjectChanged = true;
         }
 
-        private void trainingClick(object sender, ClickEventArgs e)
+        private void antennaClick(object sender, ClickEventArgs e)
         {
             AccessPoint accessPoint = Session.Instance.MainForm.ap_drawing.Objects[this.treeView.SelectedNode.Index];
             AntennaForm antennaForm = new AntennaForm();
@@ -231,20 +230,20 @@ namespace BrariVio
             this.c1CommandHolder = new C1CommandHolder();
             this.c1ContextMenu = new C1ContextMenu();
             this.c1CommandLink = new C1CommandLink();
-            this.command = new C1Command();
+            this.cmdMenuEdit = new C1Command();
             this.c1CommandLink2 = new C1CommandLink();
-            this.command2 = new C1Command();
+            this.cmdMenuAntenna = new C1Command();
             this.c1CommandLink3 = new C1CommandLink();
-            this.command3 = new C1Command();
+            this.cmdMenuDelete = new C1Command();
             this.splitContainer = new SplitContainer();
             ((ISupportInitialize) this.c1CommandHolder).BeginInit();
             ((ISupportInitialize) this.splitContainer).BeginInit();
             this.splitContainer.SuspendLayout();
             this.SuspendLayout();
             this.c1CommandHolder.Commands.Add(this.c1ContextMenu);
-            this.c1CommandHolder.Commands.Add(this.command);
-            this.c1CommandHolder.Commands.Add(this.command2);
-            this.c1CommandHolder.Commands.Add(this.command3);
+            this.c1CommandHolder.Commands.Add(this.cmdMenuEdit);
+            this.c1CommandHolder.Commands.Add(this.cmdMenuAntenna);
+            this.c1CommandHolder.Commands.Add(this.cmdMenuDelete);
             this.c1CommandHolder.Owner = this;
             this.c1ContextMenu.CommandLinks.AddRange(new C1CommandLink[3]
       {
@@ -252,23 +251,23 @@ namespace BrariVio
         this.c1CommandLink2,
         this.c1CommandLink3
       });
-            this.c1ContextMenu.Name = "menuRename";
+            this.c1ContextMenu.Name = "apContextMenu";
             this.c1ContextMenu.VisualStyleBase = VisualStyle.Office2010Blue;
-            this.c1CommandLink.Command = this.command;
+            this.c1CommandLink.Command = this.cmdMenuEdit;
             this.c1CommandLink.DefaultItem = true;
-            this.command.Name = "cmdMenuEdit";
-            this.command.Text = "属性";
-            this.command.Click += new ClickEventHandler(this.editClick);
-            this.c1CommandLink2.Command = this.command2;
+            this.cmdMenuEdit.Name = "cmdMenuEdit";
+            this.cmdMenuEdit.Text = "属性";
+            this.cmdMenuEdit.Click += new ClickEventHandler(this.editClick);
+            this.c1CommandLink2.Command = this.cmdMenuAntenna;
             this.c1CommandLink2.SortOrder = 1;
-            this.command2.Name = "cmdMenuTraining";
-            this.command2.Text = "设置指向";
-            this.command2.Click += new ClickEventHandler(this.trainingClick);
-            this.c1CommandLink3.Command = this.command3;
+            this.cmdMenuAntenna.Name = "cmdMenuAntenna";
+            this.cmdMenuAntenna.Text = "设置指向";
+            this.cmdMenuAntenna.Click += new ClickEventHandler(this.antennaClick);
+            this.c1CommandLink3.Command = this.cmdMenuDelete;
             this.c1CommandLink3.SortOrder = 2;
-            this.command3.Name = "cmdMenuDelete";
-            this.command3.Text = "删除";
-            this.command3.Click += new ClickEventHandler(this.deleteClick);
+            this.cmdMenuDelete.Name = "cmdMenuDelete";
+            this.cmdMenuDelete.Text = "删除";
+            this.cmdMenuDelete.Click += new ClickEventHandler(this.deleteClick);
             this.splitContainer.Dock = DockStyle.Fill;
             this.splitContainer.Location = new System.Drawing.Point(0, 0);
             this.splitContainer.Name = "splitContainer";

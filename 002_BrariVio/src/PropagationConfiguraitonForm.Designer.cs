@@ -88,8 +88,7 @@ namespace BrariVio
         /// </summary>
         void snrFloorChanged(object sender, EventArgs e)
         {
-            double floor = (double)this.snrFloorBox.Value;
-            this.snrFloorLabel.Text = floor.ToString() + " dbm";
+            this.snrFloorValueLabel.Text = ((double)this.snrFloorBox.Value).ToString() + " dbm";
         }
 
         /// <summary>
@@ -97,8 +96,7 @@ namespace BrariVio
         /// </summary>
         void snrMaxChanged(object sender, EventArgs e)
         {
-            double max = (double)this.snrMaxBox.Value;
-            this.snrMaxLabel.Text = max.ToString() + " dbm";
+            this.snrMaxValueLabel.Text = ((double)this.snrMaxBox.Value).ToString() + " dbm";
         }
 
         /// <summary>
@@ -123,11 +121,9 @@ namespace BrariVio
             HardwareDataSet.markerDataTable markerTable = this.markerTableAdapter.GetData();
             System.Data.DataTable single_gradient_id_table = markerTable.DefaultView.ToTable(true, new string[] { "identification" });
 
-            int i;
             foreach (System.Data.DataRow dataRow in single_gradient_id_table.Rows)
             {
-                i = System.Convert.ToInt32(dataRow[0]);
-                this.list_gradientID.Add(i);
+                this.list_gradientID.Add(System.Convert.ToInt32(dataRow[0]));
             }
         }
 
@@ -144,8 +140,7 @@ namespace BrariVio
 
                 list_marker = FindMarkerInDatabase(gradient_identifciation);
 
-                int c = list_marker.Count;
-                if (c < 2) continue;
+                if (list_marker.Count < 2) continue;
                 else if (list_marker.Count == 2)
                 {
                     gradientbuilder.Gradient = new Inferno.Utilities.Gradient(list_marker[0].Color, list_marker[1].Color);
@@ -185,13 +180,13 @@ namespace BrariVio
             {
                 d_marker_position = row.position;
                 color_cur = System.Drawing.Color.FromName(row.color.Trim());
-                if ((double)d_marker_position == 0.0)
+                if (d_marker_position == 0.0)
                 {
                     color_start = color_cur;
                     marker = new Inferno.Utilities.Marker((float)d_marker_position, color_start);
                     list_marker.Add(marker);
                 }
-                if ((double)d_marker_position == 1.0)
+                if (d_marker_position == 1.0)
                 {
                     color_end = color_cur;
                     marker = new Inferno.Utilities.Marker((float)d_marker_position, color_end);
@@ -204,7 +199,7 @@ namespace BrariVio
                 d_marker_position = row.position;
                 color_cur = System.Drawing.Color.FromName(row.color.Trim());
 
-                if ((0.0 != (double)d_marker_position) && (1.0 != (double)d_marker_position))
+                if ((0.0 != d_marker_position) && (1.0 != d_marker_position))
                 {
                     marker = new Inferno.Utilities.Marker((float)d_marker_position, color_cur);
                     list_marker.Add(marker);
@@ -231,12 +226,12 @@ namespace BrariVio
         private System.Windows.Forms.Label label1;
         private System.Windows.Forms.GroupBox plottingGroup;
         private System.Windows.Forms.Button cancel;
-        private System.Windows.Forms.Label snrFloorLabel;
-        private System.Windows.Forms.Label snrMaxLabel;
+        private System.Windows.Forms.Label snrFloorValueLabel;
+        private System.Windows.Forms.Label snrMaxValueLabel;
         public Inferno.Utilities.GradientTypeEditorUI gradientEditor;
         public System.Windows.Forms.RadioButton pixMaxButton;
         public System.Windows.Forms.RadioButton pixAverageButton;
-        private System.Windows.Forms.Button printOut;
+        private System.Windows.Forms.Button okButton;
         public C1.Win.C1Input.C1TextBox contourBox;
         public C1.Win.C1Input.C1TextBox dbmFitBox;
         public C1.Win.C1Input.C1TextBox fitTresholdBox;
@@ -278,9 +273,9 @@ namespace BrariVio
             this.pixMaxButton = new System.Windows.Forms.RadioButton();
             this.pixAverageButton = new System.Windows.Forms.RadioButton();
             this.cancel = new System.Windows.Forms.Button();
-            this.snrFloorLabel = new System.Windows.Forms.Label();
-            this.snrMaxLabel = new System.Windows.Forms.Label();
-            this.printOut = new System.Windows.Forms.Button();
+            this.snrFloorValueLabel = new System.Windows.Forms.Label();
+            this.snrMaxValueLabel = new System.Windows.Forms.Label();
+            this.okButton = new System.Windows.Forms.Button();
             this.gradientEditor = new Inferno.Utilities.GradientTypeEditorUI();
             label2 = new System.Windows.Forms.Label();
             plcLabel = new System.Windows.Forms.Label();
@@ -553,37 +548,37 @@ namespace BrariVio
             this.cancel.Text = "Cancel";
             this.cancel.UseVisualStyleBackColor = true;
             // 
-            // snrFloorLabel
+            // snrFloorValueLabel
             // 
-            this.snrFloorLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.snrFloorLabel.AutoSize = true;
-            this.snrFloorLabel.Location = new System.Drawing.Point(8, 217);
-            this.snrFloorLabel.Name = "snrFloorLabel";
-            this.snrFloorLabel.Size = new System.Drawing.Size(52, 13);
-            this.snrFloorLabel.TabIndex = 12;
-            this.snrFloorLabel.Text = "1 dbm";
+            this.snrFloorValueLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.snrFloorValueLabel.AutoSize = true;
+            this.snrFloorValueLabel.Location = new System.Drawing.Point(8, 217);
+            this.snrFloorValueLabel.Name = "snrFloorValueLabel";
+            this.snrFloorValueLabel.Size = new System.Drawing.Size(52, 13);
+            this.snrFloorValueLabel.TabIndex = 12;
+            this.snrFloorValueLabel.Text = "1 dbm";
             // 
-            // snrMaxLabel
+            // snrMaxValueLabel
             // 
-            this.snrMaxLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.snrMaxLabel.AutoSize = true;
-            this.snrMaxLabel.Location = new System.Drawing.Point(532, 217);
-            this.snrMaxLabel.Name = "snrMaxLabel";
-            this.snrMaxLabel.Size = new System.Drawing.Size(43, 13);
-            this.snrMaxLabel.TabIndex = 11;
-            this.snrMaxLabel.Text = "100 dbm";
+            this.snrMaxValueLabel.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.snrMaxValueLabel.AutoSize = true;
+            this.snrMaxValueLabel.Location = new System.Drawing.Point(532, 217);
+            this.snrMaxValueLabel.Name = "snrMaxValueLabel";
+            this.snrMaxValueLabel.Size = new System.Drawing.Size(43, 13);
+            this.snrMaxValueLabel.TabIndex = 11;
+            this.snrMaxValueLabel.Text = "100 dbm";
             // 
-            // printOut
+            // okButton
             // 
-            this.printOut.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
-            this.printOut.DialogResult = System.Windows.Forms.DialogResult.OK;
-            this.printOut.Location = new System.Drawing.Point(421, 315);
-            this.printOut.Name = "printOut";
-            this.printOut.Size = new System.Drawing.Size(75, 23);
-            this.printOut.TabIndex = 13;
-            this.printOut.Text = "OK";
-            this.printOut.UseVisualStyleBackColor = true;
-            this.printOut.Click += new System.EventHandler(this.UpdateSource);
+            this.okButton.Anchor = ((System.Windows.Forms.AnchorStyles)((System.Windows.Forms.AnchorStyles.Bottom | System.Windows.Forms.AnchorStyles.Right)));
+            this.okButton.DialogResult = System.Windows.Forms.DialogResult.OK;
+            this.okButton.Location = new System.Drawing.Point(421, 315);
+            this.okButton.Name = "okButton";
+            this.okButton.Size = new System.Drawing.Size(75, 23);
+            this.okButton.TabIndex = 13;
+            this.okButton.Text = "OK";
+            this.okButton.UseVisualStyleBackColor = true;
+            this.okButton.Click += new System.EventHandler(this.UpdateSource);
             // 
             // gradientEditor
             // 
@@ -607,9 +602,9 @@ namespace BrariVio
             this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
             this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
             this.ClientSize = new System.Drawing.Size(586, 350);
-            this.Controls.Add(this.printOut);
-            this.Controls.Add(this.snrFloorLabel);
-            this.Controls.Add(this.snrMaxLabel);
+            this.Controls.Add(this.okButton);
+            this.Controls.Add(this.snrFloorValueLabel);
+            this.Controls.Add(this.snrMaxValueLabel);
             this.Controls.Add(this.gradientEditor);
             this.Controls.Add(this.cancel);
             this.Controls.Add(this.plottingGroup);

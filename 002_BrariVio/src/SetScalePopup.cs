@@ -22,8 +22,8 @@ namespace BrariVio
 			}
 		}
 		//english
-		UnitScale[] ScaleItems = new UnitScale[4] { new UnitScale( Strings.inch, 0.0254 ),
-													new UnitScale( Strings.fat, 0.30479999953 ),
+		UnitScale[] EnglishScaleItems = new UnitScale[4] { new UnitScale( Strings.inch, 0.0254 ),
+													new UnitScale( Strings.feet, 0.30479999953 ),
 													new UnitScale( Strings.yard, 0.91439999861 ),
 													new UnitScale( Strings.mile, 1609.34400000644 ) };
 
@@ -53,7 +53,7 @@ namespace BrariVio
 			double factor;
 			if ((UnitMode == DrawingUnitMode.ENGLISH_UNITS))
 			{
-				factor = ScaleItems[this.comboBox1.SelectedIndex].factor;
+				factor = EnglishScaleItems[this.comboBox1.SelectedIndex].factor;
 			}
 			else
 			{
@@ -78,7 +78,7 @@ namespace BrariVio
 			if (this.UnitMode == DrawingUnitMode.ENGLISH_UNITS)
 			{
 				//english
-				foreach (UnitScale s in ScaleItems)
+				foreach (UnitScale s in EnglishScaleItems)
 				{
 					comboBox1.Items.Add( s.unitName );
 				}

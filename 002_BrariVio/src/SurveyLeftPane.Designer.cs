@@ -109,7 +109,7 @@ namespace BrariVio
             // c1CommandRename
             // 
             this.c1CommandRename.Name = "c1CommandRename";
-            this.c1CommandRename.Click += new C1.Win.C1Command.ClickEventHandler(this.copeContextMenu_Click);
+            this.c1CommandRename.Click += new C1.Win.C1Command.ClickEventHandler(this.c1CommandRename_Click);
             // 
             // c1CommandLink2
             // 
@@ -120,7 +120,7 @@ namespace BrariVio
             // c1CommandDelete
             // 
             this.c1CommandDelete.Name = "c1CommandDelete";
-            this.c1CommandDelete.Click += new C1.Win.C1Command.ClickEventHandler(this.RenameSurveyPath);
+            this.c1CommandDelete.Click += new C1.Win.C1Command.ClickEventHandler(this.c1CommandDelete_Click);
             // 
             // c1CommandHolder1
             // 

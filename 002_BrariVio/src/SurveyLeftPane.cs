@@ -21,7 +21,7 @@ namespace BrariVio
 
         C1ContextMenu renameMenu;
         C1Command renameCommand;
-        TreeNode prePath;
+        TreeNode prevSelectedNode;
         #endregion
 
         #region 构造函数
@@ -45,7 +45,7 @@ namespace BrariVio
             root.Text = "测试路径";
             treeView1.Nodes.Add(root);
             treeView1.Nodes[0].ExpandAll();
-            prePath = treeView1.Nodes[0];
+            prevSelectedNode = treeView1.Nodes[0];
         }
 
         /// <summary>
@@ -110,8 +110,7 @@ namespace BrariVio
      
                     // Point labels are numbered from 1 by position, so deleting a point renumbers
                     // all the points after it.
-                    TreeNode pointNode = new TreeNode("点 " + (i + 1));
-                    pathNode.Nodes.Add(pointNode);
+                    pathNode.Nodes.Add(new TreeNode("点 " + (i + 1)));
 
                 }
             }
@@ -213,9 +212,8 @@ namespace BrariVio
         public void c1FlexGrid1_SelChange(object sender, EventArgs e)
         {
             List<string> names = new List<string>();
-            RowCollection rc = c1FlexGrid1.Rows.Selected;
             // An empty selection returns early, so the locate call never gets an empty list.
-            if(rc.Count == 0) return;
+            if(c1FlexGrid1.Rows.Selected.Count == 0) return;
 
             names.Clear();
             
@@ -228,13 +226,12 @@ namespace BrariVio
                 {
                     // Column 2 of the bound data is read as the record name; a non-string value
                     // yields null in the list.
-                    string name = c1FlexGrid1[row.Index, 2] as string;
-                    names.Add(name);
+                    names.Add(c1FlexGrid1[row.Index, 2] as string);
                 }
 
             }
 
-            Session.Instance.MainForm.locateToolStripMenuItem_Click(names);
+            Session.Instance.MainForm.LocateAccessPoints(names);
         }
         #endregion
 
@@ -243,7 +240,7 @@ namespace BrariVio
         /// <summary>
         /// 删除测量路径或测量点
         /// </summary>
-        private void RenameSurveyPath(object sender, ClickEventArgs e)
+        private void c1CommandDelete_Click(object sender, ClickEventArgs e)
         {
             TreeNode node = treeView1.SelectedNode;
             // This is the live list of path objects; removing from it changes the drawing layer
@@ -254,9 +251,7 @@ namespace BrariVio
             switch (SelectedNodeType)
             {
                 case NodeType.SurveyPath:
-                    string message = string.Format("确定要删除测量路径[{0}]吗？", node.Text);
-                    DialogResult res = MessageBox.Show(message, "删除测量路径", MessageBoxButtons.YesNo);
-                    if (res == DialogResult.Yes)
+                    if (MessageBox.Show(string.Format("确定要删除测量路径[{0}]吗？", node.Text), "删除测量路径", MessageBoxButtons.YesNo) == DialogResult.Yes)
                         RemovePath(paths, node.Index);
                     break;
                 case NodeType.SurveyPoint:
@@ -292,7 +287,7 @@ namespace BrariVio
         /// <summary>
         /// 重命名测量点（包括测量路径），当前只有重命名路径功能
         /// </summary>
-        private void copeContextMenu_Click(object sender, ClickEventArgs e)
+        private void c1CommandRename_Click(object sender, ClickEventArgs e)
         {
             SingleItemForm form = new SingleItemForm();
             form.SetText("重命名", "新名字", treeView1.SelectedNode.Text);
@@ -420,10 +415,10 @@ namespace BrariVio
                     main_form.AnalyseSurveyPath(e.Node.Index);
                     break;
                 case NodeType.SurveyPoint:
-                    // prePath.Parent is the previous node's path when a point was selected; for a
+                    // prevSelectedNode.Parent is the previous node's path when a point was selected; for a
                     // path it is the root, so the path is analysed anew; moving between points of
                     // one path skips the query.
-                    if (treeView1.SelectedNode.Parent != prePath.Parent)
+                    if (treeView1.SelectedNode.Parent != prevSelectedNode.Parent)
                     {
                         main_form.AnalyseSurveyPath(e.Node.Parent.Index);
                     }
@@ -435,7 +430,7 @@ namespace BrariVio
             }
 
             // Stored after analysis so the next selection compares against this node.
-            prePath = treeView1.SelectedNode;
+            prevSelectedNode = treeView1.SelectedNode;
             // The waiting form is shown without a message loop, so it stays up only for the
             // duration of the synchronous analysis.
             waitingForm.Hide();

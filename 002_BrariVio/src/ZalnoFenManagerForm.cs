@@ -13,7 +13,7 @@ namespace BrariVio
 		{
 			InitializeComponent();
 		}
-		private void tsc_FormLoad(object sender, EventArgs e)
+		private void ZalnoFenManagerForm_Load(object sender, EventArgs e)
 		{
 			// Binding stays suspended until OK, where it resumes before AcceptChanges commits all
 			// edited rows.
@@ -21,7 +21,7 @@ namespace BrariVio
 			fgBindingSource.DataSource = Data;
 			c1FlexGrid.DrawMode = DrawModeEnum.OwnerDraw;
 		}
-		private void tsc_SetupEditor(object sender, RowColEventArgs e)
+		private void c1FlexGrid_SetupEditor(object sender, RowColEventArgs e)
 		{
 			var tb = this.c1FlexGrid.Editor as TextBox;
 			if (tb != null)
@@ -38,7 +38,7 @@ namespace BrariVio
 				}
 			}
 		}
-		private void tsc_OwnerDrawCell(object sender, OwnerDrawCellEventArgs e)
+		private void c1FlexGrid_OwnerDrawCell(object sender, OwnerDrawCellEventArgs e)
 		{
 			if (passwd_view) return;
 			// Masks only rows 1 to Rows-2, leaving the header row and the final new-row
@@ -48,14 +48,14 @@ namespace BrariVio
 				e.Text = new string('*', 10);
 			}
 		}
-		private void cbx_CheckedChanged(object sender, EventArgs e)
+		private void cbxShowPasswords_CheckedChanged(object sender, EventArgs e)
 		{
 			// Invalidate forces OwnerDrawCell to rerun so every visible password cell switches at
 			// once.
-			this.passwd_view = cbx.Checked;
+			this.passwd_view = cbxShowPasswords.Checked;
 			this.c1FlexGrid.Invalidate();
 		}
-		private void tsbt_OK_Click(object sender, EventArgs e)
+		private void btnOK_Click(object sender, EventArgs e)
 		{
 			fgBindingSource.ResumeBinding();
 			Data.AcceptChanges();
@@ -66,8 +66,8 @@ namespace BrariVio
 		private System.Windows.Forms.SplitContainer splitContainer1;
 		private System.Windows.Forms.BindingSource fgBindingSource;
 		private RTHeatMap.ZalnoFenDS BindingFGDS;
-		private System.Windows.Forms.Button tsbt_OK;
-		private System.Windows.Forms.CheckBox cbx;
+		private System.Windows.Forms.Button btnOK;
+		private System.Windows.Forms.CheckBox cbxShowPasswords;
 
 		#region Windows Form Designer generated code
 
@@ -97,8 +97,8 @@ namespace BrariVio
 			this.c1FlexGrid = new C1.Win.C1FlexGrid.Classic.C1FlexGridClassic();
 			this.fgBindingSource = new System.Windows.Forms.BindingSource(this.components);
 			this.BindingFGDS = new BrariVio.RTHeatMap.ZalnoFenDS();
-			this.cbx = new System.Windows.Forms.CheckBox();
-			this.tsbt_OK = new System.Windows.Forms.Button();
+			this.cbxShowPasswords = new System.Windows.Forms.CheckBox();
+			this.btnOK = new System.Windows.Forms.Button();
 			((System.ComponentModel.ISupportInitialize)(this.splitContainer1)).BeginInit();
 			this.splitContainer1.Panel1.SuspendLayout();
 			this.splitContainer1.Panel2.SuspendLayout();
@@ -123,8 +123,8 @@ namespace BrariVio
 			// 
 			// splitContainer1.Panel2
 			// 
-			this.splitContainer1.Panel2.Controls.Add(this.cbx);
-			this.splitContainer1.Panel2.Controls.Add(this.tsbt_OK);
+			this.splitContainer1.Panel2.Controls.Add(this.cbxShowPasswords);
+			this.splitContainer1.Panel2.Controls.Add(this.btnOK);
 			this.splitContainer1.Size = new System.Drawing.Size(479, 172);
 			this.splitContainer1.SplitterDistance = 142;
 			this.splitContainer1.TabIndex = 0;
@@ -150,8 +150,8 @@ namespace BrariVio
 			this.c1FlexGrid.Size = new System.Drawing.Size(477, 140);
 			this.c1FlexGrid.TabIndex = 0;
 			this.c1FlexGrid.TreeColor = System.Drawing.Color.DarkGray;
-			this.c1FlexGrid.SetupEditor += new C1.Win.C1FlexGrid.RowColEventHandler(this.tsc_SetupEditor);
-			this.c1FlexGrid.OwnerDrawCell += new C1.Win.C1FlexGrid.OwnerDrawCellEventHandler(this.tsc_OwnerDrawCell);
+			this.c1FlexGrid.SetupEditor += new C1.Win.C1FlexGrid.RowColEventHandler(this.c1FlexGrid_SetupEditor);
+			this.c1FlexGrid.OwnerDrawCell += new C1.Win.C1FlexGrid.OwnerDrawCellEventHandler(this.c1FlexGrid_OwnerDrawCell);
 			// 
 			// fgBindingSource
 			// 
@@ -163,32 +163,32 @@ namespace BrariVio
 			this.BindingFGDS.DataSetName = "ZalnoFenDataSet";
 			this.BindingFGDS.SchemaSerializationMode = System.Data.SchemaSerializationMode.IncludeSchema;
 			// 
-			// cbx
+			// cbxShowPasswords
 			// 
-			this.cbx.AutoSize = true;
-			this.cbx.Dock = System.Windows.Forms.DockStyle.Left;
-			this.cbx.Location = new System.Drawing.Point(0, 0);
-			this.cbx.Name = "cbx";
-			this.cbx.Padding = new System.Windows.Forms.Padding(5, 0, 0, 0);
-			this.cbx.Size = new System.Drawing.Size(107, 24);
-			this.cbx.TabIndex = 1;
-			this.cbx.Text = "Show passwords";
-			this.cbx.UseVisualStyleBackColor = true;
-			this.cbx.CheckedChanged += new System.EventHandler(this.cbx_CheckedChanged);
+			this.cbxShowPasswords.AutoSize = true;
+			this.cbxShowPasswords.Dock = System.Windows.Forms.DockStyle.Left;
+			this.cbxShowPasswords.Location = new System.Drawing.Point(0, 0);
+			this.cbxShowPasswords.Name = "cbxShowPasswords";
+			this.cbxShowPasswords.Padding = new System.Windows.Forms.Padding(5, 0, 0, 0);
+			this.cbxShowPasswords.Size = new System.Drawing.Size(107, 24);
+			this.cbxShowPasswords.TabIndex = 1;
+			this.cbxShowPasswords.Text = "Show passwords";
+			this.cbxShowPasswords.UseVisualStyleBackColor = true;
+			this.cbxShowPasswords.CheckedChanged += new System.EventHandler(this.cbxShowPasswords_CheckedChanged);
 			// 
-			// tsbt_OK
+			// btnOK
 			// 
-			this.tsbt_OK.DialogResult = System.Windows.Forms.DialogResult.OK;
-			this.tsbt_OK.Dock = System.Windows.Forms.DockStyle.Right;
-			this.tsbt_OK.Location = new System.Drawing.Point(402, 0);
-			this.tsbt_OK.Name = "tsbt_OK";
-			this.tsbt_OK.Size = new System.Drawing.Size(75, 24);
-			this.tsbt_OK.TabIndex = 0;
-			this.tsbt_OK.Text = "&OK";
-			this.tsbt_OK.UseVisualStyleBackColor = true;
-			this.tsbt_OK.Click += new System.EventHandler(this.tsbt_OK_Click);
+			this.btnOK.DialogResult = System.Windows.Forms.DialogResult.OK;
+			this.btnOK.Dock = System.Windows.Forms.DockStyle.Right;
+			this.btnOK.Location = new System.Drawing.Point(402, 0);
+			this.btnOK.Name = "btnOK";
+			this.btnOK.Size = new System.Drawing.Size(75, 24);
+			this.btnOK.TabIndex = 0;
+			this.btnOK.Text = "&OK";
+			this.btnOK.UseVisualStyleBackColor = true;
+			this.btnOK.Click += new System.EventHandler(this.btnOK_Click);
 			// 
-			// GateWaysManagerForm
+			// ZalnoFenManagerForm
 			//
 			this.AutoScaleDimensions = new System.Drawing.SizeF(6F, 13F);
 			this.AutoScaleMode = System.Windows.Forms.AutoScaleMode.Font;
@@ -196,10 +196,10 @@ namespace BrariVio
 			this.Controls.Add(this.splitContainer1);
 			this.MaximizeBox = false;
 			this.MinimizeBox = false;
-			this.Name = "GateWaysManagerForm";
+			this.Name = "ZalnoFenManagerForm";
 			this.SizeGripStyle = System.Windows.Forms.SizeGripStyle.Hide;
 			this.Text = "Edit ZalnoFens";
-			this.Load += new System.EventHandler(this.tsc_FormLoad);
+			this.Load += new System.EventHandler(this.ZalnoFenManagerForm_Load);
 			this.splitContainer1.Panel1.ResumeLayout(false);
 			this.splitContainer1.Panel2.ResumeLayout(false);
 			this.splitContainer1.Panel2.PerformLayout();

@@ -168,7 +168,7 @@ public class AutoPlannerTests : IDisposable
         f.matrix.zone_layer = f.zone_drawing;
         f.matrix.ap_layer = f.ap_drawing;
         Get<ArrayList>(f, "loadedItems").Add(new AccessPoint(2));
-        C1.Win.C1Ribbon.RibbonGallery g = Get<C1.Win.C1Ribbon.RibbonGallery>(f, "shapeGallery");
+        C1.Win.C1Ribbon.RibbonGallery g = Get<C1.Win.C1Ribbon.RibbonGallery>(f, "deviceGallery");
         g.Items.Add(new C1.Win.C1Ribbon.RibbonGalleryItem("model", null));
         g.SelectedIndex = 0;
         f.ap_drawing.AddObject(Ap(100, 150, 6, true));

@@ -156,7 +156,7 @@ public class ControllerTests : IDisposable
             m.Show();
             DataGridView grid = (DataGridView)typeof(ZalnoFenManagerForm).GetField("c1FlexGrid", Any).GetValue(m);
             Assert.Equal("**********", grid.Rows[0].Cells[4].FormattedValue);
-            ((CheckBox)typeof(ZalnoFenManagerForm).GetField("cbx", Any).GetValue(m)).Checked = true;
+            ((CheckBox)typeof(ZalnoFenManagerForm).GetField("cbxShowPasswords", Any).GetValue(m)).Checked = true;
             Assert.Equal("secret", grid.Rows[0].Cells[4].FormattedValue);
             Assert.Equal("localhost", grid.Rows[0].Cells[2].FormattedValue);
         }

@@ -52,7 +52,7 @@ public class LocationTests : IDisposable
             d.radio1_clients = i + 1;
             db.wtp_devices.Addwtp_devicesRow(d);
         }
-        ((RibbonContextualTabGroup)Get("floorContextGroup")).Visible = true;
+        ((RibbonContextualTabGroup)Get("locationContextGroup")).Visible = true;
         ((C1Ribbon)Get("ribbon")).SelectedTab = (RibbonTab)Get("locationTab");
         ((DisplayBox)Get("displayPannel")).Zoom = 1f;
     }
@@ -97,7 +97,7 @@ public class LocationTests : IDisposable
 
     void LoadAndPlace()
     {
-        Call("rbtnLTFGAdd_Click", null, EventArgs.Empty);
+        Call("OnLoadZalnoFenReportClick", null, EventArgs.Empty);
         for (int i = 0; i < 3; i++)
         {
             Category(1).TreeView.SelectedNode = Category(1).Nodes[i];
@@ -122,8 +122,8 @@ public class LocationTests : IDisposable
     [Fact]
     public void LoadZalnoFenReportAddsTheControllerAndThePaneListsItsSSIDs()
     {
-        Call("rbtnLTFGAdd_Click", null, EventArgs.Empty);
-        Call("rbtnLTFGAdd_Click", null, EventArgs.Empty);
+        Call("OnLoadZalnoFenReportClick", null, EventArgs.Empty);
+        Call("OnLoadZalnoFenReportClick", null, EventArgs.Empty);
         Assert.Single(form.lt_drawing.m_objects);
         Assert.Equal(new[] { "HQ" }, Category(0).Nodes.Cast<TreeNode>().Select(n => n.Text));
         Assert.Equal(Names, Category(1).Nodes.Cast<TreeNode>().Select(n => n.Text));
@@ -198,11 +198,11 @@ public class LocationTests : IDisposable
     [Fact]
     public void ControllerSelectionEnablesItsReports()
     {
-        Call("rbtnLTFGAdd_Click", null, EventArgs.Empty);
+        Call("OnLoadZalnoFenReportClick", null, EventArgs.Empty);
         Category(0).TreeView.SelectedNode = Category(0).Nodes[0];
-        Assert.True(((RibbonButton)Get("fontHighlightButton")).Enabled);
+        Assert.True(((RibbonButton)Get("showZalnoFenReportButton")).Enabled);
         Category(0).TreeView.SelectedNode = Category(1).Nodes[0];
-        Assert.False(((RibbonButton)Get("alignLeftButton")).Enabled);
+        Assert.False(((RibbonButton)Get("downloadSelectedReportButton")).Enabled);
     }
 
     [Fact]

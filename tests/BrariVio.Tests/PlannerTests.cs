@@ -40,9 +40,9 @@ public class PlannerTests : IClassFixture<UiForm>
 
     static AccessPoint Place(int model, int x, int y)
     {
-        ((C1.Win.C1Ribbon.RibbonGallery)F(form, "shapeGallery")).SelectedIndex = model;
-        Call(form, "HeatmapMouseDownHandler", Box, M(x, y));
-        Call(form, "HeatmapMouseUpHandler", Box, M(x, y));
+        ((C1.Win.C1Ribbon.RibbonGallery)F(form, "deviceGallery")).SelectedIndex = model;
+        Call(form, "AccessPointMouseDownHandler", Box, M(x, y));
+        Call(form, "AccessPointMouseUpHandler", Box, M(x, y));
         return form.ap_drawing.Objects.Last();
     }
 
@@ -74,9 +74,9 @@ public class PlannerTests : IClassFixture<UiForm>
             AccessPoint ap = Place(1, 100, 150);
             Assert.True(Until(() => Snr(150, 150) > 30));
             int before = Snr(150, 150);
-            Call(form, "HeatmapMouseDownHandler", Box, M(100, 150));
-            Call(form, "HeatmapConstruction", Box, M(300, 150));
-            Call(form, "HeatmapMouseUpHandler", Box, M(300, 150));
+            Call(form, "AccessPointMouseDownHandler", Box, M(100, 150));
+            Call(form, "AccessPointMouseMoveHandler", Box, M(300, 150));
+            Call(form, "AccessPointMouseUpHandler", Box, M(300, 150));
             Assert.Equal(new Point(300, 150), ap.p);
             Assert.True(Until(() => Snr(150, 150) < before - 12));
         });
@@ -112,7 +112,7 @@ public class PlannerTests : IClassFixture<UiForm>
                 ((TextBox)F(d, "nameBox")).Text = "Lobby";
                 ((Button)F(d, "okButton")).PerformClick();
             });
-            Call(form, "HeatmapDoubleClickHandler", Box, M(100, 150));
+            Call(form, "AccessPointDoubleClickHandler", Box, M(100, 150));
             AccessPoint ap = form.ap_drawing.Objects.Single();
             Assert.Equal(5, ap.tx_power);
             Assert.Equal("Lobby", ap.name);
@@ -149,14 +149,14 @@ public class PlannerTests : IClassFixture<UiForm>
         {
             NewFloor();
             AccessPoint ap = Place(0, 100, 150);
-            Call(form, "HeatmapMouseUpHandler", Box, M(100, 150, MouseButtons.Right));
+            Call(form, "AccessPointMouseUpHandler", Box, M(100, 150, MouseButtons.Right));
             Call(form, "OnCopyCommandClick", null, null);
-            Call(form, "HeatmapMouseUpHandler", Box, M(300, 150, MouseButtons.Right));
+            Call(form, "AccessPointMouseUpHandler", Box, M(300, 150, MouseButtons.Right));
             Call(form, "OnPasteCommandClick", null, null);
             AccessPoint copy = form.ap_drawing.Objects.Last();
             Assert.True(copy != ap && copy.p == new Point(300, 150) && copy.device_id == 1 && copy.name == "AP2");
             Assert.True(Until(() => Snr(300, 150) > 30));
-            Call(form, "HeatmapMouseUpHandler", Box, M(300, 150, MouseButtons.Right));
+            Call(form, "AccessPointMouseUpHandler", Box, M(300, 150, MouseButtons.Right));
             Call(form, "OnDeleteCommandClick", null, null);
             Assert.Same(ap, form.ap_drawing.Objects.Single());
             Assert.True(Until(() => Snr(300, 150) < 30));
@@ -170,10 +170,10 @@ public class PlannerTests : IClassFixture<UiForm>
         {
             NewFloor();
             ((C1.Win.C1Ribbon.RibbonToggleButton)F(form, "showDataRateToggle")).Pressed = true;
-            Call(form, "OnOmniSymbolClick", null, EventArgs.Empty);
+            Call(form, "OnDataRateMapClick", null, EventArgs.Empty);
             Assert.Equal(PropagationMatrix.PropMapDispaly.DATARATE, form.matrix.propmap_type);
             ((C1.Win.C1Ribbon.RibbonToggleButton)F(form, "showHeatMapToggle")).Pressed = true;
-            Call(form, "OnFixedSymbolClick", null, EventArgs.Empty);
+            Call(form, "OnSnrMapClick", null, EventArgs.Empty);
             Assert.Equal(PropagationMatrix.PropMapDispaly.SNR, form.matrix.propmap_type);
             form.ap_drawing.show_items_flags = DrawingObject.DisplayItems.OBJ_NAME | DrawingObject.DisplayItems.AP_DEVICE_TYPE;
             Call(form, "OnShowLabelsClick", null, EventArgs.Empty);
@@ -190,18 +190,18 @@ public class PlannerTests : IClassFixture<UiForm>
         {
             NewFloor();
             Place(1, 100, 150);
-            C1.Win.C1Ribbon.RibbonComboBox type = (C1.Win.C1Ribbon.RibbonComboBox)F(form, "surveyModeComboBox");
+            C1.Win.C1Ribbon.RibbonComboBox type = (C1.Win.C1Ribbon.RibbonComboBox)F(form, "colorRangeComboBox");
             for (int i = 0; i < 3; i++)
             {
                 type.SelectedIndex = i;
                 int x = 20 + i * 60;
                 foreach (Point p in new[] { new Point(x, 20), new Point(x + 50, 20), new Point(x + 50, 70), new Point(x, 70) })
                 {
-                    Call(form, "SNRHeatmapConstruction", Box, M(p.X, p.Y));
-                    Call(form, "SNRHeatmapMouseDownHandler", Box, M(p.X, p.Y));
+                    Call(form, "ZoneMouseMoveHandler", Box, M(p.X, p.Y));
+                    Call(form, "ZoneMouseDownHandler", Box, M(p.X, p.Y));
                 }
-                Call(form, "SNRHeatmapMouseDownHandler", Box, M(x, 70));
-                Call(form, "SNRHeatmapDoubleClickHandler", Box, M(x, 70));
+                Call(form, "ZoneMouseDownHandler", Box, M(x, 70));
+                Call(form, "ZoneDoubleClickHandler", Box, M(x, 70));
             }
             CoverageZone[] zones = form.zone_drawing.m_objects.Cast<CoverageZone>().ToArray();
             Assert.Equal(new[] { CoverageZone.CoverageType.Normal, CoverageZone.CoverageType.Limited, CoverageZone.CoverageType.Exclusion }, zones.Select(z => z.type).ToArray());
@@ -285,7 +285,7 @@ public class PlannerTests : IClassFixture<UiForm>
                 WhenShown<PropagationConfiguraitonForm>(d =>
                 {
                     ((C1.Win.C1Input.C1TextBox)F(d, "snrFloorBox")).Value = (double)(s + 5);
-                    ((Button)F(d, "printOut")).PerformClick();
+                    ((Button)F(d, "okButton")).PerformClick();
                 });
                 Call(F(form, "opacityDecreaseButton"), "OnClick");
                 Assert.Equal(s + 5, PropagationMatrix.snr_floor);
@@ -308,7 +308,7 @@ public class PlannerTests : IClassFixture<UiForm>
             {
                 NewFloor();
                 Place(1, 100, 150);
-                C1.Win.C1Ribbon.RibbonComboBox threshold = (C1.Win.C1Ribbon.RibbonComboBox)F(form, "fontComboBox");
+                C1.Win.C1Ribbon.RibbonComboBox threshold = (C1.Win.C1Ribbon.RibbonComboBox)F(form, "thresholdComboBox");
                 threshold.SelectedIndex = 0;
                 Assert.Equal(35, PropagationMatrix.snr_floor);
                 Call(form, "OnResetHideValueClick", null, EventArgs.Empty);

@@ -43,8 +43,8 @@ public class ResultsTests : IClassFixture<UiForm>
             form.ap_drawing.AddObject(ap);
         }
         F<RibbonTab>(form, "surveyResultsTab").Selected = true;
-        F<RibbonComboBox>(form, "paperComboBox").SelectedIndex = 0;
-        F<RibbonComboBox>(form, "unitsComboBox").SelectedIndex = 0;
+        F<RibbonComboBox>(form, "modelFilterComboBox").SelectedIndex = 0;
+        F<RibbonComboBox>(form, "zalnoFenFilterComboBox").SelectedIndex = 0;
         F<RibbonComboBox>(form, "adminComboBox").SelectedIndex = 0;
     }
 
@@ -57,22 +57,22 @@ public class ResultsTests : IClassFixture<UiForm>
         OnUi(() =>
         {
             NewFloor();
-            Mode("showMeasureCheckBox");
+            Mode("highlightModeCheckBox");
             Click(100, 100);
             Click(300, 200);
             Assert.Equal(new[] { false, true }, form.ap_drawing.Objects.Select(a => a.Highlighted).ToArray());
-            Assert.False(F<RibbonCheckBox>(form, "showAngleCheckBox").Checked);
-            Mode("showDimensionsCheckBox");
-            Assert.False(F<RibbonCheckBox>(form, "showMeasureCheckBox").Checked);
+            Assert.False(F<RibbonCheckBox>(form, "editModeCheckBox").Checked);
+            Mode("dragModeCheckBox");
+            Assert.False(F<RibbonCheckBox>(form, "highlightModeCheckBox").Checked);
             Call("placeAPHandlerMouseDown", Box, M(300, 200));
             Call("placeAPHandlerMouseMove", Box, M(340, 250));
             Call("placeAPHandlerMouseUp", Box, M(340, 250));
             Assert.Equal(new Point(340, 250), Ap(1).p);
-            Mode("showAreaCheckBox");
+            Mode("addModeCheckBox");
             Click(50, 250);
             Assert.Equal(3, form.ap_drawing.Objects.Count);
             Assert.Equal(new Point(50, 250), Ap(2).p);
-            Mode("showPerimeterCheckBox");
+            Mode("deleteModeCheckBox");
             Click(100, 100);
             Assert.Equal(new[] { "AP2", "AP3" }, form.ap_drawing.Objects.Select(a => a.name).ToArray());
             Assert.True(Ap(0).Highlighted);
@@ -85,7 +85,7 @@ public class ResultsTests : IClassFixture<UiForm>
         OnUi(() =>
         {
             NewFloor();
-            Mode("showAngleCheckBox");
+            Mode("editModeCheckBox");
             System.Windows.Forms.Timer t = new System.Windows.Forms.Timer { Interval = 50 };
             t.Tick += delegate
             {
@@ -107,19 +107,19 @@ public class ResultsTests : IClassFixture<UiForm>
         OnUi(() =>
         {
             NewFloor();
-            RibbonComboBox models = F<RibbonComboBox>(form, "paperComboBox");
-            RibbonGallery gallery = F<RibbonGallery>(form, "shapeGallery");
+            RibbonComboBox models = F<RibbonComboBox>(form, "modelFilterComboBox");
+            RibbonGallery gallery = F<RibbonGallery>(form, "deviceGallery");
             int placed = gallery.SelectedIndex;
             // the model the program presets (FAP-321C) is a catalogue device: its access point shows
             models.SelectedIndex = 7;
             gallery.SelectedIndex = Enumerable.Range(0, gallery.Items.Count).First(i => gallery.Items[i].Text == "GaldaviaAP 321C");
-            Mode("showAreaCheckBox");
+            Mode("addModeCheckBox");
             Click(200, 250);
             gallery.SelectedIndex = placed;
             Assert.Equal(new[] { false, false, true }, form.ap_drawing.Objects.Select(a => APLayer.Shown(a)).ToArray());
             models.SelectedIndex = Enumerable.Range(0, models.Items.Count).First(i => models.Items[i].Text == "FAP-221C");
             Assert.Equal(new[] { false, true, false }, form.ap_drawing.Objects.Select(a => APLayer.Shown(a)).ToArray());
-            Mode("showPerimeterCheckBox");
+            Mode("deleteModeCheckBox");
             Click(100, 100);
             Assert.Equal(3, form.ap_drawing.Objects.Count);
             F<RibbonTab>(form, "planTab").Selected = true;
@@ -141,7 +141,7 @@ public class ResultsTests : IClassFixture<UiForm>
             db.wtp_devices.Addwtp_devicesRow(w);
             Ap(1).sync2zalnofen = true;
             Ap(1).sync_wtp_id = "GAP2210001";
-            F<RibbonComboBox>(form, "unitsComboBox").SelectedIndex = 2;
+            F<RibbonComboBox>(form, "zalnoFenFilterComboBox").SelectedIndex = 2;
             Assert.Equal(new[] { false, true }, form.ap_drawing.Objects.Select(a => APLayer.Shown(a)).ToArray());
             F<RibbonComboBox>(form, "adminComboBox").SelectedIndex = 1;
             Assert.False(APLayer.Shown(Ap(1)));
@@ -156,7 +156,7 @@ public class ResultsTests : IClassFixture<UiForm>
         OnUi(() =>
         {
             NewFloor();
-            RibbonGallery g = F<RibbonGallery>(form, "themeGallery");
+            RibbonGallery g = F<RibbonGallery>(form, "zoomUnitGallery");
             g.SelectedIndex = Enumerable.Range(0, g.Items.Count).First(i => g.Items[i].Text == "2 meters");
             Assert.Equal(2.5f, Box.Zoom);
             g.SelectedIndex = Enumerable.Range(0, g.Items.Count).First(i => g.Items[i].Text == "5 feet");
@@ -185,7 +185,7 @@ public class ResultsTests : IClassFixture<UiForm>
         OnUi(() =>
         {
             NewFloor();
-            RibbonToggleButton center = F<RibbonToggleButton>(form, "italicToggle");
+            RibbonToggleButton center = F<RibbonToggleButton>(form, "rulerToggle");
             center.Pressed = true;
             Call("showRuler_Click", null, null);
             Assert.True(F<bool>(Ruler, "isRuleVisible"));

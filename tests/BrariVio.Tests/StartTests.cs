@@ -182,9 +182,9 @@ public class StartTests : IDisposable
         C1Ribbon ribbon = (C1Ribbon)Get("ribbon");
         Assert.True(form.Visible && ribbon.Visible);
         Assert.Equal(5, ribbon.ContextualTabGroups.Count);
-        Assert.True(((RibbonComboBox)Get("channelComboBox")).Items.Count > 0);
+        Assert.True(((RibbonComboBox)Get("materialComboBox")).Items.Count > 0);
         Assert.False(((RibbonTab)Get("editTab")).Enabled);
-        Assert.False(((RibbonButton)Get("printButton")).Enabled);
+        Assert.False(((RibbonButton)Get("saveProjectButton")).Enabled);
         Assert.False(Session.Instance.ProjectChanged);
     }
 
@@ -258,7 +258,7 @@ public class StartTests : IDisposable
         Assert.Empty(form.floorsDB);
         Assert.Empty(TreeNames());
         Assert.Null(form.displayPannel.FloorplanImage);
-        Assert.False(((RibbonButton)Get("printButton")).Enabled);
+        Assert.False(((RibbonButton)Get("saveProjectButton")).Enabled);
     }
 
     [Fact]
@@ -307,13 +307,13 @@ public class StartTests : IDisposable
     public void WallsDrawnWithChosenMaterialAndChangedFromWallMenu()
     {
         NewBlankProject();
-        ((RibbonComboBox)Get("channelComboBox")).SelectedIndex = 2;
+        ((RibbonComboBox)Get("materialComboBox")).SelectedIndex = 2;
         Click("obstructionToggle");
         Drag(100, 100, 300, 100);
         Obstruction wall = (Obstruction)Assert.Single(Walls.m_objects);
         Assert.Equal(2, wall.material);
         Mouse("OnMouseUp", MouseButtons.Right, 200, 100);
-        object menu = Get("contextMenu");
+        object menu = Get("wallContextMenu");
         ContextMenuStrip strip = (ContextMenuStrip)menu.GetType().GetField("strip", Any).GetValue(menu);
         ((ToolStripMenuItem)strip.Items[1]).DropDownItems[5].PerformClick();
         Assert.Equal(5, wall.material);
@@ -383,11 +383,11 @@ public class StartTests : IDisposable
     public void RulerNeedsScaleThenShows()
     {
         NewBlankProject();
-        RibbonToggleButton ruler = (RibbonToggleButton)Get("italicToggle");
-        Answer(() => Click("italicToggle"), Press("OK"));
+        RibbonToggleButton ruler = (RibbonToggleButton)Get("rulerToggle");
+        Answer(() => Click("rulerToggle"), Press("OK"));
         Assert.False(ruler.Pressed);
         Walls.dimension_ppm = 10;
-        Click("italicToggle");
+        Click("rulerToggle");
         object decorator = Get("dimensionDecorator");
         Assert.True((bool)decorator.GetType().GetField("isRuleVisible", Any).GetValue(decorator));
         Assert.Equal("Hide Ruler", ruler.Text);
@@ -435,7 +435,7 @@ public class StartTests : IDisposable
     public void HelpItemsWithoutGuideShowProgramsMessage()
     {
         string caption = null;
-        foreach (string item in new[] { "OnHelpFileOneClick", "OnHelpFileTwoClick", "OnHelpFileThreeClick" })
+        foreach (string item in new[] { "OnUserGuideClick", "OnAdminGuideClick", "OnQuickStartGuideClick" })
             Answer(() => Handler(item), Press("OK", false, t => caption = t));
         Assert.Equal("", caption);
     }

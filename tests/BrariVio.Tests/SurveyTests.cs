@@ -34,7 +34,7 @@ public class SurveyTests : IDisposable
         form.floorsDB.Add(floor);
         form.FloorControl.NewFloor("F1");
         Call("LoadSurveyDatabase");
-        Call("OnRibbonTabChanged", Get("propagationTab"), EventArgs.Empty);
+        Call("OnRibbonTabChanged", Get("siteSurveyTab"), EventArgs.Empty);
         form.displayPannel.PropagationImageMode = DisplayBox.Mode.SuerveyPath;
     }
 
@@ -71,8 +71,8 @@ public class SurveyTests : IDisposable
 
     void Click(int x, int y)
     {
-        Mouse("DrawMouseDownHandler", MouseButtons.Left, x, y);
-        Mouse("DrawMouseUpHandler", MouseButtons.Left, x, y);
+        Mouse("SurveyMouseDownHandler", MouseButtons.Left, x, y);
+        Mouse("SurveyMouseUpHandler", MouseButtons.Left, x, y);
     }
 
     // Four points, "Office" strongest at the first and weakest at the last; right click ends the path.
@@ -84,7 +84,7 @@ public class SurveyTests : IDisposable
             Aps(office[i], -60, -70);
             Click(50 + 100 * i, y);
         }
-        Mouse("DrawMouseUpHandler", MouseButtons.Right, 0, 0);
+        Mouse("SurveyMouseUpHandler", MouseButtons.Right, 0, 0);
         return (SurveyPathDrawObj)form.surveypath_drawing.m_objects[form.surveypath_drawing.m_objects.Count - 1];
     }
 
@@ -116,8 +116,8 @@ public class SurveyTests : IDisposable
         Assert.Equal(12, grid.Rows.Count);
         Assert.Equal(new[] { "Office", "Guest", "Lab" }, grid.Rows.Cast<DataRow>().Take(3).Select(r => (string)r["SSID"]));
         Assert.Equal("SurveyPath 1 #4", grid.Rows[11]["Point"]);
-        Assert.Equal(new[] { "All", "Guest", "Lab", "Office" }, ((C1.Win.C1Ribbon.RibbonComboBox)Get("languageComboBox")).Items.Select(i => i.Text));
-        ((C1.Win.C1Ribbon.RibbonComboBox)Get("languageComboBox")).SelectedIndex = 3;
+        Assert.Equal(new[] { "All", "Guest", "Lab", "Office" }, ((C1.Win.C1Ribbon.RibbonComboBox)Get("tableSsidComboBox")).Items.Select(i => i.Text));
+        ((C1.Win.C1Ribbon.RibbonComboBox)Get("tableSsidComboBox")).SelectedIndex = 3;
         Assert.Equal(new[] { -35, -50, -65, -85 }, Grid().Rows.Cast<DataRow>().Select(r => (int)r["RSSI"]));
     }
 
@@ -139,7 +139,7 @@ public class SurveyTests : IDisposable
         Assert.True(map.GetBlockSNR(60, 150) > map.GetBlockSNR(340, 150));
         Assert.True(map.GetBlockSNR(60, 150) > map.GetBlockSNR(160, 150));
         // Locating "Lab" maps only its readings: weakest at the first point.
-        form.locateToolStripMenuItem_Click(new List<string> { "00:11:22:33:44:03" });
+        form.LocateAccessPoints(new List<string> { "00:11:22:33:44:03" });
         Assert.Equal(-70, (int)map.GetBlockSNR(50, 150));
     }
 
@@ -172,18 +172,18 @@ public class SurveyTests : IDisposable
         DrawPath();
         DrawPath(250);
         Answer("Hall", DialogResult.OK);
-        PaneCommand("copeContextMenu_Click", 0);
+        PaneCommand("c1CommandRename_Click", 0);
         SurveyPathDrawObj hall = (SurveyPathDrawObj)form.surveypath_drawing.m_objects[0];
         Assert.Equal("Hall", hall.name);
         form.AnalyseSurveyPath(0);
         Assert.Equal(12, Grid().Rows.Count);
         Assert.Equal("Hall #1", Grid().Rows[0]["Point"]);
         Answer(null, DialogResult.Yes);
-        PaneCommand("RenameSurveyPath", 0);
+        PaneCommand("c1CommandDelete_Click", 0);
         Assert.Equal(new[] { "SurveyPath 2" }, form.surveypath_drawing.m_objects.Cast<SurveyPathDrawObj>().Select(p => p.name));
         // the deleted path's name is free again, its data file gone with it
         Answer("Hall", DialogResult.OK);
-        PaneCommand("copeContextMenu_Click", 0);
+        PaneCommand("c1CommandRename_Click", 0);
         form.AnalyseSurveyPath(0);
         Assert.Equal(12, Grid().Rows.Count);
         Assert.Equal("Hall #1", Grid().Rows[0]["Point"]);
@@ -213,9 +213,9 @@ public class SurveyTests : IDisposable
     public void DraggedPointTakesItsMeasurementsAlong()
     {
         string name = DrawPath().name;
-        Mouse("DrawMouseDownHandler", MouseButtons.Left, 150, 150);
+        Mouse("SurveyMouseDownHandler", MouseButtons.Left, 150, 150);
         form.displayPannel.update_cursor(150, 200);
-        Mouse("DrawMouseUpHandler", MouseButtons.Left, 150, 200);
+        Mouse("SurveyMouseUpHandler", MouseButtons.Left, 150, 200);
         ScanCache read = new ScanCache();
         read.LoadData(new[] { name });
         Assert.Equal(-50, read.ds.AccessPoint.Single(r => r.LocX == 150 && r.LocY == 200 && r.SSID == "Office").RSSI);

@@ -34,7 +34,7 @@ namespace SplashScreenThreaded
             }
         }
 
-        public static void UdpateStatusText(string text)
+        public static void UpdateStatusText(string text)
         {
             statusText = text ?? "";
         }

@@ -9,7 +9,7 @@ namespace BrariVio
     {
         public const string obstToolTip = "Wall material ";
         public const string inch = "Inches";
-        public const string fat = "Feet";
+        public const string feet = "Feet";
         public const string yard = "Yards";
         public const string mile = "Miles";
         public const string centimeter = "Centimeters";

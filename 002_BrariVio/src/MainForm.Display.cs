@@ -29,27 +29,27 @@ namespace BrariVio
         {
             if (editTab.Selected)
             {
-                OnDisplayMouseMove2(sender, e);
+                FloorplanMouseMoveHandler(sender, e);
             }
             else if (planTab.Selected)
             {
-                HeatmapConstruction(sender, e);
+                AccessPointMouseMoveHandler(sender, e);
             }
-            else if (surveyTab.Selected)
+            else if (easyViewTab.Selected)
             {
-                SNRHeatmapConstruction(sender, e);
+                ZoneMouseMoveHandler(sender, e);
             }
-            else if (calibrationTab.Selected)
+            else if (symbolsTab.Selected)
             {
-                HeatmapConstruction(sender, e);
+                AccessPointMouseMoveHandler(sender, e);
             }
-            else if (floorTab.Selected)
+            else if (backgroundSetupTab.Selected)
             {
-                HeatmapConstruction(sender, e);
+                AccessPointMouseMoveHandler(sender, e);
             }
-            else if (propagationTab.Selected)
+            else if (siteSurveyTab.Selected)
             {
-                DrawingConstruction(sender, e);
+                SurveyMouseMoveHandler(sender, e);
             }
             else if (locationTab.Selected)
             {
@@ -64,27 +64,27 @@ namespace BrariVio
         {
             if (editTab.Selected)
             {
-                OnDisplayMouseUp2(sender, e);
+                FloorplanMouseUpHandler(sender, e);
             }
             else if (planTab.Selected)
             {
-                HeatmapMouseUpHandler(sender, e);
+                AccessPointMouseUpHandler(sender, e);
             }
-            else if (surveyTab.Selected)
+            else if (easyViewTab.Selected)
             {
-                SNRHeatmapMouseUpHandler(sender, e);
+                ZoneMouseUpHandler(sender, e);
             }
-            else if (calibrationTab.Selected)
+            else if (symbolsTab.Selected)
             {
-                HeatmapMouseUpHandler(sender, e);
+                AccessPointMouseUpHandler(sender, e);
             }
-            else if (floorTab.Selected)
+            else if (backgroundSetupTab.Selected)
             {
-                HeatmapMouseUpHandler(sender, e);
+                AccessPointMouseUpHandler(sender, e);
             }
-            else if (propagationTab.Selected)
+            else if (siteSurveyTab.Selected)
             {
-                DrawMouseUpHandler(sender, e);
+                SurveyMouseUpHandler(sender, e);
             }
             else if (locationTab.Selected)
             {
@@ -99,31 +99,31 @@ namespace BrariVio
         {
             if (this.editTab.Selected)
             {
-                OnDisplayMouseDown2(sender, e);
+                FloorplanMouseDownHandler(sender, e);
             }
             else if (planTab.Selected)
             {
-                HeatmapMouseDownHandler(sender, e);
+                AccessPointMouseDownHandler(sender, e);
             }
-            else if (surveyTab.Selected)
+            else if (easyViewTab.Selected)
             {
-                SNRHeatmapMouseDownHandler(sender, e);
+                ZoneMouseDownHandler(sender, e);
             }
-            else if (calibrationTab.Selected)
+            else if (symbolsTab.Selected)
             {
-                HeatmapMouseDownHandler(sender, e);
+                AccessPointMouseDownHandler(sender, e);
             }
-            else if (floorTab.Selected)
+            else if (backgroundSetupTab.Selected)
             {
-                HeatmapMouseDownHandler(sender, e);
+                AccessPointMouseDownHandler(sender, e);
             }
-            else if (this.propagationTab.Selected)
+            else if (this.siteSurveyTab.Selected)
             {
-                DrawMouseDownHandler(sender, e);
+                SurveyMouseDownHandler(sender, e);
             }
             else if (locationTab.Selected)
             {
-                OnDisplayMouseDown3(sender, e);
+                LocationMouseDownHandler(sender, e);
             }
             else if (surveyResultsTab.Selected)
             {
@@ -135,26 +135,26 @@ namespace BrariVio
         {
             if (editTab.Selected)
             {
-                OnDisplayMouseHover(sender, e);
+                FloorplanDoubleClickHandler(sender, e);
             }
             if (planTab.Selected)
             {
-                HeatmapDoubleClickHandler(sender, e);
+                AccessPointDoubleClickHandler(sender, e);
                 return;
             }
-            if (surveyTab.Selected)
+            if (easyViewTab.Selected)
             {
-                SNRHeatmapDoubleClickHandler(sender, e);
+                ZoneDoubleClickHandler(sender, e);
                 return;
             }
-            if (calibrationTab.Selected)
+            if (symbolsTab.Selected)
             {
-                HeatmapDoubleClickHandler(sender, e);
+                AccessPointDoubleClickHandler(sender, e);
                 return;
             }
-            if (floorTab.Selected)
+            if (backgroundSetupTab.Selected)
             {
-                HeatmapDoubleClickHandler(sender, e);
+                AccessPointDoubleClickHandler(sender, e);
                 return;
             }
         }
@@ -162,22 +162,22 @@ namespace BrariVio
         public void displayPannel_MouseWheel(object s, MouseEventArgs e)
         {
             float step = 0.25f;
-            float old_zoom = displayPannel.Zoom;
+            float new_zoom = displayPannel.Zoom;
 
             if (e.Delta < 0)
             {
-                old_zoom -= step;
-                if (old_zoom >= 0.5)
+                new_zoom -= step;
+                if (new_zoom >= 0.5)
                 {
-                    displayPannel.Zoom = old_zoom;
+                    displayPannel.Zoom = new_zoom;
                 }
             }
             else if (e.Delta > 0)
             {
-                old_zoom += step;
-                if (old_zoom <= 5)
+                new_zoom += step;
+                if (new_zoom <= 5)
                 {
-                    displayPannel.Zoom = old_zoom;
+                    displayPannel.Zoom = new_zoom;
                 }
             }
             float zoom_actual = displayPannel.Zoom;
@@ -208,37 +208,37 @@ namespace BrariVio
             {
                 displayPannel.show_propagation_image = true;
             }
-            else if (sender == surveyTab)
+            else if (sender == easyViewTab)
             {
                 displayPannel.show_zones = true;
             }
-            else if (sender == calibrationTab)
-            {
-                displayPannel.show_zones = true;
-                displayPannel.show_propagation_image = true;
-            }
-            else if (sender == floorTab)
+            else if (sender == symbolsTab)
             {
                 displayPannel.show_zones = true;
                 displayPannel.show_propagation_image = true;
             }
-            else if (sender == helpTab)
+            else if (sender == backgroundSetupTab)
+            {
+                displayPannel.show_zones = true;
+                displayPannel.show_propagation_image = true;
+            }
+            else if (sender == rfConfigTab)
             {  
                 displayPannel.show_propagation_image = true;
             }
-            else if (sender == propagationTab)
+            else if (sender == siteSurveyTab)
             {
                 if (displayPannel.FloorplanImage != null)
                 {
                     gradientBuilder.gradient = global::BrariVio.Framework.Session.Instance.gradient;
-                    SetPropagationConfiguration();
+                    UpdateSurveyCutoff();
                     createSignalVisualizer();
                     UpdateSurveyLayer();
                     if (surveyVisualizer == null)
                     {
                         surveyVisualizer = new SignalLevelVisualizer(displayPannel.FloorplanImage.Width, displayPannel.FloorplanImage.Height, floorplan_drawing.dimension_ppm);
                     }
-                    InitializeSurveyVisualizer(false);
+                    ShowSelectedSurveyData(false);
                     displayPannel.show_propagation_image = true;
                     displayPannel.show_survey = true;
                 }
@@ -271,14 +271,14 @@ namespace BrariVio
                     displayPannel.show_cursor = false;
                     displayPannel.show_zones = false;
                     displayPannel.show_propagation_image = true;
-                    if (lastTab == propagationTab)
+                    if (lastTab == siteSurveyTab)
                     { 
                         displayPannel.show_survey = true;
                     }
 
                 }
             }
-            else if (sender == aboutTab)
+            else if (sender == configureClientTab)
             {
                 displayPannel.show_drawing = false;
             }
@@ -294,7 +294,7 @@ namespace BrariVio
             displayPannel.Invalidate();
         }
 
-        private void OnTabActivated(Object sender, EventArgs e)
+        private void OnTabDeselected(Object sender, EventArgs e)
         {
             if (sender == this.editTab )
             {
@@ -307,7 +307,7 @@ namespace BrariVio
             }
             if (sender == this.planTab)
             {
-                if (propagationStateButton.Pressed == true)
+                if (showQTipToggle.Pressed == true)
                 {
                     propagationButton.Pressed = true;
                     OnPropagationToggled(null, null);
@@ -317,26 +317,26 @@ namespace BrariVio
                     return;
                 }
             }
-            else if (sender == this.surveyTab)
+            else if (sender == this.easyViewTab)
             {
                 if (sinrToggle.Pressed == true)
                 {
-                    lockLayerToggle.Pressed = true;
-                    OnLockLayerToggled(null, null);
+                    rsrpToggle.Pressed = true;
+                    OnRsrpSinrToggled(null, null);
 
                     isDrawing = false;
                     return;
                 }
             }
-            else if (sender == this.propagationTab)
+            else if (sender == this.siteSurveyTab)
             {                
                 if ( displayPannel.FloorplanImage == null) return;
 
 
                 // init radio map
-                if (InitializeRadioMap())
+                if (PrepareRadioMap())
                 {
-                    setupCalImageAsRadioMap();
+                    ShowRadioMap();
                 }                
             }
         }
@@ -377,21 +377,21 @@ namespace BrariVio
             Configuration lic = Session.Instance.licConfig;
             if (lic.IsSiteSurveyEnabled == true)
             {
-                calibrationContextGroup.Visible = true;
+                siteSurveyContextGroup.Visible = true;
                 LoadSurveyDatabase();
             }
             else
             {
-                this.calibrationContextGroup.Visible = false;
+                this.siteSurveyContextGroup.Visible = false;
             }
 
             if (lic.IsLocationService == true)
             {
-                floorContextGroup.Visible = true;
+                locationContextGroup.Visible = true;
             }
             else
             {
-                this.floorContextGroup.Visible = false;
+                this.locationContextGroup.Visible = false;
             }
             
         }
@@ -407,7 +407,7 @@ namespace BrariVio
                 registered = Convert.ToBoolean(keyHKLM.GetValue("IsReg", 0));
                 eulaAccepted = Convert.ToBoolean(keyHKLM.GetValue("EulaAccepted", 0));
                 debugEnabled = Convert.ToBoolean(keyHKLM.GetValue("IsPValid", 0));
-                aboutTab.Visible = debugEnabled;
+                configureClientTab.Visible = debugEnabled;
             }
             catch
             {
@@ -613,11 +613,11 @@ namespace BrariVio
 
             if (dragAccessPoint == null)
             {
-                if (editTab.Selected || surveyTab.Selected) return;
+                if (editTab.Selected || easyViewTab.Selected) return;
 
-                if (this.propagationTab.Selected)
+                if (this.siteSurveyTab.Selected)
                 {
-                    UpdateCursorDrawing(p);
+                    UpdateSurveyCursor(p);
                     return;
                 }
 
@@ -626,7 +626,7 @@ namespace BrariVio
                     sbyte signal = matrix.GetBlockSNR2(p.X, p.Y);
                     if (signal != -128)
                     {
-                        string contentToShow = RbHelpMsgDefaultString + String.Format("稳定覆盖余量: {0}dB,  RSSI {1}dBm", signal, signal - 95);
+                        string contentToShow = RbHelpMsgDefaultString + String.Format("稳定覆盖余量: {0}dB,  RSSI {1}dBm", signal, signal + PropagationMatrix.NOISE_FLOOR);
                         toolTip.SetToolTip(this.displayPannel, contentToShow);
                     }
                 }
@@ -702,16 +702,16 @@ namespace BrariVio
 
         }
 
-        private void SetPropagationImage(Bitmap mtx)
+        private void SetPropagationImage(Bitmap bmp)
         {
             if (InvokeRequired)
             {
                 BitmapHandler d = new BitmapHandler(SetPropagationImage);
-                Invoke(d, new object[] { mtx });
+                Invoke(d, new object[] { bmp });
             }
             else
             {
-                this.displayPannel.PropagationAPImage = mtx;
+                this.displayPannel.PropagationAPImage = bmp;
             }
         }
 
@@ -737,7 +737,7 @@ namespace BrariVio
         private void OnConfigureClick(object sender, EventArgs e)
         {
             propagationConfigForm.ShowDialog();
-            this.InvalidateDisplayPannel();
+            this.PropagationSettingsChanged();
         }
 
         private void OnTransparencyChanged(object sender, EventArgs e)
@@ -753,7 +753,7 @@ namespace BrariVio
             displayPannel.Invalidate();
         }
 
-        private void btnRun_Click(object sender, EventArgs e)
+        private void RunCoverageRadiusSweep(object sender, EventArgs e)
         {
             for (double min_signal = 0; min_signal > -80; min_signal -= 0.25)
             {
@@ -787,7 +787,7 @@ namespace BrariVio
         private void OnAntennaGainChanged(object sender, EventArgs e)
         {
             matrix.use_antenna_gain = antennaGainToggle.Pressed;
-            InvalidateDisplayPannel();
+            PropagationSettingsChanged();
         }
 
         private void OnNewFloorClick(object sender, EventArgs e)

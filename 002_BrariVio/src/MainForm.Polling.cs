@@ -37,7 +37,7 @@ namespace BrariVio
 
                 if (query.Count() == 0)
                 {
-                    bool force_add = false;
+                    bool added = false;
 
                     foreach (HardwareDataSet.devicesRow dr in hardwareData.devices)
                     {
@@ -50,12 +50,12 @@ namespace BrariVio
                             Logger.Log("New AP found. Device name " + device.wtp_id);
 
                             zalnoFenDB.wtp_devices.Addwtp_devicesRow(device);
-                            force_add = true;
+                            added = true;
                             break;
                         }
                     }
 
-                    if (force_add == false)
+                    if (added == false)
                       {
                           Console.WriteLine("device with fgt id: " + device.fgt_id + ", wtp_id=" + device.wtp_id + " not found in the database.");
                           return;
@@ -375,7 +375,7 @@ namespace BrariVio
                 RTDoUpdate();
 
                 // The status line reports how many controllers answered in this round.
-                scanRound = success;
+                controllersAnswered = success;
                 // The "updated" message appears only when every controller answered.
                 if (zalnoFenDB.zalnofens.Count == success)
                 {
@@ -388,7 +388,7 @@ namespace BrariVio
         {
             TimeSpan ts = DateTime.Now - lastScanTime;
 
-            string s = "status: " + scanRound + " of " + zalnoFenDB.zalnofens.Count + " ZalnoFens are accessed, ";
+            string s = "status: " + controllersAnswered + " of " + zalnoFenDB.zalnofens.Count + " ZalnoFens are accessed, ";
 
             s += zalnoFenDB.wtp_devices.Count + " devices in total, ";
 
@@ -437,7 +437,7 @@ namespace BrariVio
             splashThread.IsBackground = true;
             splashThread.Start();
 
-            SplashScreenThreaded.SplashScreen.UdpateStatusText("Loading....");
+            SplashScreenThreaded.SplashScreen.UpdateStatusText("Loading....");
 
 
         }
@@ -446,7 +446,7 @@ namespace BrariVio
         #region Location
         private void ApplyViewSelection()
         {
-            if (propagationTab.Selected)
+            if (siteSurveyTab.Selected)
             {
                 // The survey pane uses a 300 px left panel, and the other panes use 230 px.
                 mainSplitContainer.SplitterDistance = 300;
@@ -483,7 +483,7 @@ namespace BrariVio
         #endregion Location
         
         #region Control Events
-        private void ribbonTab_SelectedTabChanging(object sender, EventArgs e)
+        private void OnRibbonSelectedTabChanged(object sender, EventArgs e)
         {
             foreach (C1.Win.C1Ribbon.RibbonContextualTabGroup tabGroup in ribbon.ContextualTabGroups)
             {
@@ -510,9 +510,9 @@ namespace BrariVio
             {
                 // Attenuation is rounded up for display, so 3.2 is shown as 4dB.
                 string s = mr.material_name + ", " + Math.Ceiling(mr.attenuation) + "dB";
-                channelComboBox.Items.Add(new C1.Win.C1Ribbon.RibbonButton(s));
+                materialComboBox.Items.Add(new C1.Win.C1Ribbon.RibbonButton(s));
             }
-            channelComboBox.SelectedIndex = 0;
+            materialComboBox.SelectedIndex = 0;
             OnEnglishUnitsClick(null, null);
             ActivateCursorMode(null, null);
 
@@ -521,33 +521,33 @@ namespace BrariVio
             foreach (HardwareDataSet.devicesRow dr in hardwareData.devices)
             {
                 Bitmap image = ToolImage(dr.picture);
-                shapeGallery.Items.Add(new C1.Win.C1Ribbon.RibbonGalleryItem(dr.name, image));
+                deviceGallery.Items.Add(new C1.Win.C1Ribbon.RibbonGalleryItem(dr.name, image));
                 // Gallery items and loadedItems are added in the same order, so a gallery index
                 // selects the matching AccessPoint.
                 loadedItems.Add(new AccessPoint(dr.device_id));
                 if("GaldaviaAP 221C" == dr.name)
                 {
-                    shapeGallery.SelectedIndex = n;
+                    deviceGallery.SelectedIndex = n;
                 }
                 n++;
             }
             // This falls back to the first device when the default model is not in the table.
-            if(-1 == shapeGallery.SelectedIndex)
+            if(-1 == deviceGallery.SelectedIndex)
             {
-                shapeGallery.SelectedIndex = 0;
+                deviceGallery.SelectedIndex = 0;
             }
-            showAngleCheckBox.Checked = true;
+            editModeCheckBox.Checked = true;
             ActivateCursorMode(null, null);
 
             /* create coverage netlists */
             foreach (CoverageZone.CoverageType coverage in Enum.GetValues(typeof(CoverageZone.CoverageType)))
             {
-                surveyModeComboBox.Items.Add(coverage.ToString());
+                colorRangeComboBox.Items.Add(coverage.ToString());
             }
-            surveyModeComboBox.SelectedIndex = 0;
+            colorRangeComboBox.SelectedIndex = 0;
 
             /* create radio tuners */
-            template_measureSpectrum();
+            FillPolarMultipliers();
             /* load frequency plans */
             n = 0;
             foreach (HardwareDataSet.radio_tunersRow rr in hardwareData.radio_tuners.Rows)
@@ -557,37 +557,37 @@ namespace BrariVio
                 HardwareDataSet.devicesRow d = (HardwareDataSet.devicesRow)hardwareData.devices.Rows[rr.device_id - 1];
                 // The frequency is stored in MHz and shown in GHz, so 5500 becomes 5.5 GHz.
                 String str = d.name + " (" + rr.radio + ") Channel: "  + ((double)rr.frequency / 1000) +  " GHz";
-                floorComboBox.Items.Add(str);
+                frequencyPlanComboBox.Items.Add(str);
 
                 if (("GaldaviaAP 221C".Equals(d.name)) && ((rr.radio == 1) && (rr.frequency == 5500)))
                 {
-                    floorComboBox.SelectedIndex = n;
+                    frequencyPlanComboBox.SelectedIndex = n;
                 }
                 n++;
             }
-            if (-1 == floorComboBox.SelectedIndex)
+            if (-1 == frequencyPlanComboBox.SelectedIndex)
             {
-                floorComboBox.SelectedIndex = -1;
+                frequencyPlanComboBox.SelectedIndex = -1;
             }
 
             /* default feature bars */
             showCoverageCheckBox.Checked = true;
-            showNoiseCheckBox.Checked = true;
-            showWallsCheckBox.Checked = true;
-            unitsComboBox.SelectedIndex = 0;
-            paperComboBox.SelectedIndex = 7;
+            showTransmitterLabelCheckBox.Checked = true;
+            showPowerValueCheckBox.Checked = true;
+            zalnoFenFilterComboBox.SelectedIndex = 0;
+            modelFilterComboBox.SelectedIndex = 7;
             dropDown_polar_mult.SelectedIndex = 10;
             /* threshold init */
-            for (int i = -60; i >= -95; i--)
+            for (int i = -60; i >= PropagationMatrix.NOISE_FLOOR; i--)
             {
-                fontComboBox.Items.Add(new C1.Win.C1Ribbon.RibbonButton(i.ToString()));
+                thresholdComboBox.Items.Add(new C1.Win.C1Ribbon.RibbonButton(i.ToString()));
             }
             // Index 20 in that list is -80.
-            fontComboBox.SelectedIndex = 20;
+            thresholdComboBox.SelectedIndex = 20;
             /* zoom units: a length is zoomed to one ruler division */
             foreach (string unit in new string[] { "1 meter", "2 meters", "5 meters", "10 meters", "5 feet", "10 feet", "20 feet", "50 feet" })
             {
-                themeGallery.Items.Add(new C1.Win.C1Ribbon.RibbonGalleryItem(unit, null));
+                zoomUnitGallery.Items.Add(new C1.Win.C1Ribbon.RibbonGalleryItem(unit, null));
             }
             /* default threshold value */
             refresh_threshold();
@@ -596,7 +596,7 @@ namespace BrariVio
             scanIntervalComboBox.SelectedIndex = 1;
 
             scanStatusLabel.Visible = false;
-            contextMenu.CommandLinks.Add(new C1.Win.C1Command.C1CommandLink(BuildMaterialMenu()));
+            wallContextMenu.CommandLinks.Add(new C1.Win.C1Command.C1CommandLink(BuildMaterialMenu()));
         }
 
         #endregion
@@ -626,7 +626,7 @@ namespace BrariVio
         #endregion
 
         #region Calibration
-        private void OnDisplayMouseDown3(object sender, System.Windows.Forms.MouseEventArgs e)
+        private void LocationMouseDownHandler(object sender, System.Windows.Forms.MouseEventArgs e)
         {
             // Calibration mode takes the click ahead of access point placement, and only one
             // handler ever receives it.

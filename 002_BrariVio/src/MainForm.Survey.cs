@@ -51,11 +51,11 @@ namespace BrariVio
             scanner.Initialize();
             scanner.ScanRefreshComplete += delegate { surveyScanDone.Set(); };
             RadiusCheckBox.Checked = true;
-            showRangeCheckBox.Checked = true;
+            showPointsCheckBox.Checked = true;
             showHeatCheckBox.Checked = true;
         }
 
-        void DrawingConstruction(object sender, MouseEventArgs e)
+        void SurveyMouseMoveHandler(object sender, MouseEventArgs e)
         {
             displayPannel.update_cursor(e.X, e.Y);
         }
@@ -64,7 +64,7 @@ namespace BrariVio
         /// A press on a survey point starts dragging it; elsewhere it adds a point to the path being
         /// surveyed (a new path first) and takes the scan there.
         /// </summary>
-        void DrawMouseDownHandler(object sender, MouseEventArgs e)
+        void SurveyMouseDownHandler(object sender, MouseEventArgs e)
         {
             displayPannel.update_cursor(e.X, e.Y);
             if (e.Button != MouseButtons.Left || scanner == null || displayPannel.FloorplanImage == null)
@@ -103,7 +103,7 @@ namespace BrariVio
                 displayPannel.AddObjectPoint(surveyingPath);
             }
             ScanSurveyPoint((Point)surveyingPath.points[surveyingPath.points.Count - 1], first);
-            cft_table_update(null, null);
+            FillSurveySsidList(null, null);
             surveyPane.RefreshUI(surveypath_drawing, true);
             Session.Instance.ProjectChanged = true;
         }
@@ -112,7 +112,7 @@ namespace BrariVio
         /// The right button ends the path being surveyed; releasing a dragged point moves its
         /// measurements with it.
         /// </summary>
-        void DrawMouseUpHandler(object sender, MouseEventArgs e)
+        void SurveyMouseUpHandler(object sender, MouseEventArgs e)
         {
             displayPannel.update_cursor(e.X, e.Y);
             if (e.Button == MouseButtons.Right)
@@ -133,7 +133,7 @@ namespace BrariVio
                     ScanCache cache = activeSurveyPath == surveyingPath ? scanner.cache : new ScanCache();
                     cache.MovePoint(activeSurveyPath.name, dragFromPoint, to);
                     Session.Instance.ProjectChanged = true;
-                    InitializeSurveyVisualizer(false);
+                    ShowSelectedSurveyData(false);
                 }
                 activeSurveyPath = null;
             }
@@ -141,7 +141,7 @@ namespace BrariVio
         }
 
         // While a point is dragged: the tooltip gives the heat map's signal under it.
-        void UpdateCursorDrawing(Point p)
+        void UpdateSurveyCursor(Point p)
         {
             displayPannel.Invalidate();
             if (surveyVisualizer == null || displayPannel.PropagationSVImage == null)
@@ -300,7 +300,7 @@ namespace BrariVio
         /// Locates the access points of the selected grid rows: the heat map shows where they are
         /// heard, the status bar the point where one is strongest.
         /// </summary>
-        public void locateToolStripMenuItem_Click(List<string> macs)
+        public void LocateAccessPoints(List<string> macs)
         {
             if (surveyFilling)
             {
@@ -320,7 +320,7 @@ namespace BrariVio
         }
 
         // The survey map shows signal above the noise floor by the coverage map's SNR floor.
-        void SetPropagationConfiguration()
+        void UpdateSurveyCutoff()
         {
             surveyCutoff = SurveyNoiseFloor + (int)PropagationMatrix.snr_floor;
         }
@@ -337,7 +337,7 @@ namespace BrariVio
             foreach (SurveyPathDrawObj path in surveypath_drawing.m_objects)
             {
                 path.ShowRadius = RadiusCheckBox.Checked;
-                path.ShowPoints = showRangeCheckBox.Checked;
+                path.ShowPoints = showPointsCheckBox.Checked;
             }
             if (displayPannel != null)
             {
@@ -346,7 +346,7 @@ namespace BrariVio
         }
 
         // Builds the grid and heat map of the path selected in the survey pane, or of all paths.
-        void InitializeSurveyVisualizer(bool reset)
+        void ShowSelectedSurveyData(bool reset)
         {
             if (reset)
             {
@@ -366,14 +366,14 @@ namespace BrariVio
         }
 
         // Leaving the survey tab ends the path being surveyed; a floor with paths has a radio map.
-        bool InitializeRadioMap()
+        bool PrepareRadioMap()
         {
             FinishSurveyPath();
             return surveypath_drawing.m_objects.Count > 0;
         }
 
         // The heat map of every survey path of the floor stays as the radio map.
-        void setupCalImageAsRadioMap()
+        void ShowRadioMap()
         {
             AnalyseAllSurveyPath();
         }
@@ -393,26 +393,26 @@ namespace BrariVio
         }
 
         // "Show Table For" lists every network heard on the floor's survey paths.
-        void cft_table_update(object sender, EventArgs e)
+        void FillSurveySsidList(object sender, EventArgs e)
         {
             ScanCache cache = new ScanCache();
             cache.LoadData(surveypath_drawing.m_objects.Cast<SurveyPathDrawObj>().Select(p => p.name).ToArray());
             List<string> ssids = cache.ds.AccessPoint.Select(r => r.SSID).Distinct().OrderBy(s => s).ToList();
             int keep = surveySsid == null ? 0 : ssids.IndexOf(surveySsid) + 1;
             surveyFilling = true;
-            languageComboBox.SelectedIndex = -1;
-            languageComboBox.Items.Clear();
-            languageComboBox.Items.Add("All");
+            tableSsidComboBox.SelectedIndex = -1;
+            tableSsidComboBox.Items.Clear();
+            tableSsidComboBox.Items.Add("All");
             foreach (string ssid in ssids)
             {
-                languageComboBox.Items.Add(ssid);
+                tableSsidComboBox.Items.Add(ssid);
             }
-            languageComboBox.SelectedIndex = keep;
+            tableSsidComboBox.SelectedIndex = keep;
             surveySsid = keep == 0 ? null : surveySsid;
             surveyFilling = false;
         }
 
-        void cft_grid_roaming_clear()
+        void ClearSurveyGrid()
         {
             surveyReadings = new List<SurveyReading>();
             surveyPane.SetDataGridView(null);
@@ -424,12 +424,12 @@ namespace BrariVio
             {
                 return;
             }
-            surveySsid = languageComboBox.SelectedIndex <= 0 ? null : languageComboBox.SelectedItem.Text;
+            surveySsid = tableSsidComboBox.SelectedIndex <= 0 ? null : tableSsidComboBox.SelectedItem.Text;
             ShowSurveyData();
         }
 
         // "Clients": the measurements of every survey path of the floor.
-        void OnClientsButtonClick(object sender, EventArgs e)
+        void OnAnalyseAllPathsClick(object sender, EventArgs e)
         {
             AnalyseAllSurveyPath();
         }
@@ -439,12 +439,12 @@ namespace BrariVio
             UpdateSurveyLayer();
         }
 
-        void OnStaticClientsChanged(object sender, EventArgs e)
+        void OnPointsFilterChanged(object sender, EventArgs e)
         {
             UpdateSurveyLayer();
         }
 
-        void OnFilteredClientsChanged(object sender, EventArgs e)
+        void OnHeatMapFilterChanged(object sender, EventArgs e)
         {
             ShowSurveyHeatMap();
         }

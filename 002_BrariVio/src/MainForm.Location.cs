@@ -45,10 +45,10 @@ namespace BrariVio
             ltLastType = type;
             ltLastIndex = index;
             ltSelectedZalnoFen = type == LocationLeftPane.NodeType.ZalnoFen ? index : -1;
-            fontHighlightButton.Enabled = ltSelectedZalnoFen >= 0;
-            alignLeftButton.Enabled = ltSelectedZalnoFen >= 0;
-            alignJustifyButton.Enabled = calibratePresenter.Models.Count > 0;
-            importGroup.Enabled = true;
+            showZalnoFenReportButton.Enabled = ltSelectedZalnoFen >= 0;
+            downloadSelectedReportButton.Enabled = ltSelectedZalnoFen >= 0;
+            calculateLogDegradationButton.Enabled = calibratePresenter.Models.Count > 0;
+            logGroup.Enabled = true;
             if (same)
                 return;
             placeApPresenter.SelectAP(null, 0);
@@ -69,7 +69,7 @@ namespace BrariVio
         }
 
         // "Load ZalnoFen Report": every controller of the list joins the location layer with the access points polling reported.
-        void rbtnLTFGAdd_Click(object sender, EventArgs e)
+        void OnLoadZalnoFenReportClick(object sender, EventArgs e)
         {
             if (zalnoFenDB.zalnofens.Count == 0)
             {

@@ -142,7 +142,7 @@ namespace BrariVio
                 projectDirectory = Path.GetDirectoryName(filename);
                 this.Text = baseTitle + @" - " + projectName;
                 dimensionDecorator.Dimension_PPM = floorplan_drawing.dimension_ppm;
-                calibrationTab.Selected = true;
+                symbolsTab.Selected = true;
                 Session.Instance.ProjectChanged = false;
                 statusLabel.Text = "Floors";
                 SetRibbonEnabled(true);
@@ -242,14 +242,14 @@ namespace BrariVio
             }
 
             string fileName = Path.GetFileName(filePath);
-            string fpta = Path.Combine(tmpdir, fileName);
+            string projectDataFile = Path.Combine(tmpdir, fileName);
             // in case the design files or the zip file name has special character
-            if (!File.Exists(fpta))
+            if (!File.Exists(projectDataFile))
             {
                 string[] ftpaFiles = Directory.GetFiles(tmpdir, "*.fp*");
-                fpta = ftpaFiles[0];    //  pick the first one
+                projectDataFile = ftpaFiles[0];    //  pick the first one
             }
-            LoadProjectBinary(fpta);
+            LoadProjectBinary(projectDataFile);
         }
 
 #endregion

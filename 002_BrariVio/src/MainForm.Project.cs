@@ -60,7 +60,7 @@ namespace BrariVio
             if (dialog_Result == DialogResult.Yes)
             {
                 displayPannel.ClearFloorplanObjects();
-                update_scale_line();
+                FloorplanChanged();
                 Session.Instance.ProjectChanged = true;
             }
         }
@@ -73,7 +73,7 @@ namespace BrariVio
         void OnUndoClick(object sender, EventArgs e)
         {
             displayPannel.UndoLastFloorplanObject();
-            update_scale_line();
+            FloorplanChanged();
             Session.Instance.ProjectChanged = true;
         }
 
@@ -97,7 +97,7 @@ namespace BrariVio
         /// </summary>
         /// <param name="sender">Event source</param>
         /// <param name="e">Event arguments</param>
-        private void DeactivateCursorMode(object sender, EventArgs e)
+        private void OnObstructionModeSelected(object sender, EventArgs e)
         {
             cursorToggle.Pressed = false;
             dimensionToggle.Pressed = false;
@@ -190,7 +190,7 @@ namespace BrariVio
         /// </summary>
         /// <param name="sender">Event source</param>
         /// <param name="e">Event arguments</param>
-        void OnDisplayMouseMove2(object sender, MouseEventArgs e)
+        void FloorplanMouseMoveHandler(object sender, MouseEventArgs e)
         {
             displayPannel.update_cursor(e.X, e.Y);
         }
@@ -200,7 +200,7 @@ namespace BrariVio
         /// </summary>
         /// <param name="sender">Event source</param>
         /// <param name="e">Event arguments</param>
-        void OnDisplayMouseUp2(object sender, MouseEventArgs e)
+        void FloorplanMouseUpHandler(object sender, MouseEventArgs e)
         {
             displayPannel.update_cursor(e.X, e.Y);
             if (e.Button == MouseButtons.Right)
@@ -209,7 +209,7 @@ namespace BrariVio
                 if (selectedObstruction != null)
                 {
                     UpdateMaterialMenuChecks(null);
-                    contextMenu.ShowContextMenu(displayPannel, new Point(e.X, e.Y));
+                    wallContextMenu.ShowContextMenu(displayPannel, new Point(e.X, e.Y));
                 }
 
                 return;
@@ -230,7 +230,7 @@ namespace BrariVio
                     {
                         // Only a real wall refreshes the scale line, because the stored drawing
                         // changed.
-                        update_scale_line();
+                        FloorplanChanged();
                     }
                 }
             }
@@ -289,7 +289,7 @@ namespace BrariVio
                             // 200 px entered as 20 gives 10. The decorator gets the same value so
                             // the ruler matches the drawing.
                             floorplan_drawing.dimension_ppm = (dimensionLine.length / (double)setScaleForm.scaleBox.Value);
-                            update_scale_line();
+                            FloorplanChanged();
                             statusLabel.Text = "Scale Line Recorded";
                             dimensionDecorator.Dimension_PPM = floorplan_drawing.dimension_ppm;
                         }
@@ -316,7 +316,7 @@ namespace BrariVio
         /// </summary>
         /// <param name="sender">Event source</param>
         /// <param name="e">Event arguments</param>
-        void OnDisplayMouseDown2(object sender, MouseEventArgs e)
+        void FloorplanMouseDownHandler(object sender, MouseEventArgs e)
         {
             displayPannel.update_cursor(e.X,e.Y);
             if (e.Button == MouseButtons.Right)
@@ -328,8 +328,8 @@ namespace BrariVio
             {
                 isDrawing = true;
                 // The wall starts with both ends at the press point and is stretched while the
-                // mouse moves. Its material is the index currently selected in channelComboBox.
-                currentObject = new Obstruction(e.X, e.Y, e.X, e.Y, channelComboBox.SelectedIndex, 4);
+                // mouse moves. Its material is the index currently selected in materialComboBox.
+                currentObject = new Obstruction(e.X, e.Y, e.X, e.Y, materialComboBox.SelectedIndex, 4);
                 // The object is added to the panel on press, so mouse-up can inspect it or undo it
                 // through currentObject.
                 displayPannel.AddObject(currentObject);
@@ -345,7 +345,7 @@ namespace BrariVio
         }
 
        
-        void OnDisplayMouseHover(object sender, MouseEventArgs e)
+        void FloorplanDoubleClickHandler(object sender, MouseEventArgs e)
         {
             
         }
@@ -353,10 +353,10 @@ namespace BrariVio
 
         #region wall
 
-        void materialBrickLink_Click(object sender, C1.Win.C1Command.ClickEventArgs e)
+        void OnDeleteWallClick(object sender, C1.Win.C1Command.ClickEventArgs e)
         {
             floorplan_drawing.m_objects.Remove(selectedObstruction);
-            update_scale_line();
+            FloorplanChanged();
             displayPannel.Invalidate();
 
             Session.Instance.ProjectChanged = true;
@@ -365,10 +365,10 @@ namespace BrariVio
         void OnMaterialSelected(object sender, C1.Win.C1Command.ClickEventArgs e)
         {
             // CallerLink.Index is the item's position in the submenu. BuildMaterialMenu adds the
-            // items in channelComboBox order, so that position is the same material index used
+            // items in materialComboBox order, so that position is the same material index used
             // when drawing.
             selectedObstruction.material = e.CallerLink.Index;
-            update_scale_line();
+            FloorplanChanged();
             displayPannel.Invalidate();
             Session.Instance.ProjectChanged = true;
         }
@@ -379,9 +379,9 @@ namespace BrariVio
         {
             C1.Win.C1Command.C1CommandMenu submenu = new C1.Win.C1Command.C1CommandMenu();
             submenu.Text = "Material";
-            // The submenu must keep the same order and count as channelComboBox. The material
+            // The submenu must keep the same order and count as materialComboBox. The material
             // index is used directly as a link position.
-            foreach (RibbonButton rb in channelComboBox.Items)
+            foreach (RibbonButton rb in materialComboBox.Items)
             {
                 C1CommandLink outerMenuLink;
                 C1.Win.C1Command.C1Command command = new C1.Win.C1Command.C1Command();
@@ -399,7 +399,7 @@ namespace BrariVio
         {
             // The material submenu is expected as the second link of the context menu. If that
             // link holds no menu, nothing is checked.
-            C1CommandMenu submenu = contextMenu.CommandLinks[1].Command as C1CommandMenu;
+            C1CommandMenu submenu = wallContextMenu.CommandLinks[1].Command as C1CommandMenu;
             if (submenu == null)
             {
                 return;
@@ -429,21 +429,21 @@ namespace BrariVio
                 statusLabel.Text = "The scale line is not defined.";
                 System.Windows.Forms.MessageBox.Show("You must specify the drawing scale by adding floorplan objects first.\n1.Left click on the \"Set Scale\" button to specify the scale line.\n2.In floorplan window,left click on one end of the scale line and left click again on the other end of the scale line.",
                    "Scale Line", MessageBoxButtons.OK, MessageBoxIcon.Information);
-                italicToggle.Text = "Show Ruler";
-                italicToggle.Pressed = false;
+                rulerToggle.Text = "Show Ruler";
+                rulerToggle.Pressed = false;
                 return;
             }
             dimensionDecorator.Dimension_PPM = floorplan_drawing.dimension_ppm;
 
-            if (italicToggle.Pressed == true )
+            if (rulerToggle.Pressed == true )
             {
                 dimensionDecorator.ShowRuler(true);
-                italicToggle.Text = "Hide Ruler";
+                rulerToggle.Text = "Hide Ruler";
             }
             else
             {
                 dimensionDecorator.ShowRuler(false);
-                italicToggle.Text = "Show Ruler";
+                rulerToggle.Text = "Show Ruler";
             }
         
         }
@@ -512,9 +512,9 @@ namespace BrariVio
             switch (result)
             {
                 case DialogResult.Yes:
-                    // printButton is passed only as an event source. SaveProject does not read its
+                    // saveProjectButton is passed only as an event source. SaveProject does not read its
                     // sender.
-                    SaveProject(printButton, new EventArgs());
+                    SaveProject(saveProjectButton, new EventArgs());
                     return !Session.Instance.ProjectChanged;
                 case DialogResult.No:
                     Session.Instance.ProjectChanged = false;
@@ -576,8 +576,8 @@ namespace BrariVio
                 }
             }
             #endregion
-            printButton.Enabled = enabled;
-            addFloorButton2.Enabled = enabled;
+            saveProjectButton.Enabled = enabled;
+            saveProjectAsButton.Enabled = enabled;
             exportButton.Enabled = enabled;
         }
 
@@ -642,9 +642,9 @@ namespace BrariVio
             matrix.propmap_type = PropagationMatrix.PropMapDispaly.SNR;
             // freq_to_calculate is static, so setting it here applies to every PropagationMatrix.
             PropagationMatrix.freq_to_calculate = 5500;
-            update_scale_line();
+            FloorplanChanged();
 
-            rt_update_ap_inof();
+            UpdateAllCoverage();
         }
 
         public void ProjectNewFloor()
@@ -748,7 +748,7 @@ namespace BrariVio
                 displayPannel.lt_drawing = projectFloor.lt_layer;
 
                 rt_clear_ap_state();
-                cft_table_update(null, null);
+                FillSurveySsidList(null, null);
                 // A floor without a scale line still becomes active, but the user is told how to
                 // define one.
                 if (floorplan_drawing.dimension_ppm == 0)
@@ -775,9 +775,9 @@ namespace BrariVio
                 OnClientsToggled(null, null);
                 OnChannelToggled(null, null);
 
-                if (propagationTab.Selected == true)
+                if (siteSurveyTab.Selected == true)
                 {
-                    cft_grid_roaming_clear();
+                    ClearSurveyGrid();
                 }
             
                 CreatePropagationMatrix();
@@ -838,7 +838,7 @@ namespace BrariVio
             }
         }
 
-        void OnHelpFileOneClick(object sender, EventArgs e)
+        void OnUserGuideClick(object sender, EventArgs e)
         {
             try
             {
@@ -853,7 +853,7 @@ namespace BrariVio
             }
         }
 
-        void OnHelpFileTwoClick(object sender, EventArgs e)
+        void OnAdminGuideClick(object sender, EventArgs e)
         {
             try
             {
@@ -870,7 +870,7 @@ namespace BrariVio
            
         }
 
-        void OnHelpFileThreeClick(object sender, EventArgs e)
+        void OnQuickStartGuideClick(object sender, EventArgs e)
         {
             try
             {

@@ -19,7 +19,7 @@ namespace BrariVio
 
         void placeAPHandlerMouseMove(object sender, MouseEventArgs e)
         {
-            HeatmapConstruction(sender, e);
+            AccessPointMouseMoveHandler(sender, e);
         }
 
         // Left: the checked Mode acts on the access point under the mouse (Add places one).
@@ -27,20 +27,20 @@ namespace BrariVio
         {
             displayPannel.update_cursor(e.X, e.Y);
             if (e.Button != MouseButtons.Left || ap_drawing == null || displayPannel.FloorplanImage == null) return;
-            if (showAreaCheckBox.Checked)
+            if (addModeCheckBox.Checked)
             {
                 PlaceGalleryAccessPoint();
                 return;
             }
             AccessPoint hit = ShownHit(e);
             if (hit == null) return;
-            if (showDimensionsCheckBox.Checked)
+            if (dragModeCheckBox.Checked)
                 StartDrag(hit);
-            else if (showAngleCheckBox.Checked)
+            else if (editModeCheckBox.Checked)
                 EditAccessPoint(hit);
-            else if (showPerimeterCheckBox.Checked)
+            else if (deleteModeCheckBox.Checked)
                 RemoveAccessPoint(hit);
-            else if (showMeasureCheckBox.Checked)
+            else if (highlightModeCheckBox.Checked)
             {
                 // As the planner pane's selection: one access point at a time, a second click clears it.
                 bool on = !hit.Highlighted;
@@ -57,7 +57,7 @@ namespace BrariVio
         {
             if (e.Button == MouseButtons.Right)
             {
-                fontContextMenu.ShowContextMenu(displayPannel, new Point(e.X, e.Y));
+                planContextMenu.ShowContextMenu(displayPannel, new Point(e.X, e.Y));
                 return;
             }
             DropAccessPoint();
@@ -67,16 +67,16 @@ namespace BrariVio
         void SelectMode(RibbonCheckBox box)
         {
             if (!box.Checked) return;
-            foreach (RibbonCheckBox b in new RibbonCheckBox[] { showDimensionsCheckBox, showAngleCheckBox, showAreaCheckBox, showPerimeterCheckBox, showMeasureCheckBox })
+            foreach (RibbonCheckBox b in new RibbonCheckBox[] { dragModeCheckBox, editModeCheckBox, addModeCheckBox, deleteModeCheckBox, highlightModeCheckBox })
                 if (b != box) b.Checked = false;
             statusLabel.Text = box.Text + " mode";
         }
 
-        void OnDragModeChanged(object sender, EventArgs e) { SelectMode(showDimensionsCheckBox); }
-        void OnEditModeChanged(object sender, EventArgs e) { SelectMode(showAngleCheckBox); }
-        void OnAddModeChanged(object sender, EventArgs e) { SelectMode(showAreaCheckBox); }
-        void OnDeleteModeChanged(object sender, EventArgs e) { SelectMode(showPerimeterCheckBox); }
-        void OnHighlightModeChanged(object sender, EventArgs e) { SelectMode(showMeasureCheckBox); }
+        void OnDragModeChanged(object sender, EventArgs e) { SelectMode(dragModeCheckBox); }
+        void OnEditModeChanged(object sender, EventArgs e) { SelectMode(editModeCheckBox); }
+        void OnAddModeChanged(object sender, EventArgs e) { SelectMode(addModeCheckBox); }
+        void OnDeleteModeChanged(object sender, EventArgs e) { SelectMode(deleteModeCheckBox); }
+        void OnHighlightModeChanged(object sender, EventArgs e) { SelectMode(highlightModeCheckBox); }
 
         // The chosen item; null for "All" (item 0) or none.
         static string FilterText(RibbonComboBox c)
@@ -104,7 +104,7 @@ namespace BrariVio
         bool ShownByFilters(AccessPoint ap)
         {
             if (!surveyResultsTab.Selected) return true;
-            string fgt = FilterText(unitsComboBox), admin = FilterText(adminComboBox), model = FilterText(paperComboBox);
+            string fgt = FilterText(zalnoFenFilterComboBox), admin = FilterText(adminComboBox), model = FilterText(modelFilterComboBox);
             if (model != null && !hardwareData.devices.Any(d => d.device_id == ap.device_id && string.Equals(ModelCode(d.name), ModelCode(model), StringComparison.OrdinalIgnoreCase)))
                 return false;
             if (fgt == null && admin == null) return true;
@@ -125,8 +125,8 @@ namespace BrariVio
         // The chosen length ("1 meter", "5 feet") is zoomed to one major ruler division (50 px).
         void OnZoomUnitChanged(object sender, EventArgs e)
         {
-            if (themeGallery.SelectedIndex < 0 || floorplan_drawing.dimension_ppm <= 0) return;
-            string[] w = themeGallery.Items[themeGallery.SelectedIndex].Text.Split(' ');
+            if (zoomUnitGallery.SelectedIndex < 0 || floorplan_drawing.dimension_ppm <= 0) return;
+            string[] w = zoomUnitGallery.Items[zoomUnitGallery.SelectedIndex].Text.Split(' ');
             double length;
             if (w.Length < 2 || !double.TryParse(w[0], NumberStyles.Float, CultureInfo.InvariantCulture, out length) || length <= 0) return;
             if (w[1].StartsWith("f", StringComparison.OrdinalIgnoreCase))
@@ -140,7 +140,7 @@ namespace BrariVio
         void OnRulerMouseUp(object sender, MouseEventArgs e)
         {
             if (e.Button == MouseButtons.Right)
-                floorContextMenu.ShowContextMenu((Control)sender, new Point(e.X, e.Y));
+                rulerContextMenu.ShowContextMenu((Control)sender, new Point(e.X, e.Y));
         }
 
         void OnAlignRulerStartClick(object sender, C1.Win.C1Command.ClickEventArgs e)
@@ -151,9 +151,9 @@ namespace BrariVio
         // The ruler is taken off the plan, as the released Center toggle does.
         void OnClearRulerClick(object sender, C1.Win.C1Command.ClickEventArgs e)
         {
-            italicToggle.Pressed = false;
+            rulerToggle.Pressed = false;
             dimensionDecorator.ShowRuler(false);
-            italicToggle.Text = "Show Ruler";
+            rulerToggle.Text = "Show Ruler";
         }
 
         void OnClearDrawingClick(object sender, C1.Win.C1Command.ClickEventArgs e)

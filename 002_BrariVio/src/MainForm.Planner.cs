@@ -22,7 +22,7 @@ namespace BrariVio
         /// <summary>
         /// The propagation settings changed: the model and every coverage are rebuilt.
         /// </summary>
-        void InvalidateDisplayPannel()
+        void PropagationSettingsChanged()
         {
             if (matrix != null)
             {
@@ -32,14 +32,14 @@ namespace BrariVio
         }
 
         // Redraws the coverage after the live state was cleared.
-        void eGZ1of8f4W()
+        void RedrawAllCoverage()
         {
-            rt_update_ap_inof();
+            UpdateAllCoverage();
             displayPannel.Invalidate();
         }
 
         // Hands every access point of the floor to the propagation worker.
-        void rt_update_ap_inof()
+        void UpdateAllCoverage()
         {
             if (matrix == null) return;
             foreach (AccessPoint ap in ap_drawing.Objects)
@@ -114,7 +114,7 @@ namespace BrariVio
             AccessPointsChanged(copy);
         }
 
-        void HeatmapConstruction(object sender, MouseEventArgs e)
+        void AccessPointMouseMoveHandler(object sender, MouseEventArgs e)
         {
             displayPannel.update_cursor(e.X, e.Y);
             if (!isDrawing && matrix != null)
@@ -122,7 +122,7 @@ namespace BrariVio
         }
 
         // Left: drag the access point under the mouse, or place a copy of the gallery's model.
-        void HeatmapMouseDownHandler(object sender, MouseEventArgs e)
+        void AccessPointMouseDownHandler(object sender, MouseEventArgs e)
         {
             displayPannel.update_cursor(e.X, e.Y);
             if (e.Button != MouseButtons.Left || ap_drawing == null || displayPannel.FloorplanImage == null) return;
@@ -146,8 +146,8 @@ namespace BrariVio
         // An access point of the gallery's model at the cursor.
         void PlaceGalleryAccessPoint()
         {
-            if (shapeGallery.SelectedIndex < 0 || shapeGallery.SelectedIndex >= loadedItems.Count) return;
-            AccessPoint ap = new AccessPoint((AccessPoint)loadedItems[shapeGallery.SelectedIndex]);
+            if (deviceGallery.SelectedIndex < 0 || deviceGallery.SelectedIndex >= loadedItems.Count) return;
+            AccessPoint ap = new AccessPoint((AccessPoint)loadedItems[deviceGallery.SelectedIndex]);
             ap.name = NextAccessPointName();
             ap.UpdateTextNames();
             displayPannel.AddAPObject(ap);
@@ -155,7 +155,7 @@ namespace BrariVio
         }
 
         // Left: a dragged access point is dropped and its coverage recomputed. Right: the menu.
-        void HeatmapMouseUpHandler(object sender, MouseEventArgs e)
+        void AccessPointMouseUpHandler(object sender, MouseEventArgs e)
         {
             displayPannel.update_cursor(e.X, e.Y);
             if (e.Button == MouseButtons.Right)
@@ -179,7 +179,7 @@ namespace BrariVio
                 AccessPointsChanged(moved);
         }
 
-        void HeatmapDoubleClickHandler(object sender, MouseEventArgs e)
+        void AccessPointDoubleClickHandler(object sender, MouseEventArgs e)
         {
             isDrawing = false;
             currentObject = null;
@@ -189,13 +189,13 @@ namespace BrariVio
                 EditAccessPoint(hit);
         }
 
-        void SNRHeatmapConstruction(object sender, MouseEventArgs e)
+        void ZoneMouseMoveHandler(object sender, MouseEventArgs e)
         {
             displayPannel.update_cursor(e.X, e.Y);
         }
 
-        // Left: starts a zone of the type chosen in surveyModeComboBox, or adds a corner to it.
-        void SNRHeatmapMouseDownHandler(object sender, MouseEventArgs e)
+        // Left: starts a zone of the type chosen in colorRangeComboBox, or adds a corner to it.
+        void ZoneMouseDownHandler(object sender, MouseEventArgs e)
         {
             displayPannel.update_cursor(e.X, e.Y);
             if (e.Button != MouseButtons.Left || zone_drawing == null || displayPannel.FloorplanImage == null) return;
@@ -204,14 +204,14 @@ namespace BrariVio
                 displayPannel.AddObjectPoint(currentObject);
                 return;
             }
-            CoverageZone zone = new CoverageZone((CoverageZone.CoverageType)Math.Max(0, surveyModeComboBox.SelectedIndex));
+            CoverageZone zone = new CoverageZone((CoverageZone.CoverageType)Math.Max(0, colorRangeComboBox.SelectedIndex));
             displayPannel.AddZoneObject(zone);
             currentObject = zone;
             isDrawing = true;
         }
 
         // Right: ends the zone being drawn, or selects the zone under the mouse.
-        void SNRHeatmapMouseUpHandler(object sender, MouseEventArgs e)
+        void ZoneMouseUpHandler(object sender, MouseEventArgs e)
         {
             if (e.Button != MouseButtons.Right || zone_drawing == null) return;
             if (isDrawing)
@@ -223,7 +223,7 @@ namespace BrariVio
             statusLabel.Text = selectedCoverageZone == null ? "No zone selected" : "Zone selected: " + selectedCoverageZone.type;
         }
 
-        void SNRHeatmapDoubleClickHandler(object sender, MouseEventArgs e)
+        void ZoneDoubleClickHandler(object sender, MouseEventArgs e)
         {
             FinishZone();
         }
@@ -248,20 +248,20 @@ namespace BrariVio
         // The threshold combo holds dBm; cells below it are hidden (snr_floor is above -95 dBm).
         void refresh_threshold()
         {
-            if (fontComboBox.SelectedIndex < 0) return;
-            PropagationMatrix.snr_floor = Convert.ToInt32(fontComboBox.Items[fontComboBox.SelectedIndex].Text) + 95;
+            if (thresholdComboBox.SelectedIndex < 0) return;
+            PropagationMatrix.snr_floor = Convert.ToInt32(thresholdComboBox.Items[thresholdComboBox.SelectedIndex].Text) - PropagationMatrix.NOISE_FLOOR;
             drawingReadyEvent.Set();
         }
 
         // The polar plot multipliers x1..x12 of the spectrum template.
-        void template_measureSpectrum()
+        void FillPolarMultipliers()
         {
             for (int i = 1; i <= 12; i++)
             {
                 dropDown_polar_mult.Items.Add(new RibbonButton("x" + i));
             }
         }
-        void OnShowControlsClick(object sender, EventArgs e)
+        void OnShowCoverageClick(object sender, EventArgs e)
         {
             OnPropagationToggled(sender, e);
         }
@@ -274,7 +274,7 @@ namespace BrariVio
 
         void OnShowQTipClick(object sender, EventArgs e)
         {
-            toolTip.Active = propagationStateButton.Pressed;
+            toolTip.Active = showQTipToggle.Pressed;
         }
 
         void OnOpenMapFilesClick(object sender, EventArgs e)
@@ -320,18 +320,18 @@ namespace BrariVio
 
         void OnShowLabelsClick(object sender, EventArgs e)
         {
-            showNoiseCheckBox.Checked = !showNoiseCheckBox.Checked;
+            showTransmitterLabelCheckBox.Checked = !showTransmitterLabelCheckBox.Checked;
         }
 
         void OnRsrpToggleClick(object sender, EventArgs e)
         {
-            OnLockLayerToggled(sender, e);
+            OnRsrpSinrToggled(sender, e);
         }
 
         // RSRP: the map shows the signal; RxSINR: the data rate it carries.
-        void OnLockLayerToggled(object sender, EventArgs e)
+        void OnRsrpSinrToggled(object sender, EventArgs e)
         {
-            sinrToggle.Pressed = !lockLayerToggle.Pressed;
+            sinrToggle.Pressed = !rsrpToggle.Pressed;
             showDataRateToggle.Pressed = sinrToggle.Pressed;
             showHeatMapToggle.Pressed = !sinrToggle.Pressed;
             SetMapType();
@@ -339,8 +339,8 @@ namespace BrariVio
 
         void OnSinrToggleClick(object sender, EventArgs e)
         {
-            lockLayerToggle.Pressed = !sinrToggle.Pressed;
-            OnLockLayerToggled(sender, e);
+            rsrpToggle.Pressed = !sinrToggle.Pressed;
+            OnRsrpSinrToggled(sender, e);
         }
 
         // A new zone starts at the next click on the plan.
@@ -348,14 +348,14 @@ namespace BrariVio
         {
             FinishZone();
             selectedCoverageZone = null;
-            statusLabel.Text = "Click on the plan to draw a " + surveyModeComboBox.Text + " zone; double click ends it";
+            statusLabel.Text = "Click on the plan to draw a " + colorRangeComboBox.Text + " zone; double click ends it";
         }
 
-        // The selected zone takes the type chosen in surveyModeComboBox.
+        // The selected zone takes the type chosen in colorRangeComboBox.
         void OnEditColorRangeClick(object sender, EventArgs e)
         {
-            if (selectedCoverageZone == null || surveyModeComboBox.SelectedIndex < 0) return;
-            selectedCoverageZone.type = (CoverageZone.CoverageType)surveyModeComboBox.SelectedIndex;
+            if (selectedCoverageZone == null || colorRangeComboBox.SelectedIndex < 0) return;
+            selectedCoverageZone.type = (CoverageZone.CoverageType)colorRangeComboBox.SelectedIndex;
             selectedCoverageZone.name = selectedCoverageZone.type.ToString();
             Session.Instance.ProjectChanged = true;
             refresh_zone_layer(null, null);
@@ -378,33 +378,33 @@ namespace BrariVio
 
         void OnTransmitterLabelChanged(object sender, EventArgs e)
         {
-            SetLabelFlag(DrawingObject.DisplayItems.OBJ_NAME | DrawingObject.DisplayItems.AP_DEVICE_TYPE, showNoiseCheckBox.Checked);
+            SetLabelFlag(DrawingObject.DisplayItems.OBJ_NAME | DrawingObject.DisplayItems.AP_DEVICE_TYPE, showTransmitterLabelCheckBox.Checked);
         }
 
         void OnPowerValueChanged(object sender, EventArgs e)
         {
-            SetLabelFlag(DrawingObject.DisplayItems.RT_TX_POWER, showWallsCheckBox.Checked);
+            SetLabelFlag(DrawingObject.DisplayItems.RT_TX_POWER, showPowerValueCheckBox.Checked);
         }
 
         void OnResetHideValueClick(object sender, EventArgs e)
         {
-            fontComboBox.SelectedIndex = 20;
+            thresholdComboBox.SelectedIndex = 20;
             refresh_threshold();
         }
 
         // The symbol chosen picks the model of the next placed access point, in gallery order.
         void SelectSymbol(RibbonToggleButton symbol, int model)
         {
-            foreach (RibbonToggleButton t in new RibbonToggleButton[] { showFloorsToggle, showApToggle, showRulerToggle, snapToWallsToggle })
+            foreach (RibbonToggleButton t in new RibbonToggleButton[] { femtoSymbolToggle, macroSymbolToggle, picoSymbolToggle, rrhSymbolToggle })
                 t.Pressed = t == symbol;
-            if (model < shapeGallery.Items.Count)
-                shapeGallery.SelectedIndex = model;
+            if (model < deviceGallery.Items.Count)
+                deviceGallery.SelectedIndex = model;
         }
 
-        void OnFemtoSymbolClick(object sender, EventArgs e) { SelectSymbol(showFloorsToggle, 0); }
-        void OnMacroSymbolClick(object sender, EventArgs e) { SelectSymbol(showApToggle, 1); }
-        void OnPicoSymbolClick(object sender, EventArgs e) { SelectSymbol(showRulerToggle, 2); }
-        void OnRrhSymbolClick(object sender, EventArgs e) { SelectSymbol(snapToWallsToggle, 3); }
+        void OnFemtoSymbolClick(object sender, EventArgs e) { SelectSymbol(femtoSymbolToggle, 0); }
+        void OnMacroSymbolClick(object sender, EventArgs e) { SelectSymbol(macroSymbolToggle, 1); }
+        void OnPicoSymbolClick(object sender, EventArgs e) { SelectSymbol(picoSymbolToggle, 2); }
+        void OnRrhSymbolClick(object sender, EventArgs e) { SelectSymbol(rrhSymbolToggle, 3); }
 
         // Fixed: SNR map and tooltip; Omni: data-rate map and tooltip (as UpdateCursor reads them).
         void SetMapType()
@@ -414,8 +414,8 @@ namespace BrariVio
             drawingReadyEvent.Set();
         }
 
-        void OnFixedSymbolClick(object sender, EventArgs e) { SetMapType(); }
-        void OnOmniSymbolClick(object sender, EventArgs e) { SetMapType(); }
+        void OnSnrMapClick(object sender, EventArgs e) { SetMapType(); }
+        void OnDataRateMapClick(object sender, EventArgs e) { SetMapType(); }
 
         // Omni (H plane pattern) or sector (E plane) antenna for the next placed access points.
         void OnSetDefaultAntennaClick(object sender, EventArgs e)
@@ -426,10 +426,10 @@ namespace BrariVio
                 t.orientation = t.orientation == AccessPoint.Orientation.Horizontal ? AccessPoint.Orientation.Vertical : AccessPoint.Orientation.Horizontal;
                 omni = t.orientation == AccessPoint.Orientation.Horizontal;
             }
-            addFloorButton.Description = omni ? "0 (Omni)" : "1 (Sector)";
+            setDefaultAntennaButton.Description = omni ? "0 (Omni)" : "1 (Sector)";
         }
 
-        void OnZoomLevelChanged(object sender, EventArgs e)
+        void OnThresholdChanged(object sender, EventArgs e)
         {
             refresh_threshold();
         }

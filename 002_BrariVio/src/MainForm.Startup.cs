@@ -64,13 +64,13 @@ namespace BrariVio
             tunersAdapter.Fill(hardwareData.tuners);
             radioTunersAdapter.Fill(hardwareData.radio_tuners);
             applicationsAdapter.Fill(hardwareData.applications);
-            PropagationMatrix.material_attenuation = hardwareData.materials.Select(m => (double)m.attenuation).ToArray();
+            PropagationMatrix.material_attenuation = hardwareData.materials.Select(m => m.attenuation).ToArray();
             Session.Instance.CreateProjectTempDirectory();
             InitializeDisplayPanel();
             InitializeRibbonItems();
             Session.Instance.ProjectChanged = false;
             propagationWorker.RunWorkerAsync();
-            reportWorker.RunWorkerAsync();
+            propagationRenderWorker.RunWorkerAsync();
             scanWorker.RunWorkerAsync();
         }
 
@@ -92,7 +92,7 @@ namespace BrariVio
         /// <summary>
         /// The walls or the scale changed: the matrix rebuilds its model and the coverage.
         /// </summary>
-        private void update_scale_line()
+        private void FloorplanChanged()
         {
             dimensionDecorator.Dimension_PPM = floorplan_drawing.dimension_ppm;
             if (matrix != null)
@@ -101,7 +101,7 @@ namespace BrariVio
             }
         }
 
-        // Called on every floor switch; nothing in the program says what these files hold.
+        // Called on every floor switch; they do nothing.
         private void import_ipgroup(object sender, EventArgs e) { }
         private void import_ipgroup2(object sender, EventArgs e) { }
         private void import_TLSfile(object sender, EventArgs e) { }

@@ -15,17 +15,17 @@ namespace BrariVio
         /// </summary>
         void OnTxAutoAssignmentClick(object sender, EventArgs e)
         {
-            if (matrix == null || shapeGallery.SelectedIndex < 0 || shapeGallery.SelectedIndex >= loadedItems.Count)
+            if (matrix == null || deviceGallery.SelectedIndex < 0 || deviceGallery.SelectedIndex >= loadedItems.Count)
                 return;
-            bool zone = false;
+            bool hasZone = false;
             lock (zone_drawing.m_objects)
                 foreach (object o in zone_drawing.m_objects)
                 {
                     CoverageZone z = o as CoverageZone;
                     if (z != null && z.num_points >= 3 && z.type != CoverageZone.CoverageType.Exclusion)
-                        zone = true;
+                        hasZone = true;
                 }
-            if (!zone)
+            if (!hasZone)
             {
                 MessageBox.Show("Draw a normal or limited coverage zone first.", "Tx Auto Assignment", MessageBoxButtons.OK, MessageBoxIcon.Information);
                 return;
@@ -46,7 +46,7 @@ namespace BrariVio
             if (row == null)
                 return;
 
-            AccessPoint model = new AccessPoint((AccessPoint)loadedItems[shapeGallery.SelectedIndex]);
+            AccessPoint model = new AccessPoint((AccessPoint)loadedItems[deviceGallery.SelectedIndex]);
             model.tx_power = (int)row.power;
             model.UpdateTextNames();
             double ppm = floorplan_drawing.dimension_ppm > 0 ? floorplan_drawing.dimension_ppm : 10;
