@@ -374,11 +374,11 @@ namespace BrariVio
                 // The cursor position is kept in unscaled, unscrolled screen units, so only the
                 // scroll shift is applied here.
                 e.Graphics.Transform = scroll;
-                Pen blackPen = new Pen(Color.Blue, 1);
+                Pen cursorPen = new Pen(Color.Blue, 1);
                 Point point = new Point(x - m_cursor_radius, y - m_cursor_radius);
                 Rectangle r = new Rectangle(point, new Size(m_cursor_radius * 2, m_cursor_radius * 2));
-                e.Graphics.DrawRectangle(blackPen, r);
-                blackPen.Dispose();
+                e.Graphics.DrawRectangle(cursorPen, r);
+                cursorPen.Dispose();
             }
 
         }
@@ -628,9 +628,9 @@ namespace BrariVio
             foreach (AccessPoint ap in APlist)
             {
                 int diameter = 16;
-                int radious = diameter / 2;
-                int sx = ap.p.X - radious;
-                int sy = ap.p.Y - radious;
+                int radius = diameter / 2;
+                int sx = ap.p.X - radius;
+                int sy = ap.p.Y - radius;
                 GraphicsPath path = new GraphicsPath();
                 Point point = new Point(sx, sy);
                 Rectangle r = new Rectangle(point, new Size(diameter, diameter));
@@ -658,11 +658,11 @@ namespace BrariVio
             foreach (SurveyPathDrawObj svo in sv_list)
             {
                 int diameter = 16;
-                int radious = diameter / 2;
+                int radius = diameter / 2;
                 foreach (Point pnt in svo.points)
                 {
-                    int sx = pnt.X - radious;
-                    int sy = pnt.Y - radious;
+                    int sx = pnt.X - radius;
+                    int sy = pnt.Y - radius;
                     GraphicsPath path = new GraphicsPath();
                     Point point = new Point(sx, sy);
                     Rectangle r = new Rectangle(point, new Size(diameter, diameter));

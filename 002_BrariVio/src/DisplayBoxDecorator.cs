@@ -18,7 +18,7 @@ namespace BrariVio
         /// Pixel spacing of major ruler ticks before zoom; it also sets the real distance each
         /// major tick stands for.
         /// </summary>
-        private const double DisplayBoxSize = 50.0;
+        private const double ReferencePixels = 50.0;
         private const double METERS_TO_FEET = 3.2808399;
         private bool isRuleVisible;
         private RulerRenderer m_ruler;
@@ -233,9 +233,9 @@ namespace BrariVio
                 try
                 {
                     g.FillRectangle(new SolidBrush(btnToBottom.BackColor), 0, 0, this.bmpToBottom.Width, this.bmpToBottom.Height);
-                    int md, md_sizes;
-                    ProcessRuleSettings(out md, out md_sizes);
-                    m_ruler.DrawHorizontalRuler(g, this.bmpToBottom.Width, md, md_sizes);
+                    int labelStep, majorTickPixels;
+                    ProcessRuleSettings(out labelStep, out majorTickPixels);
+                    m_ruler.DrawHorizontalRuler(g, this.bmpToBottom.Width, labelStep, majorTickPixels);
                 }
                 catch (Exception)
                 {
@@ -268,9 +268,9 @@ namespace BrariVio
                 try
                 {
                     g.FillRectangle(new SolidBrush(btnToRight.BackColor), 0, 0, this.bmpToRight.Width, this.bmpToRight.Height);
-                    int md, md_sizes;
-                    ProcessRuleSettings(out md, out md_sizes);
-                    m_ruler.DrawVerticalRuler(g, this.bmpToRight.Height, md, md_sizes);
+                    int labelStep, majorTickPixels;
+                    ProcessRuleSettings(out labelStep, out majorTickPixels);
+                    m_ruler.DrawVerticalRuler(g, this.bmpToRight.Height, labelStep, majorTickPixels);
                 }
                 catch (Exception)
                 {
@@ -319,12 +319,12 @@ namespace BrariVio
         private void ProcessRuleSettings(out int majorDivisionDimension, out int majorDivisionDimension_Sizes)
         {
             // computes the distance covered by a major division marking on the ruler and the pixel spacing of the major divisions
-            double position = DisplayBoxSize / this.Dimension_PPM;
+            double majorTickLength = ReferencePixels / this.Dimension_PPM;
             // convert from meters to feet if we are using english units
             if (EnumDisplayUnits == MeasureLine.DisplayUnits.English)
-                position *= METERS_TO_FEET;
-            majorDivisionDimension = Math.Max(1, Convert.ToInt32(position));
-            majorDivisionDimension_Sizes = Convert.ToInt32(DisplayBoxSize * majorDivisionDimension / position);
+                majorTickLength *= METERS_TO_FEET;
+            majorDivisionDimension = Math.Max(1, Convert.ToInt32(majorTickLength));
+            majorDivisionDimension_Sizes = Convert.ToInt32(ReferencePixels * majorDivisionDimension / majorTickLength);
         }
 
         private void ProcessRulerDivisionsbyZoom()
@@ -370,8 +370,8 @@ namespace Ruler
     internal class RulerRenderer
     {
         private int m_numberOfDivisionsPerUnit = 4;
-        private float mrm_rulerScale = 1.0F;
-        private BrariVio.MeasureLine.DisplayUnits _enum_displUnits = BrariVio.MeasureLine.DisplayUnits.English;
+        private float m_rulerScale = 1.0F;
+        private BrariVio.MeasureLine.DisplayUnits m_displayUnits = BrariVio.MeasureLine.DisplayUnits.English;
         [System.ComponentModel.Category("Ruler")]
         [System.ComponentModel.Description("sets number of divisions - how granualr a single unit is devided. Higer Zoom - 10, lower zoom - 4")]
         public int Divisions
@@ -381,19 +381,19 @@ namespace Ruler
         }
         public float GetScale()//Zoom
         {
-            return this.mrm_rulerScale;
+            return this.m_rulerScale;
         }
         public void SetScale(float value)//Zoom
         {
-            this.mrm_rulerScale = value;
+            this.m_rulerScale = value;
         }
         public BrariVio.MeasureLine.DisplayUnits GetUnits()
         {
-            return _enum_displUnits;
+            return m_displayUnits;
         }
         public void SetUnits(BrariVio.MeasureLine.DisplayUnits value)
         {
-            _enum_displUnits = value;
+            m_displayUnits = value;
         }
 
         /// <summary>
@@ -401,11 +401,11 @@ namespace Ruler
         /// </summary>
         /// <param name="g">The Graphics object.</param>
         /// <param name="width">The width of the ruler.</param>
-        public void DrawHorizontalRuler(Graphics g, int width, int majorDivCount_values, int majorDivCount)
+        public void DrawHorizontalRuler(Graphics g, int width, int labelStep, int majorTickPixels)
         {
             // Spacing of minor ticks in unzoomed pixels; with 50 and 4 divisions it is 12.5.
-            double markSize = (double)majorDivCount / Divisions;
-            int units = width / majorDivCount;
+            double markSize = (double)majorTickPixels / Divisions;
+            int units = width / majorTickPixels;
             if (GetScale() < 1.0F)
             {
                 // When zoomed out, more major ticks fit in the width, so the loop bound is
@@ -417,14 +417,14 @@ namespace Ruler
 
             int nPos;
             int subPos;
-            int numberSign = 0;
+            int labelValue = 0;
 
             // draw the unit sign
             drawMeasurementSign(g, false, 15, 10);
 
             for (int rulerDivision = 0; rulerDivision <= units; rulerDivision++)
             {
-                int div = majorDivCount * rulerDivision;
+                int div = majorTickPixels * rulerDivision;
                 nPos = ProcessMeasureForZoom(div);
                 // The first tick past the width ends the whole method, so no label is drawn for a
                 // partial interval.
@@ -448,10 +448,10 @@ namespace Ruler
 
                 using (Font font = new Font("Arial", 8))
                 using (SolidBrush brush = new SolidBrush(Color.Black))
-                    g.DrawString(numberSign.ToString(), font, brush, nPos, 20);
+                    g.DrawString(labelValue.ToString(), font, brush, nPos, 20);
 
                 // Labels go up by the real distance per tick; e.g. step 8 gives 0, 8, 16, ...
-                numberSign += majorDivCount_values;
+                labelValue += labelStep;
             }
         }
 
@@ -460,10 +460,10 @@ namespace Ruler
         /// </summary>
         /// <param name="g">The Graphics object.</param>
         /// <param name="height">The height of the ruler.</param>
-        public void DrawVerticalRuler(Graphics g, int height, int majorDivCount_size, int majorDivCount)
+        public void DrawVerticalRuler(Graphics g, int height, int labelStep, int majorTickPixels)
         {
-            double markSize = (double)majorDivCount / Divisions;
-            int units = height / majorDivCount;
+            double markSize = (double)majorTickPixels / Divisions;
+            int units = height / majorTickPixels;
             if (GetScale() < 1.0F)
             {
                 units = Convert.ToInt32((1.0F / GetScale()) * units);
@@ -473,14 +473,14 @@ namespace Ruler
 
             int nPos;
             int subPos;
-            int numberSign = 0;
+            int labelValue = 0;
 
             // draw the unit sign
             drawMeasurementSign(g, true, 10, 10);
 
             for (int rulerDivision = 0; rulerDivision <= units; rulerDivision++)
             {
-                int div = majorDivCount * rulerDivision;
+                int div = majorTickPixels * rulerDivision;
                 nPos = ProcessMeasureForZoom(div);
                 if (nPos >= height)
                     return;
@@ -503,8 +503,8 @@ namespace Ruler
 
                 using (Font font = new Font("Arial", 8))
                 using (SolidBrush brush = new SolidBrush(Color.Black))
-                    g.DrawString(numberSign.ToString(), font, brush, 0, nPos);
-                numberSign += majorDivCount_size;
+                    g.DrawString(labelValue.ToString(), font, brush, 0, nPos);
+                labelValue += labelStep;
             }
         }
 
@@ -519,8 +519,8 @@ namespace Ruler
             Size szTopRulerImage = new Size(szInputImage.Width, 40);
             Size szLeftRulerImage = new Size(45, szInputImage.Height);
 
-            int majorDivCount, majorDivCount_size;
-            processRulerSettingsDelegate(out majorDivCount, out majorDivCount_size);
+            int labelStep, majorTickPixels;
+            processRulerSettingsDelegate(out labelStep, out majorTickPixels);
 
             this.SetScale(1.0F);
 
@@ -538,11 +538,11 @@ namespace Ruler
                 topRulerBmp = new Bitmap(szTopRulerImage.Width, szTopRulerImage.Height);
                 topRulerGraphic = Graphics.FromImage(topRulerBmp);
                 topRulerGraphic.FillRectangle(new SolidBrush(Color.LightBlue), 0, 0, topRulerBmp.Width, topRulerBmp.Height);
-                DrawHorizontalRuler(topRulerGraphic, szTopRulerImage.Width, majorDivCount, majorDivCount_size);
+                DrawHorizontalRuler(topRulerGraphic, szTopRulerImage.Width, labelStep, majorTickPixels);
                 leftRulerBmp = new Bitmap(szLeftRulerImage.Width, szLeftRulerImage.Height);
                 leftRulerGraphic = Graphics.FromImage(leftRulerBmp);
                 leftRulerGraphic.FillRectangle(new SolidBrush(Color.LightBlue), 0, 0, leftRulerBmp.Width, leftRulerBmp.Height);
-                DrawVerticalRuler(leftRulerGraphic, szLeftRulerImage.Height, majorDivCount, majorDivCount_size);
+                DrawVerticalRuler(leftRulerGraphic, szLeftRulerImage.Height, labelStep, majorTickPixels);
                 bmpOut = new Bitmap(szInputImage.Width + szLeftRulerImage.Width, szInputImage.Height + szTopRulerImage.Height);
                 gOut = Graphics.FromImage(bmpOut);
                 // Fills only the top-left corner area; the rulers drawn afterwards cover the rest
@@ -580,7 +580,7 @@ namespace Ruler
         private int ProcessMeasureForZoom(int measure)
         {
             Point p = new Point(measure, 0);
-            Matrix mtrx = new Matrix(mrm_rulerScale, 0, 0, mrm_rulerScale, 0, 0);
+            Matrix mtrx = new Matrix(m_rulerScale, 0, 0, m_rulerScale, 0, 0);
             Point[] pHolder = { new Point(p.X, p.Y) };
             mtrx.TransformPoints(pHolder);
             return pHolder[0].X;

@@ -66,7 +66,7 @@ namespace BrariVio
             wlanScan = new ScanWorker();
             // Without this subscription ScanRefreshComplete never fires. Initialize must run
             // before StartScan, otherwise StartScan does nothing.
-            wlanScan.ScanCompleted += new ScanWorker.ScanCompletedHandler(ProcessTask);
+            wlanScan.ScanCompleted += new ScanWorker.ScanCompletedHandler(OnWorkerScanCompleted);
 
             // connect the labeled CS event to our handler, which will cache it.
             ScanRefreshComplete += new ScanRefreshCompleteHandler(cache.AddData);
@@ -132,7 +132,7 @@ namespace BrariVio
         /// from a background thread so UI calls can't be made from
         /// its context.
         /// </summary>
-        private void ProcessTask(object s, ScanResultsEventArgs e)
+        private void OnWorkerScanCompleted(object s, ScanResultsEventArgs e)
         {
             // The list is handed on as is; listeners share the worker's list and do not get a
             // copy.

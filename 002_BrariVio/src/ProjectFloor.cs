@@ -125,19 +125,19 @@ namespace BrariVio
                 g.FillRectangle(DestBrush, 0, 0, w, h );
                 DestBrush.Dispose();
 
-                int m2 = 10;
+                int margin = 10;
                 Pen drawPen = new Pen(Color.DarkGray, 1);
 
                 // Border drawn 10 px inside the image edges.
-                Rectangle r = new Rectangle(m2, m2, w - (2 * m2), h - (2 * m2));
+                Rectangle r = new Rectangle(margin, margin, w - (2 * margin), h - (2 * margin));
                 g.DrawRectangle(drawPen, r);
 
                 // Title box in the bottom-right corner, from 70% width and 90% height to the
                 // margin: at 800x600 it spans x 560-790 and y 540-590.
                 r.X = (int)(w * 0.7);
                 r.Y = (int)(h * 0.9);
-                r.Width = w - r.X - m2;
-                r.Height = h - r.Y - m2;
+                r.Width = w - r.X - margin;
+                r.Height = h - r.Y - margin;
 
                 g.DrawRectangle(drawPen, r);
 
@@ -145,7 +145,7 @@ namespace BrariVio
 
                 Font f = new Font("Monospaced", 12f, FontStyle.Bold);
                 DestBrush = new SolidBrush(Color.DarkGray);
-                Point p = new Point(r.X + (m2 * 2), r.Y + m2);
+                Point p = new Point(r.X + (margin * 2), r.Y + margin);
 
                 g.DrawString("BrariVio Eval", f, DestBrush, p);
 

@@ -48,7 +48,7 @@ namespace BrariVio
         public bool use_antenna_gain;
 
         private readonly int width, height;
-        private int cs, gw, gh;
+        private int cellSize, gridWidth, gridHeight;
         private Cell[] cells;
         private float[][] walls;   // x1, y1, x2, y2, dB
         private readonly Dictionary<AccessPoint, float[]> apSignal = new Dictionary<AccessPoint, float[]>();
@@ -86,7 +86,7 @@ namespace BrariVio
         /// </summary>
         public void DoCoverage(AccessPoint ap)
         {
-            if (cells == null || cs != Math.Max(1, pixilate_size))
+            if (cells == null || cellSize != Math.Max(1, pixilate_size))
                 BuildCells();
             List<AccessPoint> aps = new List<AccessPoint>();
             if (ap_layer != null)
@@ -102,10 +102,10 @@ namespace BrariVio
 
         private void BuildCells()
         {
-            cs = Math.Max(1, pixilate_size);
-            gw = (width + cs - 1) / cs;
-            gh = (height + cs - 1) / cs;
-            cells = new Cell[gw * gh];
+            cellSize = Math.Max(1, pixilate_size);
+            gridWidth = (width + cellSize - 1) / cellSize;
+            gridHeight = (height + cellSize - 1) / cellSize;
+            cells = new Cell[gridWidth * gridHeight];
             for (int i = 0; i < cells.Length; i++)
             {
                 cells[i] = new Cell();
@@ -124,7 +124,7 @@ namespace BrariVio
                         wl.Add(new float[] { ob.StartPoint.X, ob.StartPoint.Y, ob.EndPoint.X, ob.EndPoint.Y, att });
                         double dx = ob.EndPoint.X - ob.StartPoint.X, dy = ob.EndPoint.Y - ob.StartPoint.Y;
                         float normal = (float)Math.Atan2(dx, -dy);
-                        int n = (int)(Math.Sqrt(dx * dx + dy * dy) * 4 / cs) + 1;
+                        int n = (int)(Math.Sqrt(dx * dx + dy * dy) * 4 / cellSize) + 1;
                         for (int k = 0; k <= n; k++)
                         {
                             int c = CellAt(ob.StartPoint.X + dx * k / n, ob.StartPoint.Y + dy * k / n);
@@ -148,10 +148,10 @@ namespace BrariVio
                         using (GraphicsPath path = new GraphicsPath())
                         {
                             path.AddPolygon((Point[])z.points.ToArray(typeof(Point)));
-                            for (int y = 0; y < gh; y++)
-                                for (int x = 0; x < gw; x++)
-                                    if (path.IsVisible(x * cs + cs / 2f, y * cs + cs / 2f))
-                                        cells[y * gw + x].coverage_type = z.type;
+                            for (int y = 0; y < gridHeight; y++)
+                                for (int x = 0; x < gridWidth; x++)
+                                    if (path.IsVisible(x * cellSize + cellSize / 2f, y * cellSize + cellSize / 2f))
+                                        cells[y * gridWidth + x].coverage_type = z.type;
                         }
                     }
             }
@@ -159,8 +159,8 @@ namespace BrariVio
 
         private int CellAt(double x, double y)
         {
-            int cx = (int)Math.Floor(x / cs), cy = (int)Math.Floor(y / cs);
-            return cx < 0 || cy < 0 || cx >= gw || cy >= gh ? -1 : cy * gw + cx;
+            int cx = (int)Math.Floor(x / cellSize), cy = (int)Math.Floor(y / cellSize);
+            return cx < 0 || cy < 0 || cx >= gridWidth || cy >= gridHeight ? -1 : cy * gridWidth + cx;
         }
 
         private double Ppm()
@@ -219,29 +219,29 @@ namespace BrariVio
             double stop = NOISE_FLOOR + snr_floor;
 
             // direct path at the cell corners
-            int nw = gw + 1;
-            float[] node = new float[nw * (gh + 1)];
-            for (int j = 0; j <= gh; j++)
-                for (int i = 0; i <= gw; i++)
+            int nw = gridWidth + 1;
+            float[] node = new float[nw * (gridHeight + 1)];
+            for (int j = 0; j <= gridHeight; j++)
+                for (int i = 0; i <= gridWidth; i++)
                 {
-                    double x = i * cs, y = j * cs, dx = x - ax, dy = y - ay;
+                    double x = i * cellSize, y = j * cellSize, dx = x - ax, dy = y - ay;
                     double s = power + Gain(pat, ap, Math.Atan2(dy, dx)) - PathLoss(Math.Sqrt(dx * dx + dy * dy) / ppm);
                     foreach (float[] w in walls)
                         if (Crosses(ax, ay, x, y, w)) s -= w[4];
                     node[j * nw + i] = (float)s;
                 }
-            float[] sig = new float[gw * gh];
-            for (int j = 0; j < gh; j++)
-                for (int i = 0; i < gw; i++)
+            float[] sig = new float[gridWidth * gridHeight];
+            for (int j = 0; j < gridHeight; j++)
+                for (int i = 0; i < gridWidth; i++)
                 {
                     float a = node[j * nw + i], b = node[j * nw + i + 1], c = node[(j + 1) * nw + i], d = node[(j + 1) * nw + i + 1];
-                    sig[j * gw + i] = pixilate_average ? (a + b + c + d) / 4 : Math.Max(Math.Max(a, b), Math.Max(c, d));
+                    sig[j * gridWidth + i] = pixilate_average ? (a + b + c + d) / 4 : Math.Max(Math.Max(a, b), Math.Max(c, d));
                 }
 
             // reflected paths: rays marched through the cells, a bounce at each wall entered
             if (max_reflections > 0 && walls.Length > 0)
             {
-                double step = cs / 2.0;
+                double step = cellSize / 2.0;
                 int budget = 200000;
                 Stack<double[]> rays = new Stack<double[]>();   // x, y, angle, metres, dB lost, bounces, in wall
                 for (double a = 0; a < 360; a += Math.Max(0.05, ray_angle_step))
@@ -298,7 +298,7 @@ namespace BrariVio
 
         private void Combine()
         {
-            float[] b = new float[gw * gh];
+            float[] b = new float[gridWidth * gridHeight];
             for (int i = 0; i < b.Length; i++) b[i] = NONE;
             foreach (float[] s in apSignal.Values)
                 for (int i = 0; i < b.Length; i++)
@@ -313,7 +313,7 @@ namespace BrariVio
         {
             float[] b = best;
             if (b == null || x < 0 || y < 0 || x >= width || y >= height) return -128;
-            double snr = b[(y / cs) * gw + x / cs] - NOISE_FLOOR;
+            double snr = b[(y / cellSize) * gridWidth + x / cellSize] - NOISE_FLOOR;
             if (snr < snr_floor) return -128;
             return (sbyte)Math.Min(127, Math.Round(snr));
         }
@@ -381,7 +381,7 @@ namespace BrariVio
             int[] px = new int[width * height];
             for (int y = 0; y < height; y++)
                 for (int x = 0; x < width; x++)
-                    px[y * width + x] = cellColour[(y / cs) * gw + x / cs];
+                    px[y * width + x] = cellColour[(y / cellSize) * gridWidth + x / cellSize];
             Bitmap bmp = new Bitmap(width, height, PixelFormat.Format32bppArgb);
             BitmapData data = bmp.LockBits(new Rectangle(0, 0, width, height), ImageLockMode.WriteOnly, PixelFormat.Format32bppArgb);
             for (int y = 0; y < height; y++)

@@ -214,12 +214,12 @@ namespace BrariVio
             // throw the array of WlanAP objects of every scan into the data tables
             // with the same X/Y coords for everything; the first row is the landmark (Id 0)
             //
-            uint hk = 0;
+            uint rowId = 0;
             foreach (List<WlanAP> aplist in dictAPs.Values)
             foreach (WlanAP wap in aplist)
             {
                 SurveyPathDS.AccessPointRow apr = ds.AccessPoint.NewAccessPointRow();
-                apr.Id = (int)hk++;
+                apr.Id = (int)rowId++;
                 apr.LocX = testpt.X;
                 apr.LocY = testpt.Y;
                 apr.MacAddress = wap.bssid;

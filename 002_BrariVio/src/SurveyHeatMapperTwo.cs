@@ -46,12 +46,12 @@ namespace BrariVio
             List<double> weightsArray = this.getWeights(su.x, su.y, neighbors);
             int interpVal = InterpolateSingle(neighbors, weightsArray);
 
-            int conv = Convert.ToInt32(PropagationMatrix.contour_range);
+            int contourStep = Convert.ToInt32(PropagationMatrix.contour_range);
             // The estimate is capped at -20, the top of the chart palette.
             interpVal = (interpVal > -20) ? -20 : interpVal;
             // Integer division truncates toward zero, which for negative values rounds up to the
             // higher signal. Example with a contour step of 5: -73 becomes -70.
-            if (conv > 0) interpVal = ((interpVal / conv) * conv);
+            if (contourStep > 0) interpVal = ((interpVal / contourStep) * contourStep);
 
             su.zval = interpVal;
         }
@@ -61,10 +61,10 @@ namespace BrariVio
             double[] wxArray = new double[neighbors.Count];
 
             double[] normArray = new double[neighbors.Count];
-            for (int normA = 0; normA < neighbors.Count; normA++)
+            for (int i = 0; i < neighbors.Count; i++)
             {
                 // normalize to positive values only.
-                normArray[normA] = (double)neighbors[normA].zval + 100;
+                normArray[i] = (double)neighbors[i].zval + 100;
             }
 
             for (int i = 0; i < neighbors.Count; i++)
@@ -89,7 +89,7 @@ namespace BrariVio
             return intInter;
         }
 
-        private List<double> getWeights(int a, int b, List<HMSample> neighbors)
+        private List<double> getWeights(int x, int y, List<HMSample> neighbors)
         {
             List<double> distances = new List<double>();
 
@@ -99,14 +99,14 @@ namespace BrariVio
                 int nY = neighbor.y;
 
                 // The distance is in pixels and rounded to a whole number before it is weighted.
-                double d = Math.Round(Math.Sqrt(Math.Pow(a - nX, 2) + Math.Pow(b - nY, 2)));
+                double d = Math.Round(Math.Sqrt(Math.Pow(x - nX, 2) + Math.Pow(y - nY, 2)));
                 distances.Add(d);
             }
 
             for (int i = 0; i < distances.Count; i++)
             {
                 double d = distances[i];
-                distances[i] = ScalarComputation(d);
+                distances[i] = DistanceWeight(d);
             }
 
             return distances;
@@ -136,7 +136,7 @@ namespace BrariVio
         }
 
 
-        private double ScalarComputation(double d)
+        private double DistanceWeight(double d)
         {
             double dVal = d / ppm;
             // Distances under one unit are raised to 1, which caps the weight at 1.2 and avoids

@@ -99,16 +99,16 @@ namespace BrariVio
                 foreach (var network in networks)
                 {
                     Wlan.WlanBssEntry wlanBssEntry = (Wlan.WlanBssEntry)network;
-                    String _ssid = String.Empty;
-                    string _bssid = String.Empty;
+                    String ssid = String.Empty;
+                    string bssid = String.Empty;
                     // SSIDLength limits the decode because the SSID buffer has a fixed size and
                     // bytes past the length are not part of the name. Bytes outside ASCII decode
                     // as '?'.
-                    _ssid = ASCIIEncoding.ASCII.GetString(wlanBssEntry.dot11Ssid.SSID, 0, (int)wlanBssEntry.dot11Ssid.SSIDLength);
-                    _bssid = WlanUtils.GetMacAddress(wlanBssEntry.dot11Bssid);
+                    ssid = ASCIIEncoding.ASCII.GetString(wlanBssEntry.dot11Ssid.SSID, 0, (int)wlanBssEntry.dot11Ssid.SSIDLength);
+                    bssid = WlanUtils.GetMacAddress(wlanBssEntry.dot11Bssid);
 
-                    WlanAP newAp = new WlanAP(_bssid);
-                    newAp.ssid = _ssid;
+                    WlanAP newAp = new WlanAP(bssid);
+                    newAp.ssid = ssid;
                     newAp.rssi = wlanBssEntry.rssi;
                     newAp.Channel = WlanUtils.ConvertToChannel(wlanBssEntry.chCenterFrequency);
                     newAp.CenterFreq = wlanBssEntry.chCenterFrequency;
@@ -189,10 +189,10 @@ namespace BrariVio
             try
             {
                 WlanClient.WlanInterface[] interfaces = wclient.Interfaces;
-                foreach (WlanClient.WlanInterface _interface in interfaces)
+                foreach (WlanClient.WlanInterface wlanInterface in interfaces)
                 {
                     // Each entry is formatted as "description --- GUID".
-                    ret.Add(_interface.InterfaceDescription + " --- " + _interface.InterfaceGuid);
+                    ret.Add(wlanInterface.InterfaceDescription + " --- " + wlanInterface.InterfaceGuid);
                 }
             }
             catch (Exception ex)

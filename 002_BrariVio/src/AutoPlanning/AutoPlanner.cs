@@ -82,8 +82,8 @@ namespace AutoPlanning
                     }
             }
 
-            int cs = Math.Max(1, PropagationMatrix.pixilate_size);
-            int step = Math.Max(cs, Math.Min((int)(radius / 6), 16));
+            int cellSize = Math.Max(1, PropagationMatrix.pixilate_size);
+            int step = Math.Max(cellSize, Math.Min((int)(radius / 6), 16));
             for (int y = box.Top + step / 2; y < box.Bottom; y += step)
                 for (int x = box.Left + step / 2; x < box.Right; x += step)
                     if (ToCover(paths, types, x, y))
@@ -102,7 +102,7 @@ namespace AutoPlanning
             foreach (GraphicsPath p in paths)
                 p.Dispose();
 
-            work = new PropagationMatrix(Math.Max(1, box.Right + cs), Math.Max(1, box.Bottom + cs));
+            work = new PropagationMatrix(Math.Max(1, box.Right + cellSize), Math.Max(1, box.Bottom + cellSize));
             work.drawing_layer = drawingLayer;
             work.zone_layer = zoneLayer;
             work.ap_layer = new APLayer();
@@ -231,10 +231,10 @@ namespace AutoPlanning
             return cover;
         }
 
-        private void Add(bool[] cover, int d)
+        private void Add(bool[] cover, int delta)
         {
             for (int i = 0; i < cover.Length; i++)
-                if (cover[i]) coverCount[i] += d;
+                if (cover[i]) coverCount[i] += delta;
         }
 
         private void UpdatePercent()

@@ -110,7 +110,7 @@ namespace BrariVio.Reports
                                        bool bSelSiteSurvey,
                                        bool bShowRuler,
                                        bool bFreq24,
-                                       bool bFreq55,
+                                       bool bFreq5,
                                        string surveySSID)
         {
             includeDeploymentPlacement = bSelDeploymentPlacement;
@@ -121,7 +121,7 @@ namespace BrariVio.Reports
             includeSiteSurvey = bSelSiteSurvey;
             showRuler = bShowRuler;
             freq24 = bFreq24;
-            freq5 = bFreq55;
+            freq5 = bFreq5;
             csurveySSID = surveySSID;
         }
         #endregion
@@ -323,10 +323,10 @@ namespace BrariVio.Reports
                 // zero or less means the plan is uncalibrated.
                 if (dimension_ppm > 0)
                 {
-                    RulerRenderer me = new RulerRenderer();
-                    me.SetUnits(units);
-                    ScaleConverter ro = new ScaleConverter(dimension_ppm, units);
-                    tempWithRuler = me.ComposeRulerImage(tempbitmap, new ProcessRulerSettingsDelegate(ro.GetLengths));
+                    RulerRenderer ruler = new RulerRenderer();
+                    ruler.SetUnits(units);
+                    ScaleConverter converter = new ScaleConverter(dimension_ppm, units);
+                    tempWithRuler = ruler.ComposeRulerImage(tempbitmap, new ProcessRulerSettingsDelegate(converter.GetLengths));
                 }
             }
 
@@ -379,7 +379,7 @@ namespace BrariVio.Reports
                 //grab radio freq
                 BrariVio.HardwareDataSetTableAdapters.radio_tunersTableAdapter radio_tunersTableAdapter = new BrariVio.HardwareDataSetTableAdapters.radio_tunersTableAdapter();
                 HardwareDataSet.radio_tunersDataTable dataTable2 = radio_tunersTableAdapter.GetDataByDeviceRadioTuner(ap.device_id, ap.radio_id, ap.tuner_id);
-                HardwareDataSet.radio_tunersRow ttrow = dataTable2.Rows.Count > 0 ? (HardwareDataSet.radio_tunersRow)dataTable2.Rows[0] : null;
+                HardwareDataSet.radio_tunersRow tunerRow = dataTable2.Rows.Count > 0 ? (HardwareDataSet.radio_tunersRow)dataTable2.Rows[0] : null;
 
                 //fill in data row
                 dr.name = ap.name;
@@ -390,7 +390,7 @@ namespace BrariVio.Reports
                 dr.direction = ap.direction_offset.ToString() + "°";
                 // The stored frequency is divided by 1000 for display, so 2400 is shown as "2.4
                 // GHz".
-                dr.radio1 = ttrow == null ? "" : (ttrow.frequency / 1000d).ToString() + " GHz";
+                dr.radio1 = tunerRow == null ? "" : (tunerRow.frequency / 1000d).ToString() + " GHz";
                 dr.radio2 = "";
                 dr.txPower = ap.tx_power.ToString() + " dBm";
                 dataTable.Rows.Add(dr);
@@ -763,10 +763,10 @@ namespace BrariVio.Reports
             {
                 //put max rate we care about measuring (MCS140, 256QAM, 5GHz)
                 sbyte snrMax = (sbyte)PropagationMatrix.snr_max;
-                int nRate, nSym;
+                int nRate, nRateA;
                 // The high end of the data-rate legend is the rate reached at snr_max, so the
                 // scale runs from 0 up to that top rate.
-                colorscale.GetDataRate(snrMax, out nSym, out nRate);
+                colorscale.GetDataRate(snrMax, out nRateA, out nRate);
 
                 sLowVal = string.Format("{0}", 0);
                 sHighVal = string.Format("{0} Mbps", nRate);

@@ -17,11 +17,11 @@ namespace Scaling
 
     internal void GetLengths(out int length, out int pixels)
     {
-      double num = ReferencePixels / this.pixelsPerMeter;
+      double referenceLength = ReferencePixels / this.pixelsPerMeter;
       if (this.displayUnits == BrariVio.MeasureLine.DisplayUnits.English)
-        num *= FeetPerMeter;
-      length = Math.Max(1, Convert.ToInt32(num));
-      pixels = Convert.ToInt32(ReferencePixels * length / num);
+        referenceLength *= FeetPerMeter;
+      length = Math.Max(1, Convert.ToInt32(referenceLength));
+      pixels = Convert.ToInt32(ReferencePixels * length / referenceLength);
     }
   }
 }

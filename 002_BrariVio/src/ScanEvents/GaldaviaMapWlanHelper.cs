@@ -34,7 +34,7 @@ namespace ScanWorkers
         /// Threading variables.
         /// </summary>
         private Thread m_BackgroundThread;
-        private AutoResetEvent m_Event;
+        private AutoResetEvent m_ScanDone;
         private AutoResetEvent m_CanRun;
         private volatile bool m_ShouldTerminate = false;
         private object m_Mutex;
@@ -60,7 +60,7 @@ namespace ScanWorkers
         /// </summary>
         public ScanWorker()
         {
-            m_Event = new AutoResetEvent(false);
+            m_ScanDone = new AutoResetEvent(false);
             // m_CanRun starts signalled, so the first scan runs right away without a request.
             m_CanRun = new AutoResetEvent(true);
             m_Mutex = new Object();
@@ -142,7 +142,7 @@ namespace ScanWorkers
                     wlanHelper.ScanNetwork(new Action<List<WlanAP>>(OnScanComplete));
 
                     // wait for a short period
-                    m_Event.WaitOne(new TimeSpan(0, 0, 15), false);
+                    m_ScanDone.WaitOne(new TimeSpan(0, 0, 15), false);
                 }
                 catch (Exception ex)
                 {
@@ -167,7 +167,7 @@ namespace ScanWorkers
             }
             // The wait in Setup is released only after the listeners return, so slow listeners
             // hold up the next scan.
-            m_Event.Set();
+            m_ScanDone.Set();
         }
 
         public void Dispose()
