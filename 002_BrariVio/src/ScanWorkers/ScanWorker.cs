@@ -5,22 +5,6 @@ using BrariVio;
 using BrariVio.Framework;
 using ScanEvents;
 
-namespace ScanEvents
-{
-    /// <summary>
-    /// Carries the access points found by a single scan.
-    /// </summary>
-    internal class ScanResultsEventArgs : EventArgs
-    {
-        public List<WlanAP> AccessPoints;
-
-        public ScanResultsEventArgs(List<WlanAP> aps)
-        {
-            AccessPoints = aps;
-        }
-    }
-}
-
 namespace ScanWorkers
 {
     /// <summary>
