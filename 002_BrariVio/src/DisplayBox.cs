@@ -432,8 +432,7 @@ namespace BrariVio
             {
                 double ratioX = (double)this.ClientRectangle.Width / (double)this.FloorplanImage.Width;
                 double ratioY = (double)this.ClientRectangle.Height / (double)this.FloorplanImage.Height;
-                double ratio = Math.Min(ratioX, ratioY);
-                this.Zoom = (float)ratio;
+                this.Zoom = (float)Math.Min(ratioX, ratioY);
             }
         }
 
@@ -624,8 +623,7 @@ namespace BrariVio
             Matrix m = new Matrix(m_zoom, 0, 0, m_zoom, 0, 0);
             m.Translate(AutoScrollPosition.X / m_zoom, AutoScrollPosition.Y / m_zoom);
 
-            ArrayList APlist = ap_drawing.get_ap_devices();
-            foreach (AccessPoint ap in APlist)
+            foreach (AccessPoint ap in ap_drawing.get_ap_devices())
             {
                 int diameter = 16;
                 int radius = diameter / 2;
@@ -654,8 +652,7 @@ namespace BrariVio
             Matrix m = new Matrix(m_zoom, 0, 0, m_zoom, 0, 0);
             m.Translate(AutoScrollPosition.X / m_zoom, AutoScrollPosition.Y / m_zoom);
 
-            ArrayList sv_list = this.surveypath_drawing.m_objects;
-            foreach (SurveyPathDrawObj svo in sv_list)
+            foreach (SurveyPathDrawObj svo in this.surveypath_drawing.m_objects)
             {
                 int diameter = 16;
                 int radius = diameter / 2;
@@ -674,8 +671,7 @@ namespace BrariVio
                     }
                 }
             }
-            Point p = new Point(-1, -1);
-            return p;
+            return new Point(-1, -1);
         }
 
         /// <summary>
@@ -689,8 +685,7 @@ namespace BrariVio
             Matrix m = new Matrix(m_zoom, 0, 0, m_zoom, 0, 0);
             m.Translate(AutoScrollPosition.X / m_zoom, AutoScrollPosition.Y / m_zoom);
             // reverse order
-            int nCnt = floorplan_drawing.m_objects.Count;
-            for (int i = nCnt - 1; i >= 0; i--)
+            for (int i = floorplan_drawing.m_objects.Count - 1; i >= 0; i--)
             {
                 Obstruction obj = floorplan_drawing.m_objects[i] as Obstruction;
                 using (Pen pen = new Pen(Color.AliceBlue, 4))
@@ -712,12 +707,10 @@ namespace BrariVio
             Matrix m = new Matrix(m_zoom, 0, 0, m_zoom, 0, 0);
             m.Translate(AutoScrollPosition.X / m_zoom, AutoScrollPosition.Y / m_zoom);
 
-            ArrayList arZon = zone_drawing.m_objects;
             CoverageZone hitObj = null;
             CoverageZone obj = null;
 
-            int nCnt = zone_drawing.m_objects.Count;
-            for (int i = nCnt - 1; i >= 0; i--)
+            for (int i = zone_drawing.m_objects.Count - 1; i >= 0; i--)
             {
                 obj = zone_drawing.m_objects[i] as CoverageZone;
                 // Zones that have no points yet are skipped, because an empty array cannot form a
@@ -813,8 +806,7 @@ namespace BrariVio
         {
             if (m_objects.Count > 0)
             {
-                int count = m_objects.Count;
-                m_objects.RemoveAt(count - 1);
+                m_objects.RemoveAt(m_objects.Count - 1);
             }
         }
 

@@ -72,8 +72,7 @@ namespace BrariVio
                     dimension_ppm = (double)formatter.Deserialize(s);
                     while (s.Length != s.Position)
                     {
-                        DrawingObject d = (DrawingObject)formatter.Deserialize(s);
-                        m_objects.Add(d); // put in list
+                        m_objects.Add((DrawingObject)formatter.Deserialize(s)); // put in list
                     }
                 }
             }

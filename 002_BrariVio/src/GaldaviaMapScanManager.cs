@@ -136,8 +136,7 @@ namespace BrariVio
         {
             // The list is handed on as is; listeners share the worker's list and do not get a
             // copy.
-            var args = new ScanRefreshCompleteEventArgs(e.AccessPoints);
-            FireEvent(args);
+            FireEvent(new ScanRefreshCompleteEventArgs(e.AccessPoints));
         }
 
         /// <summary>
@@ -151,8 +150,7 @@ namespace BrariVio
             {
                 // Each listener is called on its own, so one listener that throws is logged and
                 // the rest still run.
-                var listeners = ScanRefreshComplete.GetInvocationList();
-                foreach (ScanRefreshCompleteHandler handler in listeners)
+                foreach (ScanRefreshCompleteHandler handler in ScanRefreshComplete.GetInvocationList())
                 {
                     try
                     {

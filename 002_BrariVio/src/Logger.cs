@@ -22,8 +22,7 @@ namespace BrariVio
 		/// </summary>
 		public static void Init()
 		{
-			string ExportPath = Environment.GetFolderPath( Environment.SpecialFolder.Personal );
-            path = Path.Combine( ExportPath, "BrariVio_debug.txt" );
+            path = Path.Combine( Environment.GetFolderPath( Environment.SpecialFolder.Personal ), "BrariVio_debug.txt" );
 
             try
             {
@@ -58,8 +57,7 @@ namespace BrariVio
         {
             try
             {
-                string str = string.Format("{0}\t{1}\n", System.DateTime.Now, s);
-                File.AppendAllText(path, str);
+                File.AppendAllText(path, string.Format("{0}\t{1}\n", System.DateTime.Now, s));
             }
             catch (Exception ex)
             {

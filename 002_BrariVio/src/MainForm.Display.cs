@@ -184,8 +184,7 @@ namespace BrariVio
 
             zoomTrackBar.Value = (int) Math.Round(zoom_actual / 0.25);
 
-            int percentage = (int) Math.Round( zoom_actual * 100.0f);
-            zoomLabel.Text = percentage.ToString() + "%";
+            zoomLabel.Text = ((int) Math.Round( zoom_actual * 100.0f)).ToString() + "%";
         }
 
         private void OnRibbonTabChanged(Object sender, EventArgs e)
@@ -459,10 +458,8 @@ namespace BrariVio
             {
                 this.applicationsAdapter.Fill(this.hardwareData.applications);
 
-                string connString = @"Data Source= " + path;
-
                 // read all apps setting
-                sqlCEConn = new SqlCeConnection(connString);
+                sqlCEConn = new SqlCeConnection(@"Data Source= " + path);
                 sqlCEConn.Open();
                 sqlCeCmd = new SqlCeCommand(@"SELECT * FROM applications", sqlCEConn);
                 sqlCERdr = sqlCeCmd.ExecuteReader();
@@ -518,8 +515,7 @@ namespace BrariVio
                 try
                 {
                     string filename = Path.GetFileName(appdata_cfg_path);
-                    string execurtableDir = Path.GetDirectoryName(Application.ExecutablePath);
-                    string dest = Path.Combine(execurtableDir, filename);
+                    string dest = Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), filename);
                     File.Copy(appdata_cfg_path, dest, false);
 
                     Logger.Log("Copied old Config");
@@ -549,12 +545,9 @@ namespace BrariVio
                 }
 
                 /// copy every file from data dir to data target dir
-                string[] resFiles = Directory.GetFiles(configfiledir, "fortidb_*.sdf");
-                foreach (string resFilename in resFiles)
+                foreach (string resFilename in Directory.GetFiles(configfiledir, "fortidb_*.sdf"))
                 {
-                    string sFile = Path.GetFileName(resFilename);
-                    String dest = Path.Combine(targetdir, sFile);
-                    File.Copy(resFilename, dest, true);
+                    File.Copy(resFilename, Path.Combine(targetdir, Path.GetFileName(resFilename)), true);
                 }
 
                 
@@ -626,8 +619,7 @@ namespace BrariVio
                     sbyte signal = matrix.GetBlockSNR2(p.X, p.Y);
                     if (signal != -128)
                     {
-                        string contentToShow = RbHelpMsgDefaultString + String.Format("稳定覆盖余量: {0}dB,  RSSI {1}dBm", signal, signal + PropagationMatrix.NOISE_FLOOR);
-                        toolTip.SetToolTip(this.displayPannel, contentToShow);
+                        toolTip.SetToolTip(this.displayPannel, RbHelpMsgDefaultString + String.Format("稳定覆盖余量: {0}dB,  RSSI {1}dBm", signal, signal + PropagationMatrix.NOISE_FLOOR));
                     }
                 }
 
@@ -639,8 +631,7 @@ namespace BrariVio
                     matrix.GetDataRate(signal, out rate_a, out rate_ht);
                     if (signal != -128)
                     {
-                        string contentToShow = RbHelpMsgDefaultString + String.Format("Data Rate: {0} Mbps ({1} Mbps)", rate_a, rate_ht);
-                        toolTip.SetToolTip(this.displayPannel, contentToShow);
+                        toolTip.SetToolTip(this.displayPannel, RbHelpMsgDefaultString + String.Format("Data Rate: {0} Mbps ({1} Mbps)", rate_a, rate_ht));
                     }
                 }
             }
@@ -706,8 +697,7 @@ namespace BrariVio
         {
             if (InvokeRequired)
             {
-                BitmapHandler d = new BitmapHandler(SetPropagationImage);
-                Invoke(d, new object[] { bmp });
+                Invoke(new BitmapHandler(SetPropagationImage), new object[] { bmp });
             }
             else
             {
@@ -719,8 +709,7 @@ namespace BrariVio
         {
             if (InvokeRequired)
             {
-                MessageHandler d = new MessageHandler(SetStatusText);
-                Invoke(d, new object[] { msg });
+                Invoke(new MessageHandler(SetStatusText), new object[] { msg });
             }
             else
             {
@@ -742,8 +731,7 @@ namespace BrariVio
 
         private void OnTransparencyChanged(object sender, EventArgs e)
         {
-            float value = (float)this.opacityTrackBar.Value / (float)this.opacityTrackBar.Maximum;
-            displayPannel.result_transparency = value;
+            displayPannel.result_transparency = (float)this.opacityTrackBar.Value / (float)this.opacityTrackBar.Maximum;
             displayPannel.Invalidate();
         }
 
@@ -780,8 +768,7 @@ namespace BrariVio
 
         private void OnImportClick(object sender, EventArgs e)
         {
-            var configPath = @"C:\Users\user\AppData\Local\ExampleApp";
-            ImportApplications(configPath);
+            ImportApplications(@"C:\Users\user\AppData\Local\ExampleApp");
         }
 
         private void OnAntennaGainChanged(object sender, EventArgs e)

@@ -218,8 +218,7 @@ namespace BrariVio
             foreach (KeyValuePair<string, double> kv in d.Distance)
             {
                 AP ap;
-                string ssid = resultPresenter.PlacedAPDictionary != null && resultPresenter.PlacedAPDictionary.TryGetValue(kv.Key, out ap) ? ap.SSID : "";
-                t.Rows.Add(d.Time.ToString("HH:mm:ss"), kv.Key, ssid, d.RSSI[kv.Key], kv.Value.ToString("0.0"),
+                t.Rows.Add(d.Time.ToString("HH:mm:ss"), kv.Key, (resultPresenter.PlacedAPDictionary != null && resultPresenter.PlacedAPDictionary.TryGetValue(kv.Key, out ap) ? ap.SSID : ""), d.RSSI[kv.Key], kv.Value.ToString("0.0"),
                     (d.Spot.X / ppm).ToString("0.0"), (d.Spot.Y / ppm).ToString("0.0"));
             }
             return t;

@@ -21,15 +21,11 @@ namespace BrariVio
             // owns the DataSet and blocks the worker until it finishes.
             if (this.InvokeRequired)
             {
-                RTUpdateWiFiDeviceCallBack updateFunc = new RTUpdateWiFiDeviceCallBack(RTUpdateWiFiDevice);
-                
-                this.Invoke(updateFunc, new Object[] { device });
+                this.Invoke(new RTUpdateWiFiDeviceCallBack(RTUpdateWiFiDevice), new Object[] { device });
             }
             else
             {
-                var dbDevices = from c in zalnoFenDB.wtp_devices.AsEnumerable()
-                              select c;
-                var query = dbDevices.Where(c => c.wtp_id == device.wtp_id);
+                var query = zalnoFenDB.wtp_devices.AsEnumerable().Where(c => c.wtp_id == device.wtp_id);
 
                 // The poll time is stamped here, on the UI thread, before the row is stored. The
                 // staleness check in RTDoUpdate measures from this moment.
@@ -41,11 +37,10 @@ namespace BrariVio
 
                     foreach (HardwareDataSet.devicesRow dr in hardwareData.devices)
                     {
-                        string wtp_id = device.wtp_id;
                         // An unknown access point is added only when its wtp id begins with a
                         // product id from the hardware table. Any other id is logged to the
                         // console and dropped.
-                        if (wtp_id.StartsWith(dr.product_id))
+                        if (device.wtp_id.StartsWith(dr.product_id))
                         {
                             Logger.Log("New AP found. Device name " + device.wtp_id);
 
@@ -111,9 +106,7 @@ namespace BrariVio
             // is called from the polling loop.
             if (this.InvokeRequired)
             {
-                RTDoUpdateCallBack updateFunc = new RTDoUpdateCallBack(RTDoUpdate);
-                
-                this.Invoke(updateFunc);
+                this.Invoke(new RTDoUpdateCallBack(RTDoUpdate));
             }
             else
             {
@@ -220,10 +213,8 @@ namespace BrariVio
                                 ap.rt_tx_power = wdr.radio2_tx_power;
                             }
 
-                            string logsss = string.Format("from zalnofen {0}, tx_power={1}, clients={2}, channel={3}",
-                            ap.sync_wtp_id, ap.rt_tx_power, ap.rt_clients, ap.rt_channel);
-
-                            Logger.Log(logsss);
+                            Logger.Log(string.Format("from zalnofen {0}, tx_power={1}, clients={2}, channel={3}",
+                            ap.sync_wtp_id, ap.rt_tx_power, ap.rt_clients, ap.rt_channel));
 
                             // Coverage is redrawn only for rows added or changed since the last
                             // AcceptChanges. The AcceptChanges call after the loop resets every
@@ -509,8 +500,7 @@ namespace BrariVio
             foreach (HardwareDataSet.materialsRow mr in hardwareData.materials)
             {
                 // Attenuation is rounded up for display, so 3.2 is shown as 4dB.
-                string s = mr.material_name + ", " + Math.Ceiling(mr.attenuation) + "dB";
-                materialComboBox.Items.Add(new C1.Win.C1Ribbon.RibbonButton(s));
+                materialComboBox.Items.Add(new C1.Win.C1Ribbon.RibbonButton(mr.material_name + ", " + Math.Ceiling(mr.attenuation) + "dB"));
             }
             materialComboBox.SelectedIndex = 0;
             OnEnglishUnitsClick(null, null);
@@ -520,8 +510,7 @@ namespace BrariVio
             int n = 0;
             foreach (HardwareDataSet.devicesRow dr in hardwareData.devices)
             {
-                Bitmap image = ToolImage(dr.picture);
-                deviceGallery.Items.Add(new C1.Win.C1Ribbon.RibbonGalleryItem(dr.name, image));
+                deviceGallery.Items.Add(new C1.Win.C1Ribbon.RibbonGalleryItem(dr.name, ToolImage(dr.picture)));
                 // Gallery items and loadedItems are added in the same order, so a gallery index
                 // selects the matching AccessPoint.
                 loadedItems.Add(new AccessPoint(dr.device_id));
@@ -556,8 +545,7 @@ namespace BrariVio
                 // and match row order.
                 HardwareDataSet.devicesRow d = (HardwareDataSet.devicesRow)hardwareData.devices.Rows[rr.device_id - 1];
                 // The frequency is stored in MHz and shown in GHz, so 5500 becomes 5.5 GHz.
-                String str = d.name + " (" + rr.radio + ") Channel: "  + ((double)rr.frequency / 1000) +  " GHz";
-                frequencyPlanComboBox.Items.Add(str);
+                frequencyPlanComboBox.Items.Add(d.name + " (" + rr.radio + ") Channel: "  + ((double)rr.frequency / 1000) +  " GHz");
 
                 if (("GaldaviaAP 221C".Equals(d.name)) && ((rr.radio == 1) && (rr.frequency == 5500)))
                 {
@@ -610,8 +598,7 @@ namespace BrariVio
             // 150%.
             zoomTrackBar.Value = (int)Math.Round(zoom / 0.25);
             displayPannel.Zoom = zoom;
-            int percent = (int)Math.Round((double)(zoom * 100f));
-            zoomLabel.Text = percent + "%";
+            zoomLabel.Text = (int)Math.Round((double)(zoom * 100f)) + "%";
         }
 
         private void OnZoomSliderScroll(object sender, EventArgs e)
@@ -620,8 +607,7 @@ namespace BrariVio
             // 100%.
             float zoom = zoomTrackBar.Value * 0.25f;
             displayPannel.Zoom = zoom;
-            int percent = (int)Math.Round((double)(zoom * 100f));
-            zoomLabel.Text = percent + "%";
+            zoomLabel.Text = (int)Math.Round((double)(zoom * 100f)) + "%";
         }
         #endregion
 

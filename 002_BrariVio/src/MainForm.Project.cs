@@ -55,9 +55,7 @@ namespace BrariVio
         /// <param name="e">Event arguments</param>
         void OnClearFloorplanClick(object sender, EventArgs e)
         {
-            string message = "Do you really want to clear all drawn floorplan objects?";
-            DialogResult dialog_Result = MessageBox.Show(message, "Floorplan Objects", MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-            if (dialog_Result == DialogResult.Yes)
+            if (MessageBox.Show("Do you really want to clear all drawn floorplan objects?", "Floorplan Objects", MessageBoxButtons.YesNo, MessageBoxIcon.Question) == DialogResult.Yes)
             {
                 displayPannel.ClearFloorplanObjects();
                 FloorplanChanged();
@@ -383,13 +381,10 @@ namespace BrariVio
             // index is used directly as a link position.
             foreach (RibbonButton rb in materialComboBox.Items)
             {
-                C1CommandLink outerMenuLink;
                 C1.Win.C1Command.C1Command command = new C1.Win.C1Command.C1Command();
                 command.Text = rb.Text;
                 command.Click += new C1.Win.C1Command.ClickEventHandler(OnMaterialSelected);
-                outerMenuLink = new C1CommandLink(command);
-
-                submenu.CommandLinks.Add(outerMenuLink);
+                submenu.CommandLinks.Add(new C1CommandLink(command));
             }
 
             return submenu;
@@ -476,8 +471,7 @@ namespace BrariVio
         {
             if (!File.Exists(strFileName))
             {
-                string CurrentDir = Path.GetFullPath(strFileName);
-                MessageBox.Show("Internet Explorer Not Found: " + CurrentDir);
+                MessageBox.Show("Internet Explorer Not Found: " + Path.GetFullPath(strFileName));
                 return;
             }
             // UseShellExecute opens the file with its associated application.
@@ -505,11 +499,8 @@ namespace BrariVio
                 return true;
             }
 
-            String message = "Current project has changed, do you want to save it?";
-            DialogResult result = System.Windows.Forms.MessageBox.Show(message,
-                    "Close Project", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question);
-
-            switch (result)
+            switch (System.Windows.Forms.MessageBox.Show("Current project has changed, do you want to save it?",
+                    "Close Project", MessageBoxButtons.YesNoCancel, MessageBoxIcon.Question))
             {
                 case DialogResult.Yes:
                     // saveProjectButton is passed only as an event source. SaveProject does not read its
@@ -693,8 +684,7 @@ namespace BrariVio
         {
             ProjectFloor projectFloor = (ProjectFloor)floorsDB[id];
             floorsDB.RemoveAt(id);
-            int destinationIndex = id - 1;
-            floorsDB.Insert(destinationIndex, projectFloor);
+            floorsDB.Insert(id - 1, projectFloor);
             Session.Instance.ProjectChanged = true;
         }
 
@@ -703,8 +693,7 @@ namespace BrariVio
             // The id must be below Count - 1, or the insert index passes the end of the list.
             ProjectFloor projectFloor = (ProjectFloor)floorsDB[id];
             floorsDB.RemoveAt(id);
-            int destinationIndex = id + 1;
-            floorsDB.Insert(destinationIndex, projectFloor);
+            floorsDB.Insert(id + 1, projectFloor);
             Session.Instance.ProjectChanged = true;
 
         }
@@ -842,9 +831,7 @@ namespace BrariVio
         {
             try
             {
-                string BinPath = Path.GetDirectoryName(Application.ExecutablePath);
-                string dir = Path.Combine(BinPath, "doc", "Instant_WiFi_Survey_User_Guide.pdf");
-                OpenFile(dir);
+                OpenFile(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "doc", "Instant_WiFi_Survey_User_Guide.pdf"));
             }
             catch (Exception ex)
             {
@@ -857,9 +844,7 @@ namespace BrariVio
         {
             try
             {
-                string BinPath = Path.GetDirectoryName(Application.ExecutablePath);
-                string dir = Path.Combine(BinPath, "doc", "Instant_WiFi_Survey_Admin_Guide.pdf");
-                OpenFile(dir);
+                OpenFile(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "doc", "Instant_WiFi_Survey_Admin_Guide.pdf"));
 
             }
             catch (Exception ex)
@@ -874,9 +859,7 @@ namespace BrariVio
         {
             try
             {
-                string binDirectory = Path.GetDirectoryName(Application.ExecutablePath);
-                string guidePath = Path.Combine(binDirectory, "doc", "Quick_Start_Guide.pdf");
-                OpenFile(guidePath);
+                OpenFile(Path.Combine(Path.GetDirectoryName(Application.ExecutablePath), "doc", "Quick_Start_Guide.pdf"));
             }
             catch (Exception ex)
             {
@@ -926,8 +909,7 @@ namespace BrariVio
                 string TempDataDir = System.IO.Path.Combine(Path.GetTempPath(),"fpsurvey");
                 // Every file in the temp folder except .fp files is deleted before archiving.
                 Directory.CreateDirectory(TempDataDir);
-                string[] files = Directory.GetFiles(TempDataDir);
-                foreach (string localfile in files)
+                foreach (string localfile in Directory.GetFiles(TempDataDir))
                 {
                     if (Path.GetExtension(localfile) != ".fp") 
                        File.Delete(localfile);
@@ -935,8 +917,7 @@ namespace BrariVio
 
                 // The archive is written to the chosen folder as the project name with the .fp
                 // extension.
-                string ff = Path.Combine(projectDirectory, projectName + ".fp");
-                SaveProjectArchive(ff);
+                SaveProjectArchive(Path.Combine(projectDirectory, projectName + ".fp"));
                 this.Text = baseTitle + " : " + projectName;
                 statusLabel.Text = "Saved!";
                 // The changed flag is cleared only after the archive was written without an

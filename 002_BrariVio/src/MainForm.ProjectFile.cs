@@ -32,8 +32,7 @@ namespace BrariVio
             {
                 string folder = Path.Combine(Path.GetTempPath(), "tmp_fpd");
                 Directory.CreateDirectory(folder);
-                string[] files = Directory.GetFiles(folder);
-                foreach(string f in files)
+                foreach(string f in Directory.GetFiles(folder))
                 {
                     if (Path.GetExtension(f) != ".zip")
                     {
@@ -42,8 +41,7 @@ namespace BrariVio
                 }
                 projectName = Path.GetFileNameWithoutExtension(dlg.FileName);
                 projectDirectory = Path.GetDirectoryName(dlg.FileName);
-                string projZipFile = Path.Combine(projectDirectory, projectName + ".fpd");
-                SaveProjectArchive(projZipFile);
+                SaveProjectArchive(Path.Combine(projectDirectory, projectName + ".fpd"));
                 this.Text = baseTitle + " - " + projectName;
                 Session.Instance.ProjectChanged = false; // unchange the project status
             }
@@ -61,11 +59,9 @@ namespace BrariVio
                 binFormatter.Serialize(bw, projectOptions);
                 // write gate way information 
                 ArrayList fgts = new ArrayList();
-                ZalnoFen fgt;
                 foreach (ZalnoFenDS.zalnofensRow row in zalnoFenDB.zalnofens)
                 {
-                    fgt = new ZalnoFen(row.name, row.ip_addr, row.user, row.password);
-                    fgts.Add(fgt);
+                    fgts.Add(new ZalnoFen(row.name, row.ip_addr, row.user, row.password));
                 }
                 binFormatter.Serialize(bw, fgts);
             }
@@ -76,17 +72,15 @@ namespace BrariVio
         {
             string fileName = Path.GetFileName(filePath);
             string dir = Session.Instance.directoryToZip;
-            string fpdFileName = Path.Combine(dir, fileName);
 
             // writ to design to the file
-            SaveProjectData(fpdFileName);
+            SaveProjectData(Path.Combine(dir, fileName));
 
             // add other file to the zip file
             string zipFile = Path.Combine(Path.GetTempPath(), fileName);
             using (ZipFile zip = new ZipFile())
             {
-                string[] entries = Directory.GetFiles(dir);
-                foreach (string entry in entries)
+                foreach (string entry in Directory.GetFiles(dir))
                 {
                     zip.AddFile(entry, "");
                 }
@@ -241,13 +235,11 @@ namespace BrariVio
                 Logger.Debug(e.Message);
             }
 
-            string fileName = Path.GetFileName(filePath);
-            string projectDataFile = Path.Combine(tmpdir, fileName);
+            string projectDataFile = Path.Combine(tmpdir, Path.GetFileName(filePath));
             // in case the design files or the zip file name has special character
             if (!File.Exists(projectDataFile))
             {
-                string[] ftpaFiles = Directory.GetFiles(tmpdir, "*.fp*");
-                projectDataFile = ftpaFiles[0];    //  pick the first one
+                projectDataFile = Directory.GetFiles(tmpdir, "*.fp*")[0];    //  pick the first one
             }
             LoadProjectBinary(projectDataFile);
         }

@@ -130,8 +130,7 @@ namespace BrariVio
                 Point to = (Point)activeSurveyPath.points[dragPointIndex];
                 if (to != dragFromPoint)
                 {
-                    ScanCache cache = activeSurveyPath == surveyingPath ? scanner.cache : new ScanCache();
-                    cache.MovePoint(activeSurveyPath.name, dragFromPoint, to);
+                    (activeSurveyPath == surveyingPath ? scanner.cache : new ScanCache()).MovePoint(activeSurveyPath.name, dragFromPoint, to);
                     Session.Instance.ProjectChanged = true;
                     ShowSelectedSurveyData(false);
                 }
@@ -190,8 +189,7 @@ namespace BrariVio
             {
                 return;
             }
-            bool kept = surveypath_drawing.m_objects.Contains(surveyingPath);
-            scanner.StopScan(kept ? surveyingPath.name : null);
+            scanner.StopScan(surveypath_drawing.m_objects.Contains(surveyingPath) ? surveyingPath.name : null);
             surveyingPath = null;
         }
 

@@ -466,9 +466,7 @@ namespace BrariVio
         private void OnScanIntervalChanged(object a, EventArgs b)
         {
             int seconds;
-            string sel = scanIntervalComboBox.SelectedItem.Text;
-
-            string[] time_unit = sel.Split(new char[] { ' ' });
+            string[] time_unit = scanIntervalComboBox.SelectedItem.Text.Split(new char[] { ' ' });
             seconds = System.Convert.ToInt32(time_unit[0]);
             // Only a unit starting with "seg" counts as seconds; any other unit text is taken as
             // minutes. For example, "30 seg" gives 30 * 1000 = 30000 ms, and "5 min" gives 5 *

@@ -64,8 +64,7 @@ namespace BrariVio
         /// </summary>
         public void New()
         {
-            DialogResult m = MessageBox.Show("Would you like to load a floorplan, or draw one from scratch?\n\nPress No to draw from scratch.", "New Floorplan", MessageBoxButtons.YesNo);
-            if (m == DialogResult.Yes)
+            if (MessageBox.Show("Would you like to load a floorplan, or draw one from scratch?\n\nPress No to draw from scratch.", "New Floorplan", MessageBoxButtons.YesNo) == DialogResult.Yes)
             {
                 OpenFileDialog OpenDialog = new OpenFileDialog();
                 OpenDialog.Filter = "Picture Files (JPEG, PNG, BMP)|*.jpg;*.jpeg;*.png;*.bmp";
@@ -169,8 +168,7 @@ namespace BrariVio
             //load a data file
             //determine data file directory
             string name = Path.GetFileNameWithoutExtension(FileHeader);
-            string dir = Path.GetDirectoryName(FileHeader);
-            string subdir = dir + "\\" + name;
+            string subdir = Path.GetDirectoryName(FileHeader) + "\\" + name;
             Bitmap tmp1 = new Bitmap(subdir + "\\" + "floor_plan.jpg");
 
             // Copy so the file-backed bitmap can be disposed and the file released.

@@ -90,8 +90,7 @@ namespace BrariVio
             // A failed write is only logged, so the caller is not told the data was not saved.
             try
             {
-                string path = Path.Combine(Session.Instance.directoryToZip, fullName);
-                ds.WriteXml(path);
+                ds.WriteXml(Path.Combine(Session.Instance.directoryToZip, fullName));
             }
             catch (Exception e)
             {
@@ -114,8 +113,7 @@ namespace BrariVio
                 string fullName = surveyPathName + ".dat";
                 try
                 {
-                    string path = Path.Combine(Session.Instance.directoryToZip, fullName);
-                    ds.ReadXml(path);
+                    ds.ReadXml(Path.Combine(Session.Instance.directoryToZip, fullName));
                 }
                 catch (Exception e)
                 {
@@ -143,8 +141,7 @@ namespace BrariVio
             //the below query retrieves only Ap, landmark point entries and also distinct entries.
             IEnumerable<SurveyPathDS.AccessPointRow> accessPoints = ds.AccessPoint.AsEnumerable().Where(x => x.Id == 0); //Note: Id is set to 0 only for landmark points
             // Rows are chosen by Id == 0 only; this query does no duplicate removal.
-            IEnumerable<Point> surveyPoints = accessPoints.Select(a => new Point { X = a.LocX, Y = a.LocY });
-            return surveyPoints.ToList();
+            return accessPoints.Select(a => new Point { X = a.LocX, Y = a.LocY }).ToList();
         }
 
         public void MovePoint(string surveyPathName, Point from, Point to)
@@ -202,13 +199,10 @@ namespace BrariVio
         public void MigrateCacheManual(Point currPt)
         {
             // With no scans cached there is nothing to write, and no row is added.
-            int count = dictAPs.Count;
-            if (count == 0)
+            if (dictAPs.Count == 0)
             {
                 return;
             }
-
-            Point testpt = currPt;
 
             //
             // throw the array of WlanAP objects of every scan into the data tables
@@ -220,8 +214,8 @@ namespace BrariVio
             {
                 SurveyPathDS.AccessPointRow apr = ds.AccessPoint.NewAccessPointRow();
                 apr.Id = (int)rowId++;
-                apr.LocX = testpt.X;
-                apr.LocY = testpt.Y;
+                apr.LocX = currPt.X;
+                apr.LocY = currPt.Y;
                 apr.MacAddress = wap.bssid;
                 apr.RSSI = wap.rssi;
                 apr.CenterFrequency = (int)wap.CenterFreq;

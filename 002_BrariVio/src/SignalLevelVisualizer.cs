@@ -32,9 +32,7 @@ namespace BrariVio
             IHeatMapEstimator hmapper = new SurveyHeatMapperTwo(ppm);
             hmapper.Range = range;
 
-            bool success = hmapper.PopulateModel(samples);
-
-            if (!success)
+            if (!hmapper.PopulateModel(samples))
             {
                 return false;
             }

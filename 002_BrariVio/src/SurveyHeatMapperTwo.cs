@@ -26,7 +26,7 @@ namespace BrariVio
             allSamples = samples;
             // Range is read only here; a change made after PopulateModel has no effect until the
             // next call. Example: Range 100 and ppm 2.5 give a search radius of 250 pixels.
-            h_range = Math.Round((double)(this.Range * ppm));
+            h_range = Math.Round(this.Range * ppm);
 
             return true;
         }
@@ -43,10 +43,9 @@ namespace BrariVio
                 return;
             }
 
-            List<double> weightsArray = this.getWeights(su.x, su.y, neighbors);
-            int interpVal = InterpolateSingle(neighbors, weightsArray);
+            int interpVal = InterpolateSingle(neighbors, this.getWeights(su.x, su.y, neighbors));
 
-            int contourStep = Convert.ToInt32(PropagationMatrix.contour_range);
+            int contourStep = PropagationMatrix.contour_range;
             // The estimate is capped at -20, the top of the chart palette.
             interpVal = (interpVal > -20) ? -20 : interpVal;
             // Integer division truncates toward zero, which for negative values rounds up to the
@@ -81,8 +80,7 @@ namespace BrariVio
                 return -100;
             }
 
-            double interpVal = num / denom;
-            int intInter = (int)Math.Round(interpVal);
+            int intInter = (int)Math.Round(num / denom);
 
             intInter -= 100;
 
@@ -99,14 +97,12 @@ namespace BrariVio
                 int nY = neighbor.y;
 
                 // The distance is in pixels and rounded to a whole number before it is weighted.
-                double d = Math.Round(Math.Sqrt(Math.Pow(x - nX, 2) + Math.Pow(y - nY, 2)));
-                distances.Add(d);
+                distances.Add(Math.Round(Math.Sqrt(Math.Pow(x - nX, 2) + Math.Pow(y - nY, 2))));
             }
 
             for (int i = 0; i < distances.Count; i++)
             {
-                double d = distances[i];
-                distances[i] = DistanceWeight(d);
+                distances[i] = DistanceWeight(distances[i]);
             }
 
             return distances;
@@ -146,10 +142,8 @@ namespace BrariVio
                 dVal = 1;
             }
 
-            double l = Math.Log10(dVal);
-
             // this weight function creates an inverse dependency on space
-            double weight = (1 * l * -1) + 1.2;
+            double weight = (1 * Math.Log10(dVal) * -1) + 1.2;
             if (weight < 0)
             {
                 weight = 0;

@@ -21,7 +21,6 @@ namespace BrariVio
 
         public override void draw_shape(Graphics g, DisplayItems show_items)
         {
-            Pen p = new Pen(Color.IndianRed, 1);
             Brush b = new SolidBrush(Color.Red);
 
             for (int i = 0; i < points.Count; i++)
@@ -30,7 +29,6 @@ namespace BrariVio
                 Rectangle rc = new Rectangle(pp.X, pp.Y, 6, 6);
                 g.FillEllipse(b, rc);
             }
-            p.Dispose();
             b.Dispose();
         }
 

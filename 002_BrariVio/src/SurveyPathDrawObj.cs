@@ -49,8 +49,7 @@ namespace BrariVio
 
             if (ShowPath && points.Count > 1)
             {
-                Point[] pointArray = (Point[])points.ToArray(typeof(Point));
-                g.DrawLines(dashPen, pointArray);
+                g.DrawLines(dashPen, (Point[])points.ToArray(typeof(Point)));
             }
 
             // draw the ellipses around 

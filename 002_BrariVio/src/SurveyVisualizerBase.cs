@@ -178,8 +178,7 @@ namespace BrariVio
 
         private void CreateColorPalette(int color_depth)
         {
-            GradientBuilder2 gb = new GradientBuilder2();
-            Colors = gb.CreatePaletteIndex();
+            Colors = new GradientBuilder2().CreatePaletteIndex();
         }
 
         /// <summary>
@@ -193,7 +192,6 @@ namespace BrariVio
         private static int DoubleNormalizer(sbyte val, sbyte lowerBound, sbyte upperBound)
         {
             double ret = 0;
-            int dVal = 0;
             double doubleVal = (double)val;
             // The difference is computed in int, so floor and max of opposite extremes do not
             // overflow sbyte.
@@ -215,9 +213,7 @@ namespace BrariVio
                 * (normalizedMaximum - normalizedMinimum) + normalizedMinimum;
 
             // Truncation toward zero: 127.9 becomes 127.
-            dVal = (int)ret;
-
-            return dVal;
+            return (int)ret;
         }
     }
 }

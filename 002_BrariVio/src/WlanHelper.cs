@@ -40,9 +40,7 @@ namespace BrariVio
             public bool CheckHardwareRadioState()
             {
                 bool hardware_radio_state = false;
-                var radio_state = _interface.RadioState;
-
-                foreach (var phy_state in radio_state.PhyRadioState )
+                foreach (var phy_state in _interface.RadioState.PhyRadioState )
                 {
                     if (phy_state.dot11HardwareRadioState == Wlan.Dot11RadioState.On)
                     {
@@ -60,9 +58,7 @@ namespace BrariVio
             public bool CheckSoftwareRadioState()
             {
                 bool software_radio_state = false;
-                var radio_state = _interface.RadioState;
-
-                foreach (var phy_state in radio_state.PhyRadioState)
+                foreach (var phy_state in _interface.RadioState.PhyRadioState)
                 {
                     if (phy_state.dot11SoftwareRadioState == Wlan.Dot11RadioState.On)
                     {
@@ -96,9 +92,8 @@ namespace BrariVio
                 if (networks == null)
                     return apList;
 
-                foreach (var network in networks)
+                foreach (Wlan.WlanBssEntry wlanBssEntry in networks)
                 {
-                    Wlan.WlanBssEntry wlanBssEntry = (Wlan.WlanBssEntry)network;
                     String ssid = String.Empty;
                     string bssid = String.Empty;
                     // SSIDLength limits the decode because the SSID buffer has a fixed size and
@@ -188,8 +183,7 @@ namespace BrariVio
             List<String> ret = new List<string>();
             try
             {
-                WlanClient.WlanInterface[] interfaces = wclient.Interfaces;
-                foreach (WlanClient.WlanInterface wlanInterface in interfaces)
+                foreach (WlanClient.WlanInterface wlanInterface in wclient.Interfaces)
                 {
                     // Each entry is formatted as "description --- GUID".
                     ret.Add(wlanInterface.InterfaceDescription + " --- " + wlanInterface.InterfaceGuid);

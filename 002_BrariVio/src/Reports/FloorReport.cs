@@ -285,8 +285,7 @@ namespace BrariVio.Reports
                 devname = row["device"].ToString();
                 // Single quotes are doubled so a device name containing an apostrophe still forms
                 // a valid filter expression instead of throwing.
-                DataRow[] foundrows = ddt1.Select("device = '" + devname.Replace("'", "''") + "'");
-                dt.Rows.Add(new object[] { devname, foundrows.Length });
+                dt.Rows.Add(new object[] { devname, ddt1.Select("device = '" + devname.Replace("'", "''") + "'").Length });
             }
             return dt;
         }
@@ -377,8 +376,7 @@ namespace BrariVio.Reports
                 g.Dispose();
 
                 //grab radio freq
-                BrariVio.HardwareDataSetTableAdapters.radio_tunersTableAdapter radio_tunersTableAdapter = new BrariVio.HardwareDataSetTableAdapters.radio_tunersTableAdapter();
-                HardwareDataSet.radio_tunersDataTable dataTable2 = radio_tunersTableAdapter.GetDataByDeviceRadioTuner(ap.device_id, ap.radio_id, ap.tuner_id);
+                HardwareDataSet.radio_tunersDataTable dataTable2 = new BrariVio.HardwareDataSetTableAdapters.radio_tunersTableAdapter().GetDataByDeviceRadioTuner(ap.device_id, ap.radio_id, ap.tuner_id);
                 HardwareDataSet.radio_tunersRow tunerRow = dataTable2.Rows.Count > 0 ? (HardwareDataSet.radio_tunersRow)dataTable2.Rows[0] : null;
 
                 //fill in data row
@@ -588,13 +586,12 @@ namespace BrariVio.Reports
                 var query = scans.cache.ds.AccessPoint.Where(r => r.SSID == SSID)
                     .Select(r =>
                     {
-                        var s = new HMSample()
+                        return new HMSample()
                         {
                             x = r.LocX,
                             y = r.LocY,
                             zval = r.RSSI
                         };
-                        return s;
                     });
 
                 //run through samples, look for highest RSSI values for same x,y location
@@ -734,9 +731,7 @@ namespace BrariVio.Reports
                 propMap.DoCoverage(ap);
             }
 
-            Image tempsrc = propMap.BuildPropagationImage();
-
-            return tempsrc;
+            return propMap.BuildPropagationImage();
         }
 
         private byte[] CreatePropagationColorScale(PropagationMatrix colorscale)
