@@ -407,7 +407,7 @@ public class StartTests : IDisposable
     {
         NewBlankProject();
         ((RibbonTrackBar)Get("zoomTrackBar")).Value = 12;
-        Click("themePreviewButton");
+        Click("zoomToFitButton");
         Rectangle r = form.displayPannel.ClientRectangle;
         float zoom = form.displayPannel.Zoom;
         Assert.True(zoom < 3 && 800 * zoom <= r.Width + 20 && 600 * zoom <= r.Height + 20);
