@@ -1,9 +1,6 @@
 using System;
 using System.Collections.Generic;
-using System.Threading;
 using BrariVio;
-using BrariVio.Framework;
-using ScanEvents;
 
 namespace ScanEvents
 {
